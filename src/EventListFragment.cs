@@ -13,7 +13,6 @@ using Android.Graphics;
 using Android.Text;
 using Java.Interop;
 using Android.Content;
-using CALDAVIO.Settings;
 using Android.Provider;
 using Xamarin.Auth;
 using Tweetinvi;

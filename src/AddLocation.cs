@@ -1,0 +1,7 @@
+namespace CALDAVIO
+{
+    public class AddLocation
+    {
+        public string name { get; set; }
+    }
+}

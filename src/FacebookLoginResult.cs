@@ -1,0 +1,6 @@
+namespace CALDAVIO
+{
+    public class FacebookLoginResult
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using AndroidX.Fragment.App;
+
+namespace CALDAVIO.Fragments
+{
+    public class GraphicsKitEdit : Fragment
+    {
+        public void AdvBannerReturn(AdvObject obj)
+        {
+        }
+
+        public void AdvBannerFailed()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using AndroidX.Fragment.App;
+
+namespace CALDAVIO.Fragments
+{
+    public class LiveChatFragment : Fragment
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALDAVIO
+{
+    public class clsColor
+    {
+        public string colorHexCode { get; set; }
+    }
+}

@@ -1,0 +1,272 @@
+// Stand-in for AndroidX.RecyclerView (Xamarin.AndroidX.RecyclerView): RecyclerView with its Adapter, ViewHolder,
+// LayoutManager and ItemDecoration, LinearLayoutManager, DividerItemDecoration, ItemTouchHelper.
+// Every row is laid out (the text device has no viewport): a row is made by OnCreateViewHolder and bound by
+// OnBindViewHolder, and holders are reused on rebinds as RecyclerView recycles them.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace AndroidX.RecyclerView
+{
+    // `using AndroidX.RecyclerView;` appears in the app without any type of it being used.
+    public static class NamespacePlaceholder { }
+}
+
+namespace AndroidX.RecyclerView.Widget
+{
+    public class RecyclerView : ViewGroup
+    {
+        public const int NoPosition = -1;
+        public const int Horizontal = 0;
+        public const int Vertical = 1;
+
+        Adapter adapter;
+        LayoutManager layoutManager;
+        internal readonly List<ViewHolder> holders = new List<ViewHolder>();
+        readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
+
+        public RecyclerView(Context context) : base(context) { }
+        public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public Adapter GetAdapter() => adapter;
+
+        public void SetAdapter(Adapter adapter)
+        {
+            if (this.adapter != null) this.adapter.recyclerViews.Remove(this);
+            this.adapter = adapter;
+            if (adapter != null) adapter.recyclerViews.Add(this);
+            holders.Clear();
+            RemoveAllViews();
+            Relayout();
+        }
+
+        public LayoutManager GetLayoutManager() => layoutManager;
+
+        public void SetLayoutManager(LayoutManager layout)
+        {
+            if (layoutManager != null) layoutManager.recyclerView = null;
+            layoutManager = layout;
+            if (layout != null) layout.recyclerView = this;
+            Relayout();
+        }
+
+        public void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
+
+        public void ScrollToPosition(int position) => layoutManager?.ScrollToPosition(position);
+
+        internal int ItemCountOrZero => adapter?.ItemCount ?? 0;
+
+        // Brings the rows in line with the adapter: holders are reused (rebound) where the view type matches.
+        internal void Relayout()
+        {
+            if (adapter == null || layoutManager == null)
+            {
+                if (holders.Count > 0) { holders.Clear(); RemoveAllViews(); }
+                return;
+            }
+            int count = adapter.ItemCount;
+            var old = new List<ViewHolder>(holders);
+            holders.Clear();
+            for (int i = 0; i < count; i++)
+            {
+                int type = adapter.GetItemViewType(i);
+                var holder = i < old.Count && old[i].ItemViewType == type ? old[i] : CreateHolder(type);
+                BindHolder(holder, i);
+                holders.Add(holder);
+            }
+            SyncChildren();
+        }
+
+        ViewHolder CreateHolder(int viewType)
+        {
+            var holder = adapter.OnCreateViewHolder(this, viewType);
+            holder.ItemViewType = viewType;
+            holder.owner = this;
+            return holder;
+        }
+
+        void BindHolder(ViewHolder holder, int position)
+        {
+            holder.position = position;
+            adapter.OnBindViewHolder(holder, position);
+        }
+
+        void SyncChildren()
+        {
+            RemoveAllViews();
+            foreach (var h in holders)
+                if (h.ItemView != null) AddView(h.ItemView);
+        }
+
+        void Renumber()
+        {
+            for (int i = 0; i < holders.Count; i++) holders[i].position = i;
+        }
+
+        internal void ItemChanged(int position)
+        {
+            if (position < 0 || position >= holders.Count) { Relayout(); return; }
+            if (holders[position].ItemViewType != adapter.GetItemViewType(position)) { Relayout(); return; }
+            BindHolder(holders[position], position);
+        }
+
+        internal void ItemInserted(int position)
+        {
+            if (adapter == null || layoutManager == null || position < 0 || position > holders.Count) { Relayout(); return; }
+            var holder = CreateHolder(adapter.GetItemViewType(position));
+            holders.Insert(position, holder);
+            Renumber();
+            BindHolder(holder, position);
+            SyncChildren();
+        }
+
+        internal void ItemRemoved(int position)
+        {
+            if (position < 0 || position >= holders.Count) { Relayout(); return; }
+            var holder = holders[position];
+            holders.RemoveAt(position);
+            holder.position = NoPosition;
+            Renumber();
+            SyncChildren();
+        }
+
+        internal void ItemMoved(int fromPosition, int toPosition)
+        {
+            if (fromPosition < 0 || fromPosition >= holders.Count || toPosition < 0 || toPosition >= holders.Count) { Relayout(); return; }
+            var holder = holders[fromPosition];
+            holders.RemoveAt(fromPosition);
+            holders.Insert(toPosition, holder);
+            Renumber();
+            SyncChildren();
+        }
+
+        public abstract class Adapter : Java.Lang.Object
+        {
+            internal readonly List<RecyclerView> recyclerViews = new List<RecyclerView>();
+
+            protected Adapter() { }
+
+            public abstract int ItemCount { get; }
+            public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
+            public abstract void OnBindViewHolder(ViewHolder holder, int position);
+            public virtual int GetItemViewType(int position) => 0;
+            public virtual long GetItemId(int position) => -1;
+
+            public void NotifyDataSetChanged() { foreach (var r in recyclerViews.ToArray()) r.Relayout(); }
+            public void NotifyItemChanged(int position) { foreach (var r in recyclerViews.ToArray()) r.ItemChanged(position); }
+            public void NotifyItemRangeChanged(int positionStart, int itemCount) { for (int i = 0; i < itemCount; i++) NotifyItemChanged(positionStart + i); }
+            public void NotifyItemInserted(int position) { foreach (var r in recyclerViews.ToArray()) r.ItemInserted(position); }
+            public void NotifyItemRemoved(int position) { foreach (var r in recyclerViews.ToArray()) r.ItemRemoved(position); }
+            public void NotifyItemMoved(int fromPosition, int toPosition) { foreach (var r in recyclerViews.ToArray()) r.ItemMoved(fromPosition, toPosition); }
+        }
+
+        public abstract class ViewHolder : Java.Lang.Object
+        {
+            internal int position = NoPosition;
+            internal RecyclerView owner;
+
+            protected ViewHolder(View itemView)
+            {
+                if (itemView == null) throw new Java.Lang.IllegalArgumentException("itemView may not be null");
+                ItemView = itemView;
+            }
+
+            public View ItemView { get; set; }
+            public int ItemViewType { get; internal set; }
+            public int AdapterPosition => position;
+            public int LayoutPosition => position;
+            public int Position => position;
+        }
+
+        public abstract class LayoutManager : Java.Lang.Object
+        {
+            internal RecyclerView recyclerView;
+            internal int scrollPosition;
+
+            protected LayoutManager() { }
+
+            public virtual void ScrollToPosition(int position) { scrollPosition = position; }
+        }
+
+        public abstract class ItemDecoration : Java.Lang.Object
+        {
+            protected ItemDecoration() { }
+        }
+    }
+
+    public class LinearLayoutManager : RecyclerView.LayoutManager
+    {
+        public const int Horizontal = 0;
+        public const int Vertical = 1;
+
+        public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
+
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
+        {
+            Orientation = orientation;
+            ReverseLayout = reverseLayout;
+        }
+
+        public int Orientation { get; set; }
+        public bool ReverseLayout { get; set; }
+
+        // All rows are laid out, so all are visible.
+        public int FindFirstVisibleItemPosition() => (recyclerView?.holders.Count ?? 0) > 0 ? 0 : RecyclerView.NoPosition;
+        public int FindLastVisibleItemPosition() => (recyclerView?.holders.Count ?? 0) - 1;
+    }
+
+    public class DividerItemDecoration : RecyclerView.ItemDecoration
+    {
+        public const int Horizontal = 0;
+        public const int Vertical = 1;
+
+        public DividerItemDecoration(Context context, int orientation) { Orientation = orientation; }
+
+        public int Orientation { get; set; }
+    }
+
+    public class ItemTouchHelper : RecyclerView.ItemDecoration
+    {
+        public const int Up = 1;
+        public const int Down = 2;
+        public const int Left = 4;
+        public const int Right = 8;
+        public const int Start = 16;
+        public const int End = 32;
+
+        readonly Callback callback;
+        RecyclerView recyclerView;
+
+        public ItemTouchHelper(Callback callback) { this.callback = callback; }
+
+        public void AttachToRecyclerView(RecyclerView recyclerView) { this.recyclerView = recyclerView; }
+
+        public void StartDrag(RecyclerView.ViewHolder viewHolder) { }
+
+        // A drag of one row onto another, as the device may perform it.
+        internal bool Move(RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target)
+        {
+            return recyclerView != null && callback.OnMove(recyclerView, viewHolder, target);
+        }
+
+        public abstract class Callback : Java.Lang.Object
+        {
+            protected Callback() { }
+
+            public abstract int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder);
+            public abstract bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target);
+            public abstract void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction);
+            public virtual bool IsLongPressDragEnabled => true;
+            public virtual bool IsItemViewSwipeEnabled => true;
+
+            public static int MakeMovementFlags(int dragFlags, int swipeFlags)
+            {
+                return MakeFlag(0, swipeFlags | dragFlags) | MakeFlag(1, swipeFlags) | MakeFlag(2, dragFlags);
+            }
+
+            public static int MakeFlag(int actionState, int directions) => directions << (actionState * 8);
+        }
+    }
+}

@@ -1,0 +1,142 @@
+// Stand-in for Glide (Xamarin.Android.Glide): Glide.With(...).Load(url)...Into(imageView). For now a request
+// records its URL and options on the target ImageView and shows the placeholder.
+using System;
+using System.Runtime.CompilerServices;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using Bumptech.Glide.Load.Engine;
+using Bumptech.Glide.Request;
+using Bumptech.Glide.Request.Target;
+
+namespace Bumptech.Glide
+{
+    public class Glide : Java.Lang.Object
+    {
+        public static RequestManager With(FragmentActivity activity) => new RequestManager(activity);
+        public static RequestManager With(Fragment fragment) => new RequestManager(fragment.Activity);
+
+        // The last request made into each ImageView (what a loader would fetch for it).
+        internal static readonly ConditionalWeakTable<ImageView, RequestBuilder> Requests = new ConditionalWeakTable<ImageView, RequestBuilder>();
+
+        internal static RequestBuilder RequestFor(ImageView view) => Requests.TryGetValue(view, out var r) ? r : null;
+    }
+
+    public class RequestManager : Java.Lang.Object
+    {
+        internal RequestManager(Android.Content.Context context) { Context = context; }
+
+        internal Android.Content.Context Context { get; }
+
+        public RequestBuilder Load(string @string) => new RequestBuilder(this, @string);
+    }
+
+    public abstract class TransitionOptions : Java.Lang.Object
+    {
+    }
+
+    public class RequestBuilder : BaseRequestOptions
+    {
+        internal RequestBuilder(RequestManager manager, string url)
+        {
+            Manager = manager;
+            Url = url;
+        }
+
+        internal RequestManager Manager { get; }
+        internal string Url { get; }
+        internal int PlaceholderId { get; private set; }
+        internal int ErrorId { get; private set; }
+        internal TransitionOptions TransitionOptions { get; private set; }
+
+        public RequestBuilder Apply(BaseRequestOptions requestOptions)
+        {
+            if (requestOptions != null) CopyOptions(requestOptions);
+            return this;
+        }
+
+        public RequestBuilder Error(int resourceId) { ErrorId = resourceId; return this; }
+        public RequestBuilder Placeholder(int resourceId) { PlaceholderId = resourceId; return this; }
+        public RequestBuilder Transition(TransitionOptions transitionOptions) { TransitionOptions = transitionOptions; return this; }
+
+        public ViewTarget Into(ImageView view)
+        {
+            if (view == null) throw new Java.Lang.IllegalArgumentException("You must pass in a non null View");
+            Glide.Requests.AddOrUpdate(view, this);
+            if (PlaceholderId != 0) view.SetImageResource(PlaceholderId);
+            return new ViewTarget(view);
+        }
+    }
+}
+
+namespace Bumptech.Glide.Request
+{
+    public abstract class BaseRequestOptions : Java.Lang.Object
+    {
+        internal DiskCacheStrategy DiskCacheStrategy { get; set; } = DiskCacheStrategy.Automatic;
+        internal bool SkipMemoryCache { get; set; }
+        internal bool IsCenterInside { get; set; }
+
+        internal void CopyOptions(BaseRequestOptions other)
+        {
+            DiskCacheStrategy = other.DiskCacheStrategy;
+            SkipMemoryCache |= other.SkipMemoryCache;
+            IsCenterInside |= other.IsCenterInside;
+        }
+    }
+
+    public class RequestOptions : BaseRequestOptions
+    {
+        public RequestOptions() { }
+
+        public RequestOptions CenterInside() { IsCenterInside = true; return this; }
+
+        public static RequestOptions DiskCacheStrategyOf(DiskCacheStrategy diskCacheStrategy) =>
+            new RequestOptions { DiskCacheStrategy = diskCacheStrategy };
+
+        public static RequestOptions SkipMemoryCacheOf(bool skipMemoryCache) =>
+            new RequestOptions { SkipMemoryCache = skipMemoryCache };
+    }
+}
+
+namespace Bumptech.Glide.Request.Target
+{
+    public class ViewTarget : Java.Lang.Object
+    {
+        internal ViewTarget(ImageView view) { View = view; }
+
+        internal ImageView View { get; }
+    }
+}
+
+namespace Bumptech.Glide.Load.Engine
+{
+    public abstract class DiskCacheStrategy : Java.Lang.Object
+    {
+        readonly string name;
+        DiskCacheStrategy(string name) { this.name = name; }
+
+        sealed class Named : DiskCacheStrategy { public Named(string name) : base(name) { } }
+
+        public static DiskCacheStrategy All { get; } = new Named("ALL");
+        public static DiskCacheStrategy None { get; } = new Named("NONE");
+        public static DiskCacheStrategy Data { get; } = new Named("DATA");
+        public static DiskCacheStrategy Resource { get; } = new Named("RESOURCE");
+        public static DiskCacheStrategy Automatic { get; } = new Named("AUTOMATIC");
+
+        public override string ToString() => name;
+    }
+}
+
+namespace Bumptech.Glide.Load.Resource.Drawable
+{
+    public class DrawableTransitionOptions : TransitionOptions
+    {
+        public static DrawableTransitionOptions WithCrossFade() => new DrawableTransitionOptions();
+    }
+}
+
+namespace Bumptech.Glide.Util
+{
+    // `using Bumptech.Glide.Util;` appears in the app without any type of it being used.
+    public static class NamespacePlaceholder { }
+}
