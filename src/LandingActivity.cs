@@ -36,7 +36,7 @@ namespace CALDAVIO
 	/// Handling orientation and keyboard changes here keeps the activity from being recreated, so
 	/// the pending social-login fields below survive a rotation mid-flow.
 	/// </summary>
-	[Activity(Label = "CALDAVIO", MainLauncher = false, Icon = "@drawable/icon", ConfigurationChanges = Android.Content.PM.ConfigChanges.KeyboardHidden | Android.Content.PM.ConfigChanges.Orientation, Theme = "@android:style/Theme.NoTitleBar",ScreenOrientation = ScreenOrientation.Portrait,WindowSoftInputMode = SoftInput.StateHidden)]
+	[Activity(Label = "CALDAVIO", MainLauncher = true, Icon = "@drawable/icon", ConfigurationChanges = Android.Content.PM.ConfigChanges.KeyboardHidden | Android.Content.PM.ConfigChanges.Orientation, Theme = "@android:style/Theme.NoTitleBar",ScreenOrientation = ScreenOrientation.Portrait,WindowSoftInputMode = SoftInput.StateHidden)]
 	public class LandingActivity : BaseActivity, Xamarin.Facebook.IFacebookCallback, GraphRequest.IGraphJSONObjectCallback, ILocationListener
 	{
 		Button btn_sign_up;

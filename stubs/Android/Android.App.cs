@@ -70,6 +70,8 @@ namespace Android.App
     {
         // Set by the device: called when an activity finishes.
         internal static Action<Activity> Finisher;
+        // Set by the device: called when an activity sends its task to the background.
+        internal static Action<Activity> TaskToBack;
         Intent intent;
         Window window;
         FrameLayout content;
@@ -94,7 +96,7 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 
         public void Finish() { if (Finished) return; Finished = true; Finisher?.Invoke(this); }
-        public bool MoveTaskToBack(bool nonRoot) => true;
+        public bool MoveTaskToBack(bool nonRoot) { TaskToBack?.Invoke(this); return true; }
         public void RunOnUiThread(Action action) => MainThread.Run(action);
         public void StartActivityForResult(Intent intent, int requestCode) => Launch(intent, requestCode);
         public void SetResult(Result resultCode) => SetResult(resultCode, null);
@@ -290,6 +292,9 @@ namespace Android.App
         internal Intent Intent;
 
         PendingIntent(Context context, bool broadcast, int requestCode, Intent intent) { Context = context; Broadcast = broadcast; RequestCode = requestCode; Intent = intent; }
+
+        // The device forgets all pending intents when it starts.
+        internal static void Reset() { lock (all) all.Clear(); }
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(context, false, requestCode, intent, flags);
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(context, true, requestCode, intent, flags);

@@ -267,6 +267,9 @@ namespace Android.Content
         readonly Dictionary<string, object> map = new Dictionary<string, object>();
         readonly string file;
 
+        // The device drops the loaded stores when it starts (they are read again from their files).
+        internal static void Reset() { lock (all) all.Clear(); }
+
         internal static SharedPreferences Get(string name)
         {
             lock (all)

@@ -77,16 +77,18 @@ namespace Android.Views
         public Drawable Foreground { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
-        public bool HasOnClickListeners => Click != null;
+        public bool HasOnClickListeners => click != null;
         public IBinder WindowToken => windowToken;
 
-        public event EventHandler Click;
+        // As setOnClickListener does, adding a handler makes the view clickable.
+        EventHandler click;
+        public event EventHandler Click { add { click += value; Clickable = true; } remove { click -= value; } }
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
 
         public virtual bool PerformClick()
         {
-            var h = Click;
+            var h = click;
             if (h == null) return false;
             h(this, EventArgs.Empty);
             return true;

@@ -215,6 +215,9 @@ namespace Xamarin.Facebook.Login
 
         public static LoginManager Instance { get; } = new LoginManager();
 
+        // Set by the device: opens its sign-in screen for the activity's login.
+        internal static Action<Android.App.Activity> LoginScreen;
+
         // The login waiting for the device's sign-in screen (null when none).
         internal Android.App.Activity PendingActivity { get; private set; }
         internal ICollection<string> PendingPermissions { get; private set; }
@@ -230,6 +233,15 @@ namespace Xamarin.Facebook.Login
         {
             PendingActivity = activity;
             PendingPermissions = permissions;
+            LoginScreen?.Invoke(activity);
+        }
+
+        // A new device has no login in progress and nobody signed in.
+        internal void Reset()
+        {
+            PendingActivity = null;
+            PendingPermissions = null;
+            AccessToken.CurrentAccessToken = null;
         }
 
         public void LogOut() => AccessToken.CurrentAccessToken = null;

@@ -1,7 +1,11 @@
-// Stand-in for Glide (Xamarin.Android.Glide): Glide.With(...).Load(url)...Into(imageView). For now a request
-// records its URL and options on the target ImageView and shows the placeholder.
+// Stand-in for Glide (Xamarin.Android.Glide): Glide.With(...).Load(url)...Into(imageView). A request records its
+// URL and options for the target ImageView and shows the placeholder; on the device's main loop the URL is then
+// downloaded (HttpClient), decoded and set into the view (the error drawable when that fails).
 using System;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Bumptech.Glide.Load.Engine;
@@ -19,6 +23,34 @@ namespace Bumptech.Glide
         internal static readonly ConditionalWeakTable<ImageView, RequestBuilder> Requests = new ConditionalWeakTable<ImageView, RequestBuilder>();
 
         internal static RequestBuilder RequestFor(ImageView view) => Requests.TryGetValue(view, out var r) ? r : null;
+
+        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+
+        // Fetches the request's image off the main thread and sets it into the view on the main loop, unless a
+        // later request has replaced it meanwhile. The download counts as an operation of the main loop.
+        internal static void Fetch(RequestBuilder request, ImageView view)
+        {
+            var loop = Android.OS.MainThread.Context;
+            if (loop == null) return;
+            loop.OperationStarted();
+            Task.Run(async () =>
+            {
+                Android.Graphics.Bitmap bitmap = null;
+                try
+                {
+                    byte[] data = await http.GetByteArrayAsync(request.Url);
+                    bitmap = Android.Graphics.BitmapFactory.DecodeByteArray(data, 0, data.Length);
+                }
+                catch (Exception) { }
+                loop.Post(_ =>
+                {
+                    if (RequestFor(view) != request) return;
+                    if (bitmap != null) view.SetImageBitmap(bitmap);
+                    else if (request.ErrorId != 0) view.SetImageResource(request.ErrorId);
+                }, null);
+                loop.OperationCompleted();
+            });
+        }
     }
 
     public class RequestManager : Java.Lang.Object
@@ -63,6 +95,7 @@ namespace Bumptech.Glide
             if (view == null) throw new Java.Lang.IllegalArgumentException("You must pass in a non null View");
             Glide.Requests.AddOrUpdate(view, this);
             if (PlaceholderId != 0) view.SetImageResource(PlaceholderId);
+            Glide.Fetch(this, view);
             return new ViewTarget(view);
         }
     }

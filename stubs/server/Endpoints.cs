@@ -1,0 +1,187 @@
+// The /v3/<name> endpoints and /images/..., answering as the app's client classes read them (API.md).
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
+
+namespace CALDAVIO.Server
+{
+    // One request's fields: form first, then query string; apikey also from the header.
+    public class Req
+    {
+        public HttpContext Http { get; }
+        readonly IFormCollection form;
+
+        Req(HttpContext http, IFormCollection form) { Http = http; this.form = form; }
+
+        public static async Task<Req> Read(HttpContext http) =>
+            new Req(http, http.Request.HasFormContentType ? await http.Request.ReadFormAsync() : null);
+
+        public string this[string key] =>
+            form != null && form.TryGetValue(key, out var v) ? v.ToString()
+            : Http.Request.Query.TryGetValue(key, out var q) ? q.ToString() : null;
+
+        public string ApiKey
+        {
+            get
+            {
+                string h = Http.Request.Headers["apikey"].ToString();
+                return string.IsNullOrEmpty(h) ? this["apikey"] : h;
+            }
+        }
+
+        // Absolute URL of a seeded image path, on the host the request came to.
+        public string Image(string path) =>
+            string.IsNullOrEmpty(path) || path.StartsWith("http", StringComparison.OrdinalIgnoreCase) ? path
+            : $"{Http.Request.Scheme}://{Http.Request.Host}/images/{path.TrimStart('/')}";
+    }
+
+    public static class Endpoints
+    {
+        static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+        static object Refuse(string msg) => new { status = 0, msg };
+
+        // Maps /v3/name for GET and POST; a string result is sent as the raw body (e.g. "[]").
+        static void Api(WebApplication app, string name, Func<Req, object> handle) =>
+            app.MapMethods("/v3/" + name, new[] { "GET", "POST" }, async (HttpContext http) =>
+            {
+                var req = await Req.Read(http);
+                object result = string.IsNullOrEmpty(req.ApiKey) ? Refuse("Invalid API key") : handle(req);
+                string body = result as string ?? JsonSerializer.Serialize(result, JsonOptions);
+                return Results.Text(body, "application/json", new UTF8Encoding(false));
+            });
+
+        public static void Map(WebApplication app, BackendState s)
+        {
+            app.MapGet("/images/{**path}", () => Results.File(s.BlankPng, "image/png"));
+
+            Api(app, "createUser", r =>
+            {
+                string email = r["email"]?.Trim(), username = r["username"]?.Trim(), password = r["password"];
+                if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password))
+                    return Refuse("Please enter email, username and password");
+                if (!email.Contains('@'))
+                    return Refuse("Please enter a valid email address");
+                lock (s.Sync)
+                {
+                    if (s.Users.Any(u => string.Equals(u.Username, username, StringComparison.OrdinalIgnoreCase)))
+                        return Refuse("Username already exists");
+                    if (s.Users.Any(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase)))
+                        return Refuse("Email already exists");
+                    s.Users.Add(new UserRecord
+                    {
+                        UserId = s.Users.Select(u => u.UserId).DefaultIfEmpty(0).Max() + 1,
+                        Username = username, Email = email, Password = password,
+                        CreatedDate = BackendState.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
+                    });
+                }
+                return new { status = 1, msg = "Your account has been created successfully. Please login to continue." };
+            });
+
+            Api(app, "login", r =>
+            {
+                if (!string.IsNullOrEmpty(r["loginType"]))
+                    return Refuse("Social login is not available yet");
+                string username = r["username"]?.Trim(), password = r["password"];
+                if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password))
+                    return Refuse("Please enter username and password");
+                lock (s.Sync)
+                {
+                    var u = s.Users.FirstOrDefault(x => x.LoginType == "" && string.Equals(x.Username, username, StringComparison.OrdinalIgnoreCase));
+                    if (u == null || u.Password != password)
+                        return Refuse("Invalid username or password");
+                    u.DeviceType = r["deviceType"] ?? u.DeviceType;
+                    u.Udid = r["udid"] ?? u.Udid;
+                    u.Token = r["token"] ?? u.Token;
+                    u.LoginToken = Guid.NewGuid().ToString("N");
+                    return new { status = 1, msg = "Login successful", user = UserJson(u) };
+                }
+            });
+
+            Api(app, "SendForgatePasswordLink", r =>
+            {
+                string email = r["email"]?.Trim();
+                if (string.IsNullOrEmpty(email))
+                    return Refuse("Please enter your email address");
+                lock (s.Sync)
+                {
+                    var u = s.Users.FirstOrDefault(x => string.Equals(x.Email, email, StringComparison.OrdinalIgnoreCase));
+                    if (u == null)
+                        return Refuse("No account found with this email address");
+                    s.PasswordResets.Add(new PasswordReset { UserId = u.UserId, Email = u.Email, Time = BackendState.Now });
+                }
+                return new { status = 1, msg = "A password reset link has been sent to your email address." };
+            });
+
+            Api(app, "getadvtPositions", r => new
+            {
+                advtPositions = s.Seed.advtPositions.Select(a => new { a.id, a.title, a.sortableOrder, image = r.Image(a.image), a.turl, a.position })
+            });
+
+            Api(app, "getHomebgs", r => new { Homebgs = s.Seed.homebgs.Select(h => new { h.id, image = r.Image(h.image) }) });
+
+            Api(app, "loginVerify", r =>
+            {
+                var u = s.FindUser(r["userId"]);
+                if (u == null)
+                    return new { status = "0", msg = "User not found" };
+                lock (s.Sync)
+                    return u.LoginToken != null && u.LoginToken == r["loginToken"]
+                        ? new { status = "1" }
+                        : (object)new { status = "0", msg = "You are logged in on another device." };
+            });
+
+            Api(app, "checkSubscription", r =>
+            {
+                lock (s.Sync)
+                {
+                    if (int.TryParse(r["userId"], out int id) && s.Subscriptions.TryGetValue(id, out var sub) && sub.RemainDays(BackendState.Now) > 0)
+                        return new { status = 1, msg = "Subscription found", userSubscriptions = new { stype = sub.Stype, remainDays = sub.RemainDays(BackendState.Now) } };
+                }
+                return Refuse("No subscription found");
+            });
+
+            Api(app, "addLog", r =>
+            {
+                string eventName = r["eventName"]?.Trim();
+                if (string.IsNullOrEmpty(eventName))
+                    return Refuse("eventName is required");
+                int.TryParse(r["userId"], out int id);
+                lock (s.Sync)
+                    s.Logs.Add(new LogEntry { UserId = id, EventName = eventName, Time = BackendState.Now });
+                return new { status = 1, msg = "Log added" };
+            });
+
+            Api(app, "getPNList", r =>
+            {
+                int.TryParse(r["userId"], out int id);
+                lock (s.Sync)
+                {
+                    var list = s.Notifications.Where(n => n.UserId == 0 || (id > 0 && n.UserId == id)).OrderByDescending(n => n.At)
+                        .Select(n => new { id = n.Id, userId = n.UserId, title = n.Title, description = n.Description, pushDateTime = n.At.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) })
+                        .ToList();
+                    if (list.Count == 0)
+                        return "[]";
+                    return new { status = 1, msg = "Notifications found", pushNotifications = list };
+                }
+            });
+        }
+
+        static object UserJson(UserRecord u) => new
+        {
+            userId = u.UserId.ToString(), username = u.Username, password = "", email = u.Email, isActive = u.IsActive,
+            activationCode = u.ActivationCode, role = u.Role, createdDate = u.CreatedDate, caldavioBranding = u.CaldavioBranding,
+            adverts = u.Adverts, twinterHandle = u.TwinterHandle, loginType = u.LoginType, token = u.Token, birthdate = u.Birthdate,
+            age = u.Age, gender = u.Gender, profilePicture = u.ProfilePicture, location = u.Location, name = u.Name,
+            socialUserId = u.SocialUserId, loginToken = u.LoginToken, adPosition1 = u.AdPosition1, adPosition2 = u.AdPosition2,
+            adPosition3 = u.AdPosition3
+        };
+    }
+}

@@ -1,0 +1,162 @@
+// The backend's data: what seed.json holds and what the endpoints store, all in memory.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace CALDAVIO.Server
+{
+    public class UserRecord
+    {
+        public int UserId { get; set; }
+        public string Username { get; set; }
+        public string Email { get; set; }
+        public string Password { get; set; }
+        public string IsActive { get; set; } = "1";
+        public string ActivationCode { get; set; } = "";
+        public string Role { get; set; } = "user";
+        public string CreatedDate { get; set; }
+        public string LoginType { get; set; } = "";
+        public string SocialUserId { get; set; } = "";
+        public string Name { get; set; } = "";
+        public string Birthdate { get; set; } = "";
+        public string Age { get; set; } = "";
+        public string Gender { get; set; } = "";
+        public string Location { get; set; } = "";
+        public string ProfilePicture { get; set; } = "";
+        public string DeviceType { get; set; } = "";
+        public string Udid { get; set; } = "";
+        public string Token { get; set; } = "";
+        public string LoginToken { get; set; }
+        public string TwinterHandle { get; set; } = "";
+        public string Adverts { get; set; } = "1";
+        public string CaldavioBranding { get; set; } = "1";
+        public string AdPosition1 { get; set; }
+        public string AdPosition2 { get; set; }
+        public string AdPosition3 { get; set; }
+    }
+
+    public class LogEntry
+    {
+        public int UserId { get; set; }
+        public string EventName { get; set; }
+        public DateTime Time { get; set; }
+    }
+
+    public class PasswordReset
+    {
+        public int UserId { get; set; }
+        public string Email { get; set; }
+        public DateTime Time { get; set; }
+    }
+
+    public class Subscription
+    {
+        public int UserId { get; set; }
+        public string Stype { get; set; }
+        public DateTime Start { get; set; }
+        public int Days { get; set; }
+        public int RemainDays(DateTime now) => Math.Max(0, Days - (int)(now.Date - Start.Date).TotalDays);
+    }
+
+    public class PushNotice
+    {
+        public int Id { get; set; }
+        public int UserId { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public DateTime At { get; set; }
+    }
+
+    public class AdvtPositionSeed
+    {
+        public string id { get; set; }
+        public string title { get; set; }
+        public string sortableOrder { get; set; }
+        public string image { get; set; }
+        public string turl { get; set; }
+        public string position { get; set; }
+    }
+
+    public class HomebgSeed
+    {
+        public string id { get; set; }
+        public string image { get; set; }
+    }
+
+    public class PushSeed
+    {
+        public int id { get; set; }
+        public int userId { get; set; }
+        public string title { get; set; }
+        public string description { get; set; }
+        public int daysAgo { get; set; }
+        public string time { get; set; }
+    }
+
+    public class Seed
+    {
+        public List<AdvtPositionSeed> advtPositions { get; set; } = new List<AdvtPositionSeed>();
+        public List<HomebgSeed> homebgs { get; set; } = new List<HomebgSeed>();
+        public List<PushSeed> pushNotifications { get; set; } = new List<PushSeed>();
+    }
+
+    // Lock Sync around any read or change of the lists: requests run concurrently.
+    public class BackendState
+    {
+        public readonly object Sync = new object();
+        public Seed Seed { get; }
+        public byte[] BlankPng { get; }
+        public List<UserRecord> Users { get; } = new List<UserRecord>();
+        public List<LogEntry> Logs { get; } = new List<LogEntry>();
+        public List<PasswordReset> PasswordResets { get; } = new List<PasswordReset>();
+        public Dictionary<int, Subscription> Subscriptions { get; } = new Dictionary<int, Subscription>();
+        public List<PushNotice> Notifications { get; } = new List<PushNotice>();
+
+        // The server's clock: the app reads server times as UTC+1.
+        public static DateTime Now => DateTime.UtcNow.AddHours(1);
+
+        public BackendState(Seed seed, byte[] blankPng)
+        {
+            Seed = seed;
+            BlankPng = blankPng;
+            foreach (var p in seed.pushNotifications)
+                Notifications.Add(new PushNotice
+                {
+                    Id = p.id, UserId = p.userId, Title = p.title, Description = p.description,
+                    At = Now.Date.AddDays(-p.daysAgo).Add(TimeSpan.Parse(p.time ?? "12:00:00", CultureInfo.InvariantCulture))
+                });
+        }
+
+        public static BackendState Load(string folder)
+        {
+            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(Path.Combine(folder, "seed.json")),
+                new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
+            return new BackendState(seed, File.ReadAllBytes(Path.Combine(folder, "images", "blank.png")));
+        }
+
+        public UserRecord FindUser(string userId)
+        {
+            lock (Sync)
+                return int.TryParse(userId, out int id) ? Users.FirstOrDefault(u => u.UserId == id) : null;
+        }
+
+        public Subscription SetSubscription(int userId, string stype, int days)
+        {
+            lock (Sync)
+                return Subscriptions[userId] = new Subscription { UserId = userId, Stype = stype, Start = Now, Days = days };
+        }
+
+        public PushNotice AddNotification(int userId, string title, string description, DateTime at)
+        {
+            lock (Sync)
+            {
+                var n = new PushNotice { Id = Notifications.Select(x => x.Id).DefaultIfEmpty(0).Max() + 1, UserId = userId, Title = title, Description = description, At = at };
+                Notifications.Add(n);
+                return n;
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using Android.StandIn;
+using CALDAVIO.Server;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CALDAVIO.Tests
+{
+    // The app as the start runs it: the backend in-process on a free loopback port, the app pointed at it,
+    // and a device with a fresh data folder, driven by console commands.
+    public sealed class App : IDisposable
+    {
+        readonly WebApplication server;
+        public readonly BackendState State;
+        public readonly Device Device;
+
+        public App()
+        {
+            server = Backend.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            server.StartAsync().Wait();
+            State = Backend.StateOf(server);
+            string url = Backend.UrlOf(server);
+            clsCommon.Base_URL = url + "/v3/";
+            clsCommon.Base_URL_ForAdsImg = url;
+            Device = new Device(Directory.CreateTempSubdirectory("caldavio-").FullName);
+            Device.Start(typeof(clsCommon).Assembly);
+        }
+
+        public string Run(params string[] commands)
+        {
+            string output = "";
+            foreach (string command in commands) output = Device.Run(command);
+            return output;
+        }
+
+        // A user the server already holds, and the login screen reached from the landing screen.
+        public UserRecord AddUser(string name = "bob", string password = "secret123")
+        {
+            var user = new UserRecord { UserId = State.Users.Count + 1, Username = name, Email = name + "@example.com", Password = password };
+            lock (State.Sync) State.Users.Add(user);
+            return user;
+        }
+
+        public string LogIn(string name = "bob", string password = "secret123") =>
+            Run("tap btn_login", "type et_username " + name, "type et_password " + password, "tap btn_login");
+
+        public void Dispose() => server.StopAsync().Wait();
+    }
+}
