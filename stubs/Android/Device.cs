@@ -462,7 +462,7 @@ namespace Android.StandIn
                 Enqueue(new Transition { Kind = 'P' });
                 return;
             }
-            string package = target.Package;
+            string package = target.Package ?? (target.Data?.ToString().StartsWith("market:") == true ? "com.android.vending" : null);
             if (package != null && package != Application.Context.PackageName)
                 lock (PackageManager.Installed)
                     if (!PackageManager.Installed.Contains(package))
