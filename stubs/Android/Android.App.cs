@@ -30,40 +30,28 @@ namespace Android.App
         public bool MainLauncher { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public string Name { get; set; }
-        public bool NoHistory { get; set; }
-        public bool Exported { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
     }
 
+    // The device creates the Application subclass that carries it.
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
         public ApplicationAttribute() { }
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ServiceAttribute : Attribute
     {
         public ServiceAttribute() { }
-        public string Name { get; set; }
-        public bool Exported { get; set; }
-        public bool Enabled { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class IntentFilterAttribute : Attribute
     {
-        public IntentFilterAttribute(string[] actions) { Actions = actions; }
-        public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
+        public IntentFilterAttribute(string[] actions) { }
     }
 
     public class Activity : ContextThemeWrapper
@@ -84,7 +72,7 @@ namespace Android.App
         public Activity() { }
 
         public Intent Intent { get => intent ??= new Intent(); set => intent = value; }
-        public Window Window => window ??= new Window(this);
+        public Window Window => window ??= new Window();
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public FragmentManager FragmentManager => fragmentManager ??= new FragmentManager();
         // The frame that holds the content view (android.R.id.content).
@@ -157,7 +145,7 @@ namespace Android.App
         public Dialog(Context context) { Context = context; }
 
         public Context Context { get; }
-        public Window Window => window ??= new Window(Context);
+        public Window Window => window ??= new Window();
         public bool IsShowing { get; private set; }
 
         public void Show() { if (IsShowing) return; IsShowing = true; lock (Open) Open.Add(this); }
@@ -183,11 +171,30 @@ namespace Android.App
         internal readonly string Text;
         internal readonly int Which;
         internal readonly EventHandler<DialogClickEventArgs> Handler;
+    }
 
-        internal static void Set(List<DialogButton> list, string text, int which, EventHandler<DialogClickEventArgs> handler)
+    // What an AlertDialog.Builder (this one or AppCompat's) has been told, and the dialog it then creates.
+    internal sealed class AlertParams
+    {
+        internal readonly Context Context;
+        internal string Title, Message;
+        internal View View;
+        internal bool Cancelable = true;
+        readonly List<DialogButton> buttons = new List<DialogButton>();
+
+        internal AlertParams(Context context) { Context = context; }
+
+        internal void SetButton(string text, int which, EventHandler<DialogClickEventArgs> handler)
         {
-            list.RemoveAll(b => b.Which == which);
-            list.Add(new DialogButton(text, which, handler));
+            buttons.RemoveAll(b => b.Which == which);
+            buttons.Add(new DialogButton(text, which, handler));
+        }
+
+        internal T Create<T>(T d) where T : Dialog
+        {
+            d.TitleText = Title; d.MessageText = Message; d.ContentView = View; d.Cancelable = Cancelable;
+            d.Buttons.AddRange(buttons);
+            return d;
         }
     }
 
@@ -199,29 +206,20 @@ namespace Android.App
 
         public class Builder : Java.Lang.Object
         {
-            readonly Context context;
-            string title, message;
-            View view;
-            bool cancelable = true;
-            readonly List<DialogButton> buttons = new List<DialogButton>();
+            readonly AlertParams p;
 
-            public Builder(Context context) { this.context = context; }
+            public Builder(Context context) { p = new AlertParams(context); }
 
-            public Builder SetTitle(string title) { this.title = title; return this; }
-            public Builder SetMessage(string message) { this.message = message; return this; }
+            public Builder SetTitle(string title) { p.Title = title; return this; }
+            public Builder SetMessage(string message) { p.Message = message; return this; }
             public Builder SetIcon(int iconId) => this;
-            public Builder SetView(View view) { this.view = view; return this; }
-            public Builder SetCancelable(bool cancelable) { this.cancelable = cancelable; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { DialogButton.Set(buttons, text, DialogButton.Positive, handler); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { DialogButton.Set(buttons, text, DialogButton.Negative, handler); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { DialogButton.Set(buttons, text, DialogButton.Neutral, handler); return this; }
+            public Builder SetView(View view) { p.View = view; return this; }
+            public Builder SetCancelable(bool cancelable) { p.Cancelable = cancelable; return this; }
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.SetButton(text, DialogButton.Positive, handler); return this; }
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.SetButton(text, DialogButton.Negative, handler); return this; }
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.SetButton(text, DialogButton.Neutral, handler); return this; }
 
-            public AlertDialog Create()
-            {
-                var d = new AlertDialog(context) { TitleText = title, MessageText = message, ContentView = view, Cancelable = cancelable };
-                d.Buttons.AddRange(buttons);
-                return d;
-            }
+            public AlertDialog Create() => p.Create(new AlertDialog(p.Context));
 
             public AlertDialog Show() { var d = Create(); d.Show(); return d; }
         }
@@ -261,11 +259,10 @@ namespace Android.App
     {
         readonly EventHandler<TimeSetEventArgs> callBack;
         internal int Hour, Minute;
-        internal readonly bool Is24Hour;
 
         public TimePickerDialog(Context context, EventHandler<TimeSetEventArgs> callBack, int hourOfDay, int minute, bool is24HourView) : base(context)
         {
-            this.callBack = callBack; Hour = hourOfDay; Minute = minute; Is24Hour = is24HourView;
+            this.callBack = callBack; Hour = hourOfDay; Minute = minute;
         }
 
         internal void SetTime(int hourOfDay, int minute)
@@ -347,17 +344,12 @@ namespace Android.App
         public Notification() { }
         public PendingIntent ContentIntent { get; set; }
         public Bundle Extras { get; set; } = new Bundle();
-        public int Number { get; set; }
-        public int Icon { get; set; }
-        public Android.Graphics.Bitmap LargeIcon { get; set; }
         public NotificationFlags Flags { get; set; }
     }
 
     public class NotificationChannel : Java.Lang.Object
     {
-        internal readonly string Id, Name;
-        internal readonly NotificationImportance Importance;
-        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; Importance = importance; }
+        public NotificationChannel(string id, string name, NotificationImportance importance) { }
         public string Description { get; set; }
         public int LightColor { get; set; }
         public void EnableLights(bool lights) { }
@@ -369,15 +361,11 @@ namespace Android.App
     public class NotificationManager : Java.Lang.Object
     {
         internal static readonly NotificationManager Instance = new NotificationManager();
-        internal static readonly List<NotificationChannel> Channels = new List<NotificationChannel>();
         // Posted notifications, in order (a repeated id replaces the earlier one).
         internal static readonly List<(int Id, Notification Notification)> Posted = new List<(int, Notification)>();
         NotificationManager() { }
 
-        public void CreateNotificationChannel(NotificationChannel channel)
-        {
-            lock (Channels) { Channels.RemoveAll(c => c.Id == channel.Id); Channels.Add(channel); }
-        }
+        public void CreateNotificationChannel(NotificationChannel channel) { }
 
         public void Notify(int id, Notification notification)
         {

@@ -33,9 +33,8 @@ namespace Android.Content
 
         // The device's data folder (preferences, cache, pictures); the device may point it elsewhere.
         internal static string DataDirectory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-device");
-        // Set by the device: (caller, intent, requestCode or -1). Every started intent is also recorded.
+        // Set by the device: (caller, intent, requestCode or -1).
         internal static Action<Context, Intent, int> Launcher;
-        internal static readonly List<Intent> StartedIntents = new List<Intent>();
         static string packageName;
 
         public Context() { }
@@ -70,11 +69,7 @@ namespace Android.Content
         public virtual void StartActivity(Intent intent) => Launch(intent, -1);
         public virtual void StartActivity(System.Type type) => StartActivity(new Intent(this, type));
 
-        internal void Launch(Intent intent, int requestCode)
-        {
-            lock (StartedIntents) StartedIntents.Add(intent);
-            Launcher?.Invoke(this, intent, requestCode);
-        }
+        internal void Launch(Intent intent, int requestCode) => Launcher?.Invoke(this, intent, requestCode);
 
         internal static Java.IO.File DataFolder(string sub)
         {
@@ -115,7 +110,6 @@ namespace Android.Content
 
     public class ActivityNotFoundException : Java.Lang.RuntimeException
     {
-        public ActivityNotFoundException() { }
         public ActivityNotFoundException(string message) : base(message) { }
     }
 
@@ -129,10 +123,6 @@ namespace Android.Content
     public sealed class BroadcastReceiverAttribute : Attribute
     {
         public BroadcastReceiverAttribute() { }
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Name { get; set; }
-        public string Label { get; set; }
     }
 
     public class ContentProvider : Java.Lang.Object
@@ -156,9 +146,8 @@ namespace Android.Content
 
     public class ClipData : Java.Lang.Object
     {
-        internal string Label, Text;
         ClipData() { }
-        public static ClipData NewPlainText(string label, string text) => new ClipData { Label = label, Text = text };
+        public static ClipData NewPlainText(string label, string text) => new ClipData();
     }
 
     public class ClipboardManager : Java.Lang.Object
@@ -387,7 +376,6 @@ namespace Android.Content.PM
 
         public class NameNotFoundException : Android.Util.AndroidException
         {
-            public NameNotFoundException() { }
             public NameNotFoundException(string name) : base(name) { }
         }
 
@@ -415,7 +403,6 @@ namespace Android.Content.Res
 
         public class NotFoundException : Java.Lang.RuntimeException
         {
-            public NotFoundException() { }
             public NotFoundException(string name) : base(name) { }
         }
     }
@@ -563,15 +550,9 @@ namespace Android.Content.Res
             if (v.StartsWith("@dimen/")) v = Value("dimen", v.Substring(7))?.Value?.Trim() ?? "0";
             string unit = new string(v.SkipWhile(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
             float.TryParse(v.Substring(0, v.Length - unit.Length), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float n);
-            switch (unit)
-            {
-                case "dp": case "dip": return n * m.Density;
-                case "sp": return n * m.ScaledDensity;
-                case "pt": return n * m.Xdpi / 72f;
-                case "in": return n * m.Xdpi;
-                case "mm": return n * m.Xdpi / 25.4f;
-                default: return n;
-            }
+            // The units in ComplexUnitType order; an unknown unit counts as px.
+            int type = Array.IndexOf(new[] { "px", "dp", "sp", "pt", "in", "mm" }, unit == "dip" ? "dp" : unit);
+            return Android.Util.TypedValue.ApplyDimension((Android.Util.ComplexUnitType)Math.Max(0, type), n, m);
         }
     }
 }

@@ -18,12 +18,6 @@ namespace Android.Graphics
         readonly int argb;
         public Color(int argb) { this.argb = argb; }
 
-        public byte A => (byte)(argb >> 24);
-        public byte R => (byte)(argb >> 16);
-        public byte G => (byte)(argb >> 8);
-        public byte B => (byte)argb;
-        public int ToArgb() => argb;
-
         public static Color Argb(int alpha, int red, int green, int blue) =>
             new Color((alpha & 255) << 24 | (red & 255) << 16 | (green & 255) << 8 | (blue & 255));
 
@@ -44,18 +38,13 @@ namespace Android.Graphics
             throw new Java.Lang.IllegalArgumentException("Unknown color");
         }
 
-        public static Color Black => new Color(unchecked((int)0xFF000000));
-        public static Color White => new Color(-1);
         public static Color Gray => new Color(unchecked((int)0xFF888888));
         public static Color Red => new Color(unchecked((int)0xFFFF0000));
-        public static Color Transparent => new Color(0);
 
         public static implicit operator int(Color c) => c.argb;
         public bool Equals(Color other) => argb == other.argb;
         public override bool Equals(object obj) => obj is Color c && c.argb == argb;
         public override int GetHashCode() => argb;
-        public static bool operator ==(Color a, Color b) => a.argb == b.argb;
-        public static bool operator !=(Color a, Color b) => a.argb != b.argb;
         public override string ToString() => "#" + unchecked((uint)argb).ToString("X8");
     }
 
@@ -121,7 +110,6 @@ namespace Android.Graphics
             CompressFormat(SKEncodedImageFormat sk) { Sk = sk; }
             public static CompressFormat Jpeg { get; } = new CompressFormat(SKEncodedImageFormat.Jpeg);
             public static CompressFormat Png { get; } = new CompressFormat(SKEncodedImageFormat.Png);
-            public static CompressFormat Webp { get; } = new CompressFormat(SKEncodedImageFormat.Webp);
         }
 
         public sealed class Config : Java.Lang.Object
@@ -132,7 +120,6 @@ namespace Android.Graphics
             internal SKImageInfo Info(int width, int height) => new SKImageInfo(width, height, type, alpha);
             public static Config Argb8888 { get; } = new Config(SKColorType.Rgba8888, SKAlphaType.Premul);
             public static Config Rgb565 { get; } = new Config(SKColorType.Rgb565, SKAlphaType.Opaque);
-            public static Config Alpha8 { get; } = new Config(SKColorType.Alpha8, SKAlphaType.Premul);
         }
     }
 
@@ -232,7 +219,6 @@ namespace Android.Graphics
         public sealed class Direction : Java.Lang.Object
         {
             Direction() { }
-            public static Direction Cw { get; } = new Direction();
             public static Direction Ccw { get; } = new Direction();
         }
     }
@@ -240,22 +226,19 @@ namespace Android.Graphics
     public class Rect : Java.Lang.Object
     {
         public int Left, Top, Right, Bottom;
-        public Rect() { }
         public Rect(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         internal SKRect Sk => new SKRect(Left, Top, Right, Bottom);
     }
 
     public class Typeface : Java.Lang.Object
     {
-        internal readonly string Name;
-        Typeface(string name) { Name = name; }
+        Typeface() { }
 
-        public static Typeface Default { get; } = new Typeface("default");
-        public static Typeface SansSerif { get; } = new Typeface("sans-serif");
+        public static Typeface SansSerif { get; } = new Typeface();
 
         // As on Android, a font that is not in the assets fails.
         public static Typeface CreateFromAsset(AssetManager mgr, string path) =>
-            AssetManager.Find(path) != null ? new Typeface(path) : throw new Java.Lang.RuntimeException("Font asset not found " + path);
+            AssetManager.Find(path) != null ? new Typeface() : throw new Java.Lang.RuntimeException("Font asset not found " + path);
     }
 }
 
@@ -265,9 +248,8 @@ namespace Android.Graphics.Drawables
 
     public abstract class Drawable : Java.Lang.Object
     {
-        // The drawable resource it was loaded from (0 when made in code).
-        internal int ResourceId;
-        internal static Drawable FromResource(int id) => new ResourceDrawable { ResourceId = id };
+        // A drawable resource of the app (it is not drawn here).
+        internal static Drawable FromResource(int id) => new ResourceDrawable();
         sealed class ResourceDrawable : Drawable { }
     }
 
@@ -280,16 +262,11 @@ namespace Android.Graphics.Drawables
 
     public class GradientDrawable : Drawable
     {
-        internal int Color, StrokeWidth;
-        internal Color StrokeColor;
-        internal float[] CornerRadii;
-        internal ShapeType Shape;
-
         public GradientDrawable() { }
-        public void SetColor(int argb) => Color = argb;
-        public void SetCornerRadii(float[] radii) => CornerRadii = radii;
-        public void SetShape(ShapeType shape) => Shape = shape;
-        public void SetStroke(int width, Color color) { StrokeWidth = width; StrokeColor = color; }
+        public void SetColor(int argb) { }
+        public void SetCornerRadii(float[] radii) { }
+        public void SetShape(ShapeType shape) { }
+        public void SetStroke(int width, Color color) { }
     }
 }
 

@@ -15,9 +15,7 @@ namespace Android
         public sealed class Permission : Java.Lang.Object
         {
             public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
-            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string Camera = "android.permission.CAMERA";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
         }
     }
@@ -29,6 +27,8 @@ namespace Android
         {
             public const int Content = 0x01020002;
             public const int Text1 = 0x01020014;
+            // The ids by their name in layouts (@android:id/text1) and device commands.
+            internal static readonly Dictionary<string, int> ByName = new Dictionary<string, int> { ["content"] = Content, ["text1"] = Text1 };
         }
 
         public sealed class Layout
@@ -57,7 +57,6 @@ namespace Android.Util
 
     public class AndroidException : Java.Lang.Exception
     {
-        public AndroidException() { }
         public AndroidException(string name) : base(name) { }
     }
 
@@ -67,11 +66,7 @@ namespace Android.Util
         public DisplayMetrics() { }
         public float Density { get; set; } = 3f;
         public float ScaledDensity { get; set; } = 3f;
-        public int DensityDpi { get; set; } = 480;
-        public int WidthPixels { get; set; } = 1080;
-        public int HeightPixels { get; set; } = 1920;
         public float Xdpi { get; set; } = 480f;
-        public float Ydpi { get; set; } = 480f;
     }
 
     public class TypedValue : Java.Lang.Object
@@ -141,15 +136,9 @@ namespace Android.Text
     }
 
     // The text of an EditText as its watchers see it.
-    internal sealed class Editable : Java.Lang.Object, IEditable
+    internal sealed class Editable : Java.Lang.String, IEditable
     {
-        readonly string text;
-        internal Editable(string text) { this.text = text ?? ""; }
-        public int Length() => text.Length;
-        public char CharAt(int index) => text[index];
-        public IEnumerator<char> GetEnumerator() => text.GetEnumerator();
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
-        public override string ToString() => text;
+        internal Editable(string text) : base(text) { }
     }
 }
 
@@ -288,12 +277,11 @@ namespace Android.Locations
     public class LocationManager : Java.Lang.Object
     {
         internal static readonly LocationManager Instance = new LocationManager();
-        internal readonly List<ILocationListener> Listeners = new List<ILocationListener>();
         LocationManager() { }
 
         public string GetBestProvider(Criteria criteria, bool enabledOnly) => "network";
-        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { lock (Listeners) Listeners.Add(listener); }
-        public void RemoveUpdates(ILocationListener listener) { lock (Listeners) Listeners.Remove(listener); }
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { }
+        public void RemoveUpdates(ILocationListener listener) { }
     }
 }
 

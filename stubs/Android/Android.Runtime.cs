@@ -15,7 +15,6 @@ namespace Android.Runtime
     public sealed class PreserveAttribute : Attribute
     {
         public bool AllMembers;
-        public bool Conditional;
         public PreserveAttribute() { }
     }
 }

@@ -44,17 +44,11 @@ namespace Android.Views
 
     public class Window : Java.Lang.Object
     {
-        internal WindowManagerFlags Flags;
-        internal readonly HashSet<WindowFeatures> Features = new HashSet<WindowFeatures>();
-        internal Drawable BackgroundDrawable;
-        internal Color? TitleColor;
-
-        internal Window(Context context) { Context = context; }
-        public Context Context { get; }
-        public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-        public bool RequestFeature(WindowFeatures featureId) { Features.Add(featureId); return true; }
-        public void SetBackgroundDrawable(Drawable drawable) => BackgroundDrawable = drawable;
-        public void SetTitleColor(Color textColor) => TitleColor = textColor;
+        internal Window() { }
+        public void AddFlags(WindowManagerFlags flags) { }
+        public bool RequestFeature(WindowFeatures featureId) => true;
+        public void SetBackgroundDrawable(Drawable drawable) { }
+        public void SetTitleColor(Color textColor) { }
     }
 
     public class View : Java.Lang.Object
@@ -62,7 +56,6 @@ namespace Android.Views
         public const int NoId = -1;
         static readonly IBinder windowToken = new Token();
         internal ViewGroup ParentView;
-        internal Color? BackgroundColor;
 
         public View(Context context) { Context = context; }
         public View(Context context, IAttributeSet attrs) : this(context) { }
@@ -118,7 +111,7 @@ namespace Android.Views
         public void DestroyDrawingCache() { }
         // Views are not rendered here: the cache is a blank bitmap the size of the screen.
         public Bitmap GetDrawingCache(bool autoScale) => Bitmap.CreateBitmap(1080, 1920, Bitmap.Config.Argb8888);
-        public void SetBackgroundColor(Color color) { BackgroundColor = color; Background = null; }
+        public void SetBackgroundColor(Color color) => Background = null;
         public void SetBackgroundDrawable(Drawable background) => Background = background;
         public void SetBackgroundResource(int resid) => Background = Drawable.FromResource(resid);
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
@@ -161,8 +154,6 @@ namespace Android.Views
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         internal IReadOnlyList<View> Children => children;
-        public int ChildCount => children.Count;
-        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 
         public void AddView(View child) => AddView(child, -1);
         public void AddView(View child, LayoutParams @params) { child.LayoutParameters = @params; AddView(child, -1); }
@@ -192,7 +183,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public int Width { get; set; }
@@ -202,11 +192,6 @@ namespace Android.Views
         public class MarginLayoutParams : LayoutParams
         {
             public MarginLayoutParams(int width, int height) : base(width, height) { }
-            public int LeftMargin { get; set; }
-            public int TopMargin { get; set; }
-            public int RightMargin { get; set; }
-            public int BottomMargin { get; set; }
-            public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
     }
 
@@ -323,7 +308,7 @@ namespace Android.Views
             int slash = v.IndexOf('/');
             string n = slash < 0 ? v : v.Substring(slash + 1);
             if (v.StartsWith("@android:id/"))
-                return n == "text1" ? Android.Resource.Id.Text1 : n == "content" ? Android.Resource.Id.Content : View.NoId;
+                return Android.Resource.Id.ByName.TryGetValue(n, out int android) ? android : View.NoId;
             int id = ResourceTable.GetId("id", n);
             return id != 0 ? id : View.NoId;
         }

@@ -16,14 +16,14 @@ namespace Android.Webkit
 
     public class WebView : AbsoluteLayout
     {
-        // The last page asked for: a URL, or data with its MIME type.
-        internal string LoadedUrl, LoadedData, LoadedMimeType;
+        // The last page asked for: a URL, or data.
+        internal string LoadedUrl, LoadedData;
 
         public WebView(Context context) : base(context) { }
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public WebSettings Settings { get; } = new WebSettings.Impl();
-        public void LoadUrl(string url) { LoadedUrl = url; LoadedData = null; LoadedMimeType = null; }
-        public void LoadData(string data, string mimeType, string encoding) { LoadedUrl = null; LoadedData = data; LoadedMimeType = mimeType; }
+        public void LoadUrl(string url) { LoadedUrl = url; LoadedData = null; }
+        public void LoadData(string data, string mimeType, string encoding) { LoadedUrl = null; LoadedData = data; }
     }
 }

@@ -23,18 +23,15 @@ namespace Android.Widget
         // Toasts shown, in order (the device prints and clears them).
         internal static readonly List<Toast> Shown = new List<Toast>();
         internal readonly string Text;
-        internal readonly ToastLength Duration;
-        Toast(string text, ToastLength duration) { Text = text; Duration = duration; }
+        Toast(string text) { Text = text; }
 
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
         public void Show() { lock (Shown) Shown.Add(this); }
     }
 
     public class TextView : View
     {
         string text = "";
-        internal Color? TextColor;
-        internal float TextSize;
 
         public TextView(Context context) : base(context) { }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -54,8 +51,8 @@ namespace Android.Widget
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
         public void SetHeight(int pixels) { }
-        public void SetTextColor(Color color) => TextColor = color;
-        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = TypedValue.ApplyDimension(unit, size, Resources.Instance.DisplayMetrics);
+        public void SetTextColor(Color color) { }
+        public void SetTextSize(ComplexUnitType unit, float size) { }
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
 
         // The keyboard's action key (Search, Done...) on this field; false when nobody handled it.
@@ -130,37 +127,28 @@ namespace Android.Widget
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    public class RadioButton : CompoundButton
-    {
-        public RadioButton(Context context) : base(context) { }
-        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
     public class ImageView : View
     {
         internal Bitmap ImageBitmap;
-        internal Drawable ImageDrawable;
         internal int ImageResource;
         internal Android.Net.Uri ImageUri;
-        internal ScaleType ImageScaleType;
 
         public ImageView(Context context) : base(context) { }
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         // Each setter replaces whatever image was set before.
         public void SetImageBitmap(Bitmap bm) { Clear(); ImageBitmap = bm; }
-        public void SetImageDrawable(Drawable drawable) { Clear(); ImageDrawable = drawable; ImageBitmap = (drawable as BitmapDrawable)?.Bitmap; }
+        public void SetImageDrawable(Drawable drawable) { Clear(); ImageBitmap = (drawable as BitmapDrawable)?.Bitmap; }
         public void SetImageResource(int resId) { Clear(); ImageResource = resId; }
         public void SetImageURI(Android.Net.Uri uri) { Clear(); ImageUri = uri; }
-        public void SetScaleType(ScaleType scaleType) => ImageScaleType = scaleType;
-        void Clear() { ImageBitmap = null; ImageDrawable = null; ImageResource = 0; ImageUri = null; }
+        public void SetScaleType(ScaleType scaleType) { }
+        void Clear() { ImageBitmap = null; ImageResource = 0; ImageUri = null; }
 
         public sealed class ScaleType : Java.Lang.Object
         {
             readonly string name;
             ScaleType(string name) { this.name = name; }
             public static ScaleType Center { get; } = new ScaleType("CENTER");
-            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
             public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
             public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
             public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
@@ -172,12 +160,6 @@ namespace Android.Widget
     {
         public ImageButton(Context context) : base(context) { }
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class ProgressBar : View
-    {
-        public ProgressBar(Context context) : base(context) { }
-        public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class LinearLayout : ViewGroup
@@ -196,30 +178,12 @@ namespace Android.Widget
     {
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
-
-        public new class LayoutParams : MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height) { }
-        }
     }
 
     public class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
-
-        public new class LayoutParams : MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height) { }
-        }
-    }
-
-    public class ScrollView : FrameLayout
-    {
-        public ScrollView(Context context) : base(context) { }
-        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class HorizontalScrollView : FrameLayout

@@ -1,7 +1,6 @@
 // Stand-in for AndroidX.AppCompat (Xamarin.AndroidX.AppCompat): AppCompatActivity, AppCompatDialog and the
 // AppCompat AlertDialog with its Builder (shown by the device like the framework dialogs).
 using System;
-using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.Views;
@@ -17,7 +16,6 @@ namespace AndroidX.AppCompat.App
     public class AppCompatDialog : Dialog
     {
         public AppCompatDialog(Context context) : base(context) { }
-        public AppCompatDialog(Context context, int theme) : base(context) { }
     }
 
     public class AlertDialog : AppCompatDialog
@@ -29,33 +27,15 @@ namespace AndroidX.AppCompat.App
 
         public class Builder : Java.Lang.Object
         {
-            readonly Context context;
-            string title, message;
-            View view;
-            bool cancelable = true;
-            readonly List<DialogButton> buttons = new List<DialogButton>();
+            readonly AlertParams p;
 
-            public Builder(Context context) { this.context = context; }
+            public Builder(Context context) { p = new AlertParams(context); }
 
-            public Context Context => context;
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { p.SetButton(text, DialogButton.Positive, handler); return this; }
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { p.SetButton(text, DialogButton.Negative, handler); return this; }
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { p.SetButton(text, DialogButton.Neutral, handler); return this; }
 
-            public Builder SetTitle(string title) { this.title = title; return this; }
-            public Builder SetMessage(string message) { this.message = message; return this; }
-            public Builder SetIcon(int iconId) => this;
-            public Builder SetView(View view) { this.view = view; return this; }
-            public Builder SetCancelable(bool cancelable) { this.cancelable = cancelable; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { DialogButton.Set(buttons, text, DialogButton.Positive, handler); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { DialogButton.Set(buttons, text, DialogButton.Negative, handler); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { DialogButton.Set(buttons, text, DialogButton.Neutral, handler); return this; }
-
-            public AlertDialog Create()
-            {
-                var d = new AlertDialog(context) { TitleText = title, MessageText = message, ContentView = view, Cancelable = cancelable };
-                d.Buttons.AddRange(buttons);
-                return d;
-            }
-
-            public AlertDialog Show() { var d = Create(); d.Show(); return d; }
+            public AlertDialog Create() => p.Create(new AlertDialog(p.Context));
         }
     }
 }

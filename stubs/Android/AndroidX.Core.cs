@@ -23,41 +23,31 @@ namespace AndroidX.Core.App
     {
         public const int DefaultAll = -1;
         public const int DefaultSound = 1;
-        public const int DefaultVibrate = 2;
         public const int DefaultLights = 4;
 
         public class Builder : Java.Lang.Object
         {
-            internal Context Context { get; }
-            internal string ChannelId { get; }
             internal string ContentTitle { get; private set; }
             internal string ContentText { get; private set; }
             internal PendingIntent ContentIntent { get; private set; }
             internal bool AutoCancel { get; private set; }
-            internal int Defaults { get; private set; }
-            internal int SmallIcon { get; private set; }
-            internal Bitmap LargeIcon { get; private set; }
-            internal int Number { get; private set; }
 
-            public Builder(Context context, string channelId) { Context = context; ChannelId = channelId; }
+            public Builder(Context context, string channelId) { }
 
             public Builder SetAutoCancel(bool autoCancel) { AutoCancel = autoCancel; return this; }
             public Builder SetContentIntent(PendingIntent intent) { ContentIntent = intent; return this; }
             public Builder SetContentText(string text) { ContentText = text; return this; }
             public Builder SetContentTitle(string title) { ContentTitle = title; return this; }
-            public Builder SetDefaults(int defaults) { Defaults = defaults; return this; }
-            public Builder SetLargeIcon(Bitmap icon) { LargeIcon = icon; return this; }
-            public Builder SetNumber(int number) { Number = number; return this; }
-            public Builder SetSmallIcon(int icon) { SmallIcon = icon; return this; }
+            public Builder SetDefaults(int defaults) => this;
+            public Builder SetLargeIcon(Bitmap icon) => this;
+            public Builder SetNumber(int number) => this;
+            public Builder SetSmallIcon(int icon) => this;
 
             public Notification Build()
             {
                 var n = new Notification
                 {
                     ContentIntent = ContentIntent,
-                    Number = Number,
-                    Icon = SmallIcon,
-                    LargeIcon = LargeIcon,
                     Flags = AutoCancel ? NotificationFlags.AutoCancel : 0,
                 };
                 n.Extras.PutString(Notification.ExtraTitle, ContentTitle);

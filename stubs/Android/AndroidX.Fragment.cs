@@ -28,15 +28,11 @@ namespace AndroidX.Fragment.App
         public Fragment TargetFragment { get; private set; }
         public int TargetRequestCode { get; private set; }
         public FragmentManager FragmentManager { get; internal set; }
-        public FragmentManager ParentFragmentManager => FragmentManager;
-        public Fragment ParentFragment => FragmentManager?.Host;
         public FragmentManager ChildFragmentManager => childFragmentManager ??= new FragmentManager(null, this);
         public int Id { get; internal set; }
         public string Tag { get; internal set; }
         public bool IsAdded { get; internal set; }
         public bool IsResumed { get; internal set; }
-        public bool IsRemoving { get; internal set; }
-        public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
         public Resources Resources => Activity.Resources;
 
         public virtual void OnAttach(Context context) { }
@@ -132,16 +128,11 @@ namespace AndroidX.Fragment.App
 
     public class DialogFragment : Fragment
     {
-        public const int StyleNormal = 0;
-        public const int StyleNoTitle = 1;
-
         public DialogFragment() { }
 
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
         public bool ShowsDialog { get; set; } = true;
-
-        public void SetStyle(int style, int theme) { }
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 
@@ -257,9 +248,6 @@ namespace AndroidX.Fragment.App
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
-        public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id);
-        public Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.Tag == tag);
-
         public void PopBackStack() => PopBackStackImmediate();
 
         public bool PopBackStackImmediate()
@@ -284,8 +272,6 @@ namespace AndroidX.Fragment.App
             }
             return true;
         }
-
-        public bool ExecutePendingTransactions() => false;
 
         public override string ToString()
         {
@@ -337,7 +323,6 @@ namespace AndroidX.Fragment.App
             fragment.Activity = HostActivity;
             fragment.Id = containerViewId;
             if (tag != null) fragment.Tag = tag;
-            fragment.IsRemoving = false;
             added.Add(fragment);
             fragment.IsAdded = true;
             fragment.PerformCreate();
@@ -348,7 +333,6 @@ namespace AndroidX.Fragment.App
         internal void RemoveFragment(Fragment fragment, bool keepInstance)
         {
             if (!added.Remove(fragment)) return;
-            fragment.IsRemoving = true;
             fragment.PerformDestroyView();
             fragment.IsAdded = false;
             if (!keepInstance) fragment.PerformDestroy();
@@ -387,7 +371,6 @@ namespace AndroidX.Fragment.App
         readonly FragmentManager manager;
         internal readonly List<Op> ops = new List<Op>();
         internal bool addToBackStack;
-        internal string name;
         bool committed;
 
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
@@ -398,17 +381,13 @@ namespace AndroidX.Fragment.App
             return this;
         }
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) => AddOp(OpKind.Add, containerViewId, fragment, null);
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => AddOp(OpKind.Add, containerViewId, fragment, tag);
         public FragmentTransaction Add(Fragment fragment, string tag) => AddOp(OpKind.Add, 0, fragment, tag);
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) => AddOp(OpKind.Replace, containerViewId, fragment, null);
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => AddOp(OpKind.Replace, containerViewId, fragment, tag);
         public FragmentTransaction Remove(Fragment fragment) => AddOp(OpKind.Remove, 0, fragment, null);
 
         public FragmentTransaction AddToBackStack(string name)
         {
             addToBackStack = true;
-            this.name = name;
             return this;
         }
 
@@ -418,7 +397,5 @@ namespace AndroidX.Fragment.App
             committed = true;
             return manager.Execute(this);
         }
-
-        public int CommitAllowingStateLoss() => Commit();
     }
 }

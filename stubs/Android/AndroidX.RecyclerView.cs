@@ -19,18 +19,13 @@ namespace AndroidX.RecyclerView.Widget
     public class RecyclerView : ViewGroup
     {
         public const int NoPosition = -1;
-        public const int Horizontal = 0;
-        public const int Vertical = 1;
 
         Adapter adapter;
         LayoutManager layoutManager;
         internal readonly List<ViewHolder> holders = new List<ViewHolder>();
-        readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
 
         public RecyclerView(Context context) : base(context) { }
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public Adapter GetAdapter() => adapter;
 
         public void SetAdapter(Adapter adapter)
         {
@@ -52,11 +47,7 @@ namespace AndroidX.RecyclerView.Widget
             Relayout();
         }
 
-        public void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
-
-        public void ScrollToPosition(int position) => layoutManager?.ScrollToPosition(position);
-
-        internal int ItemCountOrZero => adapter?.ItemCount ?? 0;
+        public void AddItemDecoration(ItemDecoration decor) { }
 
         // Brings the rows in line with the adapter: holders are reused (rebound) where the view type matches.
         internal void Relayout()
@@ -83,7 +74,6 @@ namespace AndroidX.RecyclerView.Widget
         {
             var holder = adapter.OnCreateViewHolder(this, viewType);
             holder.ItemViewType = viewType;
-            holder.owner = this;
             return holder;
         }
 
@@ -103,13 +93,6 @@ namespace AndroidX.RecyclerView.Widget
         void Renumber()
         {
             for (int i = 0; i < holders.Count; i++) holders[i].position = i;
-        }
-
-        internal void ItemChanged(int position)
-        {
-            if (position < 0 || position >= holders.Count) { Relayout(); return; }
-            if (holders[position].ItemViewType != adapter.GetItemViewType(position)) { Relayout(); return; }
-            BindHolder(holders[position], position);
         }
 
         internal void ItemInserted(int position)
@@ -155,8 +138,6 @@ namespace AndroidX.RecyclerView.Widget
             public virtual long GetItemId(int position) => -1;
 
             public void NotifyDataSetChanged() { foreach (var r in recyclerViews.ToArray()) r.Relayout(); }
-            public void NotifyItemChanged(int position) { foreach (var r in recyclerViews.ToArray()) r.ItemChanged(position); }
-            public void NotifyItemRangeChanged(int positionStart, int itemCount) { for (int i = 0; i < itemCount; i++) NotifyItemChanged(positionStart + i); }
             public void NotifyItemInserted(int position) { foreach (var r in recyclerViews.ToArray()) r.ItemInserted(position); }
             public void NotifyItemRemoved(int position) { foreach (var r in recyclerViews.ToArray()) r.ItemRemoved(position); }
             public void NotifyItemMoved(int fromPosition, int toPosition) { foreach (var r in recyclerViews.ToArray()) r.ItemMoved(fromPosition, toPosition); }
@@ -165,7 +146,6 @@ namespace AndroidX.RecyclerView.Widget
         public abstract class ViewHolder : Java.Lang.Object
         {
             internal int position = NoPosition;
-            internal RecyclerView owner;
 
             protected ViewHolder(View itemView)
             {
@@ -183,11 +163,11 @@ namespace AndroidX.RecyclerView.Widget
         public abstract class LayoutManager : Java.Lang.Object
         {
             internal RecyclerView recyclerView;
-            internal int scrollPosition;
 
             protected LayoutManager() { }
 
-            public virtual void ScrollToPosition(int position) { scrollPosition = position; }
+            // All rows are laid out (see LinearLayoutManager), so there is nothing to scroll to.
+            public virtual void ScrollToPosition(int position) { }
         }
 
         public abstract class ItemDecoration : Java.Lang.Object
@@ -203,14 +183,9 @@ namespace AndroidX.RecyclerView.Widget
 
         public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
 
-        public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
-        {
-            Orientation = orientation;
-            ReverseLayout = reverseLayout;
-        }
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; }
 
         public int Orientation { get; set; }
-        public bool ReverseLayout { get; set; }
 
         // All rows are laid out, so all are visible.
         public int FindFirstVisibleItemPosition() => (recyclerView?.holders.Count ?? 0) > 0 ? 0 : RecyclerView.NoPosition;
@@ -219,37 +194,13 @@ namespace AndroidX.RecyclerView.Widget
 
     public class DividerItemDecoration : RecyclerView.ItemDecoration
     {
-        public const int Horizontal = 0;
-        public const int Vertical = 1;
-
-        public DividerItemDecoration(Context context, int orientation) { Orientation = orientation; }
-
-        public int Orientation { get; set; }
+        public DividerItemDecoration(Context context, int orientation) { }
     }
 
     public class ItemTouchHelper : RecyclerView.ItemDecoration
     {
         public const int Up = 1;
         public const int Down = 2;
-        public const int Left = 4;
-        public const int Right = 8;
-        public const int Start = 16;
-        public const int End = 32;
-
-        readonly Callback callback;
-        RecyclerView recyclerView;
-
-        public ItemTouchHelper(Callback callback) { this.callback = callback; }
-
-        public void AttachToRecyclerView(RecyclerView recyclerView) { this.recyclerView = recyclerView; }
-
-        public void StartDrag(RecyclerView.ViewHolder viewHolder) { }
-
-        // A drag of one row onto another, as the device may perform it.
-        internal bool Move(RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target)
-        {
-            return recyclerView != null && callback.OnMove(recyclerView, viewHolder, target);
-        }
 
         public abstract class Callback : Java.Lang.Object
         {
@@ -258,15 +209,9 @@ namespace AndroidX.RecyclerView.Widget
             public abstract int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder);
             public abstract bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target);
             public abstract void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction);
-            public virtual bool IsLongPressDragEnabled => true;
-            public virtual bool IsItemViewSwipeEnabled => true;
 
-            public static int MakeMovementFlags(int dragFlags, int swipeFlags)
-            {
-                return MakeFlag(0, swipeFlags | dragFlags) | MakeFlag(1, swipeFlags) | MakeFlag(2, dragFlags);
-            }
-
-            public static int MakeFlag(int actionState, int directions) => directions << (actionState * 8);
+            // The directions of the idle (0), swipe (1) and drag (2) states, a byte each, as makeFlag puts them.
+            public static int MakeMovementFlags(int dragFlags, int swipeFlags) => (swipeFlags | dragFlags) | swipeFlags << 8 | dragFlags << 16;
         }
     }
 }

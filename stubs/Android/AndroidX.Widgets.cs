@@ -37,9 +37,6 @@ namespace AndroidX.ViewPager.Widget
 {
     public abstract class PagerAdapter : Java.Lang.Object
     {
-        public const int PositionUnchanged = -1;
-        public const int PositionNone = -2;
-
         internal readonly List<ViewPager> pagers = new List<ViewPager>();
 
         protected PagerAdapter() { }
@@ -56,8 +53,6 @@ namespace AndroidX.ViewPager.Widget
         {
             throw new NotSupportedException("Required method destroyItem was not overridden");
         }
-
-        public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
 
         public void NotifyDataSetChanged()
         {
@@ -157,8 +152,6 @@ namespace AndroidX.CardView.Widget
         public CardView(Context context) : base(context) { }
         public CardView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        internal Color CardBackgroundColor { get; private set; }
-
-        public void SetCardBackgroundColor(Color color) => CardBackgroundColor = color;
+        public void SetCardBackgroundColor(Color color) { }
     }
 }

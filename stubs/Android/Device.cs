@@ -16,6 +16,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.OS;
+using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
@@ -71,7 +72,6 @@ namespace Android.StandIn
         readonly List<Record> stack = new List<Record>();
         readonly Queue<Transition> transitions = new Queue<Transition>();
         readonly List<string> events = new List<string>();
-        readonly List<Exception> crashes = new List<Exception>();
         readonly HashSet<Notification> seenNotifications = new HashSet<Notification>();
         readonly ConditionalWeakTable<AdapterView, Rows> rows = new ConditionalWeakTable<AdapterView, Rows>();
         readonly List<Service> services = new List<Service>();
@@ -92,13 +92,10 @@ namespace Android.StandIn
         // The activity on top of the stack (null when the app is closed).
         public Activity TopActivity => Top?.Activity;
 
-        // Exceptions that escaped the app's code (each is also printed as CRASH).
-        public IReadOnlyList<Exception> Crashes => crashes;
-
-        // Set by the quit command.
-        public bool HasQuit => quit;
-
         Record Top => stack.Count > 0 ? stack[stack.Count - 1] : null;
+
+        // Nothing of the app is on screen: it is closed, in the background, or the camera or gallery covers it.
+        bool OffScreen => Top == null || background || pick != null;
 
         // Starts the app as Android does and runs until idle. What came meanwhile (toasts, crashes...) is printed with
         // the next command's output; RunConsole begins by printing it with the screen.
@@ -206,11 +203,8 @@ namespace Android.StandIn
             lock (Dialog.Open) Dialog.Open.Clear();
             lock (Toast.Shown) Toast.Shown.Clear();
             lock (NotificationManager.Posted) NotificationManager.Posted.Clear();
-            lock (NotificationManager.Channels) NotificationManager.Channels.Clear();
             lock (AlarmManager.Alarms) AlarmManager.Alarms.Clear();
             lock (PackageManager.Installed) PackageManager.Installed.Clear();
-            lock (Context.StartedIntents) Context.StartedIntents.Clear();
-            lock (Android.Locations.LocationManager.Instance.Listeners) Android.Locations.LocationManager.Instance.Listeners.Clear();
             BaseTransientBottomBar.Showing.Clear();
             InputMethodManager.Instance.KeyboardShown = false;
             ClipboardManager.Instance.PrimaryClip = null;
@@ -227,7 +221,7 @@ namespace Android.StandIn
 
         static string NewToken()
         {
-            string Part(int bytes) => Convert.ToBase64String(RandomNumberGenerator.GetBytes(bytes)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            string Part(int bytes) => Base64.EncodeToString(RandomNumberGenerator.GetBytes(bytes), Base64Flags.UrlSafe | Base64Flags.NoPadding | Base64Flags.NoWrap);
             return Part(16) + ":APA91b" + Part(100);
         }
 
@@ -242,7 +236,6 @@ namespace Android.StandIn
         void Crash(Exception e)
         {
             while ((e is TargetInvocationException || e is AggregateException) && e.InnerException != null) e = e.InnerException;
-            lock (crashes) crashes.Add(e);
             var text = new StringBuilder("CRASH: " + e.GetType().FullName + ": " + e.Message);
             foreach (var frame in (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(3))
                 text.Append("\n  " + frame);
@@ -495,7 +488,7 @@ namespace Android.StandIn
                     }
                 });
             }
-            if (!background && pick == null && Top != null) Resume(Top);
+            if (!OffScreen) Resume(Top);
         }
 
         void DoLaunch(Transition t)
@@ -617,13 +610,13 @@ namespace Android.StandIn
         // The dialogs shown over the top activity, oldest first.
         List<Dialog> OpenDialogs()
         {
-            if (background || pick != null || Top == null) return new List<Dialog>();
+            if (OffScreen) return new List<Dialog>();
             lock (Dialog.Open) return Dialog.Open.Where(d => d.IsShowing && Owned(d)).ToList();
         }
 
         IEnumerable<View> WindowRoots()
         {
-            if (background || pick != null || Top == null) yield break;
+            if (OffScreen) yield break;
             foreach (var v in Top.Activity.ContentParent.Children.ToList()) yield return v;
             foreach (var d in OpenDialogs()) if (d.ContentView != null) yield return d.ContentView;
         }
@@ -667,14 +660,13 @@ namespace Android.StandIn
                 var d = dialogs[dialogs.Count - 1];
                 return (d, d.ContentView != null ? new List<View> { d.ContentView } : new List<View>());
             }
-            if (background || pick != null || Top == null) return (null, new List<View>());
+            if (OffScreen) return (null, new List<View>());
             return (null, Top.Activity.ContentParent.Children.ToList());
         }
 
         static int IdOf(string name)
         {
-            if (name == "text1") return Android.Resource.Id.Text1;
-            if (name == "content") return Android.Resource.Id.Content;
+            if (Android.Resource.Id.ByName.TryGetValue(name, out int android)) return android;
             int id = DeviceIds.Find(name);
             return id != 0 ? id : ResourceTable.GetId("id", name);
         }
@@ -682,8 +674,8 @@ namespace Android.StandIn
         static string IdName(int id)
         {
             if (id == View.NoId || id == 0) return null;
-            if (id == Android.Resource.Id.Text1) return "text1";
-            if (id == Android.Resource.Id.Content) return "content";
+            string android = Android.Resource.Id.ByName.FirstOrDefault(p => p.Value == id).Key;
+            if (android != null) return android;
             var e = ResourceTable.Lookup(id);
             if (e != null && e.Value.Type == "id") return e.Value.Name;
             return DeviceIds.Name(id) ?? "0x" + id.ToString("x");
@@ -701,9 +693,7 @@ namespace Android.StandIn
             List<View> matches;
             if (spec.Length >= 2 && spec[0] == '"' && spec[spec.Length - 1] == '"')
             {
-                string text = spec.Substring(1, spec.Length - 2);
-                matches = views.Where(v => v is TextView tv && tv.Text == text).ToList();
-                if (matches.Count == 0) matches = views.Where(v => v is TextView tv && string.Equals(tv.Text?.Trim(), text.Trim(), StringComparison.OrdinalIgnoreCase)).ToList();
+                matches = WithText(views, v => (v as TextView)?.Text, spec.Substring(1, spec.Length - 2));
             }
             else
             {
@@ -715,6 +705,13 @@ namespace Android.StandIn
             error = (matches.Count == 0 ? "no " + spec + " on screen" : "only " + matches.Count + " of " + spec + " on screen")
                 + (window.Dialog != null ? " (a dialog is open: " + window.Dialog.GetType().Name + ")" : "");
             return null;
+        }
+
+        // The items with exactly that text, else those with it ignoring case and surrounding spaces.
+        static List<T> WithText<T>(List<T> items, Func<T, string> textOf, string text)
+        {
+            var exact = items.Where(i => textOf(i) == text).ToList();
+            return exact.Count > 0 ? exact : items.Where(i => string.Equals(textOf(i)?.Trim(), text.Trim(), StringComparison.OrdinalIgnoreCase)).ToList();
         }
 
         // ---- commands ----
@@ -781,8 +778,7 @@ namespace Android.StandIn
                 string text = spec.Trim('"');
                 if (window.Dialog != null)
                 {
-                    var button = window.Dialog.Buttons.FirstOrDefault(b => b.Text == text)
-                        ?? window.Dialog.Buttons.FirstOrDefault(b => string.Equals(b.Text?.Trim(), text.Trim(), StringComparison.OrdinalIgnoreCase));
+                    var button = WithText(window.Dialog.Buttons, b => b.Text, text).FirstOrDefault();
                     if (button != null) { window.Dialog.ClickButton(button); return; }
                 }
                 else
@@ -815,14 +811,18 @@ namespace Android.StandIn
                 if (v.ParentView is AdapterView av && !(av is RecyclerView))
                 {
                     int row = RowIndex(av, v);
-                    if (row >= 0)
-                    {
-                        if (av is AbsSpinner) { av.SelectItem(row, v, false); return null; }
-                        return av.PerformItemClick(v, row) ? null : "nothing handles a tap on that row";
-                    }
+                    if (row >= 0) return ActivateRow(av, v, row) ? null : "nothing handles a tap on that row";
                 }
             }
             return "nothing handles a tap there";
+        }
+
+        // A row chosen by the user: a spinner selects it, a list or grid gets an item click (false when nobody listens).
+        static bool ActivateRow(AdapterView view, View row, int position)
+        {
+            if (!(view is AbsSpinner)) return view.PerformItemClick(row, position);
+            view.SelectItem(position, row, false);
+            return true;
         }
 
         // "type ID[#N] TEXT": ID then the rest of the line (quotes around TEXT are taken off).
@@ -895,8 +895,7 @@ namespace Android.StandIn
             int count = state?.Views.Count ?? 0;
             if (position < 0 || position >= count) { say("item: " + parts[0] + " has " + count + " rows"); return; }
             if (!av.Enabled) { say("item: " + parts[0] + " is disabled"); return; }
-            if (av is AbsSpinner) av.SelectItem(position, state.Views[position], false);
-            else if (!av.PerformItemClick(state.Views[position], position)) say("item: nothing handles an item click on " + parts[0]);
+            if (!ActivateRow(av, state.Views[position], position)) say("item: nothing handles an item click on " + parts[0]);
         }
 
         void Refresh(string rest, Action<string> say)
@@ -912,9 +911,8 @@ namespace Android.StandIn
 
         void Back(Action<string> say)
         {
-            if (Top == null) { say("back: the app is closed"); return; }
-            if (background) { say("back: the app is in the background"); return; }
-            if (pick != null) { Answer(Result.Canceled, null); return; }
+            if (Top != null && !background && pick != null) { Answer(Result.Canceled, null); return; }
+            if (!OnScreen(say, "back")) return;
             var dialogs = OpenDialogs();
             if (dialogs.Count > 0)
             {

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook Android SDK (Xamarin.Facebook.*): FacebookSdk, AccessToken, CallbackManager,
-// LoginManager, GraphRequest, LoginButton. There is no Facebook here: LogInWithReadPermissions records a pending
-// login for the device's sign-in screen, which answers the activity with request code LoginRequestCode (result Ok
+// LoginManager, GraphRequest, LoginButton. There is no Facebook here: LogInWithReadPermissions opens the device's
+// sign-in screen, which answers the activity with request code LoginRequestCode (result Ok
 // with extras "access_token", "user_id", "profile" (the Graph "me" JSON), or Canceled); the activity's
 // CallbackManager.OnActivityResult then calls the registered IFacebookCallback, as the real SDK does.
 // Graph requests answer from the signed-in user's profile.
@@ -19,34 +19,21 @@ namespace Xamarin.Facebook
 {
     public class FacebookSdk : Java.Lang.Object
     {
-        public static bool IsInitialized { get; private set; }
-        public static Context ApplicationContext { get; private set; }
-
-        public static void SdkInitialize(Context applicationContext)
-        {
-            ApplicationContext = applicationContext;
-            IsInitialized = true;
-        }
+        public static void SdkInitialize(Context applicationContext) { }
     }
 
     public class FacebookException : Java.Lang.RuntimeException
     {
-        public FacebookException() { }
         public FacebookException(string message) : base(message) { }
     }
 
     public class AccessToken : Java.Lang.Object
     {
-        public AccessToken(string accessToken, string userId)
-        {
-            Token = accessToken;
-            UserId = userId;
-        }
+        public AccessToken(string accessToken, string userId) { Token = accessToken; }
 
         public static AccessToken CurrentAccessToken { get; set; }
 
         public string Token { get; }
-        public string UserId { get; }
 
         // The signed-in user's Graph "me" object and the pages they manage ("/me/accounts" entries).
         internal JSONObject Profile { get; set; }
@@ -88,31 +75,20 @@ namespace Xamarin.Facebook
         HttpMethod(string name) { this.name = name; }
 
         public static HttpMethod Get { get; } = new HttpMethod("GET");
-        public static HttpMethod Post { get; } = new HttpMethod("POST");
-        public static HttpMethod Delete { get; } = new HttpMethod("DELETE");
 
         public override string ToString() => name;
     }
 
     public class GraphResponse : Java.Lang.Object
     {
-        internal GraphResponse(GraphRequest request, JSONObject json, FacebookException error)
-        {
-            Request = request;
-            JSONObject = json;
-            Error = error;
-        }
+        internal GraphResponse(JSONObject json) { JSONObject = json; }
 
-        public GraphRequest Request { get; }
         public JSONObject JSONObject { get; }
-        internal FacebookException Error { get; }
     }
 
     public class GraphRequestAsyncTask : Java.Lang.Object
     {
-        internal GraphRequestAsyncTask(GraphRequest request) { Request = request; }
-
-        internal GraphRequest Request { get; }
+        internal GraphRequestAsyncTask() { }
     }
 
     public class GraphRequest : Java.Lang.Object
@@ -124,13 +100,11 @@ namespace Xamarin.Facebook
         {
             AccessToken = accessToken;
             GraphPath = graphPath;
-            Parameters = parameters ?? new Bundle();
-            HttpMethod = httpMethod ?? HttpMethod.Get;
             this.callback = callback;
         }
 
         GraphRequest(AccessToken accessToken, IGraphJSONObjectCallback callback)
-            : this(accessToken, "me", null, HttpMethod.Get, null)
+            : this(accessToken, "me", null, null, null)
         {
             meCallback = callback;
         }
@@ -141,12 +115,12 @@ namespace Xamarin.Facebook
         public AccessToken AccessToken { get; set; }
         public string GraphPath { get; set; }
         public Bundle Parameters { get; set; }
-        public HttpMethod HttpMethod { get; set; }
 
-        // Runs later on the main loop (the device's SynchronizationContext), as the SDK's callback does.
+        // Runs later on the main loop (the device's SynchronizationContext), as the SDK's callback does. Without a
+        // signed-in profile the response has no JSON (the SDK's error response).
         public GraphRequestAsyncTask ExecuteAsync()
         {
-            var task = new GraphRequestAsyncTask(this);
+            var task = new GraphRequestAsyncTask();
             var context = SynchronizationContext.Current;
             if (context != null) context.Post(_ => Complete(), null);
             else Complete();
@@ -162,16 +136,11 @@ namespace Xamarin.Facebook
 
         GraphResponse Answer()
         {
-            if (AccessToken == null || AccessToken.Profile == null)
-                return new GraphResponse(this, null, new FacebookException("An active access token must be used to query information about the current user."));
+            if (AccessToken == null || AccessToken.Profile == null) return new GraphResponse(null);
             string path = (GraphPath ?? "").Trim('/');
-            if (path == "me") return new GraphResponse(this, AccessToken.Profile, null);
-            if (path == "me/accounts")
-            {
-                var json = new JSONObject("{\"data\":" + (AccessToken.Pages?.ToString() ?? "[]") + "}");
-                return new GraphResponse(this, json, null);
-            }
-            return new GraphResponse(this, new JSONObject(), null);
+            if (path == "me") return new GraphResponse(AccessToken.Profile);
+            if (path == "me/accounts") return new GraphResponse(new JSONObject("{\"data\":" + (AccessToken.Pages?.ToString() ?? "[]") + "}"));
+            return new GraphResponse(new JSONObject());
         }
 
         public interface ICallback : IJavaObject
@@ -196,14 +165,9 @@ namespace Xamarin.Facebook.Login
 {
     public class LoginResult : Java.Lang.Object
     {
-        public LoginResult(AccessToken accessToken, ICollection<string> recentlyGrantedPermissions)
-        {
-            AccessToken = accessToken;
-            RecentlyGrantedPermissions = recentlyGrantedPermissions ?? new List<string>();
-        }
+        public LoginResult(AccessToken accessToken, ICollection<string> recentlyGrantedPermissions) { AccessToken = accessToken; }
 
         public AccessToken AccessToken { get; }
-        public ICollection<string> RecentlyGrantedPermissions { get; }
     }
 
     public class LoginManager : Java.Lang.Object
@@ -218,10 +182,6 @@ namespace Xamarin.Facebook.Login
         // Set by the device: opens its sign-in screen for the activity's login.
         internal static Action<Android.App.Activity> LoginScreen;
 
-        // The login waiting for the device's sign-in screen (null when none).
-        internal Android.App.Activity PendingActivity { get; private set; }
-        internal ICollection<string> PendingPermissions { get; private set; }
-
         public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback)
         {
             var impl = callbackManager as CallbackManagerImpl
@@ -229,28 +189,13 @@ namespace Xamarin.Facebook.Login
             impl.Register(LoginRequestCode, (resultCode, data) => OnLoginResult(resultCode, data, callback));
         }
 
-        public void LogInWithReadPermissions(Android.App.Activity activity, ICollection<string> permissions)
-        {
-            PendingActivity = activity;
-            PendingPermissions = permissions;
-            LoginScreen?.Invoke(activity);
-        }
+        public void LogInWithReadPermissions(Android.App.Activity activity, ICollection<string> permissions) => LoginScreen?.Invoke(activity);
 
-        // A new device has no login in progress and nobody signed in.
-        internal void Reset()
-        {
-            PendingActivity = null;
-            PendingPermissions = null;
-            AccessToken.CurrentAccessToken = null;
-        }
-
-        public void LogOut() => AccessToken.CurrentAccessToken = null;
+        // A new device has nobody signed in.
+        internal void Reset() => AccessToken.CurrentAccessToken = null;
 
         bool OnLoginResult(int resultCode, Intent data, IFacebookCallback callback)
         {
-            var permissions = PendingPermissions;
-            PendingActivity = null;
-            PendingPermissions = null;
             if (callback == null) return true;
             if (resultCode == (int)Result.Ok && data != null && data.GetStringExtra("access_token") != null)
             {
@@ -260,7 +205,7 @@ namespace Xamarin.Facebook.Login
                 string pages = data.GetStringExtra("pages");
                 if (pages != null) token.Pages = new JSONArray(pages);
                 AccessToken.CurrentAccessToken = token;
-                callback.OnSuccess(new LoginResult(token, permissions));
+                callback.OnSuccess(new LoginResult(token, null));
             }
             else if (resultCode == (int)Result.Canceled)
                 callback.OnCancel();
@@ -279,8 +224,6 @@ namespace Xamarin.Facebook.Login.Widget
         public LoginButton(Context context) : base(context) { }
         public LoginButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        internal IList<string> ReadPermissions { get; private set; } = new List<string>();
-
-        public void SetReadPermissions(IList<string> permissions) => ReadPermissions = permissions;
+        public void SetReadPermissions(IList<string> permissions) { }
     }
 }

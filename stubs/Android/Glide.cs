@@ -1,5 +1,5 @@
 // Stand-in for Glide (Xamarin.Android.Glide): Glide.With(...).Load(url)...Into(imageView). A request records its
-// URL and options for the target ImageView and shows the placeholder; on the device's main loop the URL is then
+// URL and drawables for the target ImageView and shows the placeholder; on the device's main loop the URL is then
 // downloaded (HttpClient), decoded and set into the view (the error drawable when that fails).
 using System;
 using System.Net.Http;
@@ -16,8 +16,8 @@ namespace Bumptech.Glide
 {
     public class Glide : Java.Lang.Object
     {
-        public static RequestManager With(FragmentActivity activity) => new RequestManager(activity);
-        public static RequestManager With(Fragment fragment) => new RequestManager(fragment.Activity);
+        public static RequestManager With(FragmentActivity activity) => new RequestManager();
+        public static RequestManager With(Fragment fragment) => new RequestManager();
 
         // The last request made into each ImageView (what a loader would fetch for it).
         internal static readonly ConditionalWeakTable<ImageView, RequestBuilder> Requests = new ConditionalWeakTable<ImageView, RequestBuilder>();
@@ -55,11 +55,9 @@ namespace Bumptech.Glide
 
     public class RequestManager : Java.Lang.Object
     {
-        internal RequestManager(Android.Content.Context context) { Context = context; }
+        internal RequestManager() { }
 
-        internal Android.Content.Context Context { get; }
-
-        public RequestBuilder Load(string @string) => new RequestBuilder(this, @string);
+        public RequestBuilder Load(string @string) => new RequestBuilder(@string);
     }
 
     public abstract class TransitionOptions : Java.Lang.Object
@@ -68,27 +66,16 @@ namespace Bumptech.Glide
 
     public class RequestBuilder : BaseRequestOptions
     {
-        internal RequestBuilder(RequestManager manager, string url)
-        {
-            Manager = manager;
-            Url = url;
-        }
+        internal RequestBuilder(string url) { Url = url; }
 
-        internal RequestManager Manager { get; }
         internal string Url { get; }
         internal int PlaceholderId { get; private set; }
         internal int ErrorId { get; private set; }
-        internal TransitionOptions TransitionOptions { get; private set; }
 
-        public RequestBuilder Apply(BaseRequestOptions requestOptions)
-        {
-            if (requestOptions != null) CopyOptions(requestOptions);
-            return this;
-        }
-
+        public RequestBuilder Apply(BaseRequestOptions requestOptions) => this;
         public RequestBuilder Error(int resourceId) { ErrorId = resourceId; return this; }
         public RequestBuilder Placeholder(int resourceId) { PlaceholderId = resourceId; return this; }
-        public RequestBuilder Transition(TransitionOptions transitionOptions) { TransitionOptions = transitionOptions; return this; }
+        public RequestBuilder Transition(TransitionOptions transitionOptions) => this;
 
         public ViewTarget Into(ImageView view)
         {
@@ -96,38 +83,23 @@ namespace Bumptech.Glide
             Glide.Requests.AddOrUpdate(view, this);
             if (PlaceholderId != 0) view.SetImageResource(PlaceholderId);
             Glide.Fetch(this, view);
-            return new ViewTarget(view);
+            return new ViewTarget();
         }
     }
 }
 
 namespace Bumptech.Glide.Request
 {
-    public abstract class BaseRequestOptions : Java.Lang.Object
-    {
-        internal DiskCacheStrategy DiskCacheStrategy { get; set; } = DiskCacheStrategy.Automatic;
-        internal bool SkipMemoryCache { get; set; }
-        internal bool IsCenterInside { get; set; }
-
-        internal void CopyOptions(BaseRequestOptions other)
-        {
-            DiskCacheStrategy = other.DiskCacheStrategy;
-            SkipMemoryCache |= other.SkipMemoryCache;
-            IsCenterInside |= other.IsCenterInside;
-        }
-    }
+    // Caching and scaling options change nothing here: the image is fetched each time and not drawn.
+    public abstract class BaseRequestOptions : Java.Lang.Object { }
 
     public class RequestOptions : BaseRequestOptions
     {
         public RequestOptions() { }
 
-        public RequestOptions CenterInside() { IsCenterInside = true; return this; }
-
-        public static RequestOptions DiskCacheStrategyOf(DiskCacheStrategy diskCacheStrategy) =>
-            new RequestOptions { DiskCacheStrategy = diskCacheStrategy };
-
-        public static RequestOptions SkipMemoryCacheOf(bool skipMemoryCache) =>
-            new RequestOptions { SkipMemoryCache = skipMemoryCache };
+        public RequestOptions CenterInside() => this;
+        public static RequestOptions DiskCacheStrategyOf(DiskCacheStrategy diskCacheStrategy) => new RequestOptions();
+        public static RequestOptions SkipMemoryCacheOf(bool skipMemoryCache) => new RequestOptions();
     }
 }
 
@@ -135,9 +107,7 @@ namespace Bumptech.Glide.Request.Target
 {
     public class ViewTarget : Java.Lang.Object
     {
-        internal ViewTarget(ImageView view) { View = view; }
-
-        internal ImageView View { get; }
+        internal ViewTarget() { }
     }
 }
 
@@ -152,9 +122,6 @@ namespace Bumptech.Glide.Load.Engine
 
         public static DiskCacheStrategy All { get; } = new Named("ALL");
         public static DiskCacheStrategy None { get; } = new Named("NONE");
-        public static DiskCacheStrategy Data { get; } = new Named("DATA");
-        public static DiskCacheStrategy Resource { get; } = new Named("RESOURCE");
-        public static DiskCacheStrategy Automatic { get; } = new Named("AUTOMATIC");
 
         public override string ToString() => name;
     }

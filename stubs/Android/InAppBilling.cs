@@ -17,60 +17,30 @@ namespace Plugin.InAppBilling
     public enum PurchaseState
     {
         Purchased,
-        Canceled,
-        Refunded,
-        Purchasing,
-        Failed,
         Restored,
-        Deferred,
-        FreeTrial,
         PaymentPending,
-        Unknown,
     }
 
     public enum PurchaseError
     {
         BillingUnavailable,
-        DeveloperError,
-        ItemUnavailable,
-        GeneralError,
-        UserCancelled,
         AppStoreUnavailable,
         PaymentNotAllowed,
         PaymentInvalid,
-        InvalidProduct,
-        ProductRequestFailed,
-        RestoreFailed,
-        ServiceUnavailable,
-        AlreadyOwned,
-        NotOwned,
-        FeatureNotSupported,
-        ServiceDisconnected,
-        ServiceTimeout,
     }
 
     public class InAppBillingPurchase
     {
-        public string Id { get; set; }
         public string ProductId { get; set; }
         public DateTime TransactionDateUtc { get; set; }
         public PurchaseState State { get; set; }
-        public bool AutoRenewing { get; set; }
-        public string PurchaseToken { get; set; }
-        public bool? IsAcknowledged { get; set; }
-        public int Quantity { get; set; } = 1;
 
         public override string ToString() => $"ProductId:{ProductId} | State:{State} | TransactionDateUtc:{TransactionDateUtc:u}";
     }
 
     public class InAppBillingPurchaseException : Exception
     {
-        public InAppBillingPurchaseException(PurchaseError error) : this(error, "Unable to process purchase.") { }
-
         public InAppBillingPurchaseException(PurchaseError error, string message) : base(message) { PurchaseError = error; }
-
-        public InAppBillingPurchaseException(PurchaseError error, Exception innerException)
-            : base("Unable to process purchase.", innerException) { PurchaseError = error; }
 
         public PurchaseError PurchaseError { get; }
     }
@@ -87,10 +57,7 @@ namespace Plugin.InAppBilling
     {
         static readonly Lazy<IInAppBilling> implementation = new Lazy<IInAppBilling>(() => new InAppBillingImplementation());
 
-        public static bool IsSupported => true;
         public static IInAppBilling Current => implementation.Value;
-
-        public static void Dispose() { }
     }
 
     public class InAppBillingImplementation : IInAppBilling
@@ -98,8 +65,6 @@ namespace Plugin.InAppBilling
         static readonly object gate = new object();
         static readonly Dictionary<ItemType, List<InAppBillingPurchase>> owned = new Dictionary<ItemType, List<InAppBillingPurchase>>();
         static Func<string, ItemType, InAppBillingPurchase> purchaseResult;
-
-        public bool IsConnected { get; private set; }
 
         // Test hook: the purchases the store reports as owned for that item type (replacing earlier ones).
         public static void SetPurchasesForTest(ItemType itemType, params InAppBillingPurchase[] purchases)
@@ -120,17 +85,9 @@ namespace Plugin.InAppBilling
             lock (gate) { owned.Clear(); purchaseResult = null; }
         }
 
-        public Task<bool> ConnectAsync(bool enablePendingPurchases = true)
-        {
-            IsConnected = true;
-            return Task.FromResult(true);
-        }
+        public Task<bool> ConnectAsync(bool enablePendingPurchases = true) => Task.FromResult(true);
 
-        public Task DisconnectAsync()
-        {
-            IsConnected = false;
-            return Task.CompletedTask;
-        }
+        public Task DisconnectAsync() => Task.CompletedTask;
 
         public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType)
         {

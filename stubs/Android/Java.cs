@@ -18,11 +18,6 @@ namespace Java.Lang
         public T[] ToArray<T>() => this is ArrayHolder h ? h.Items.Cast<T>().ToArray() : throw new InvalidCastException("Not a Java array: " + GetType().Name);
 
         public static implicit operator Object(int value) => new Integer(value);
-        public static implicit operator Object(long value) => new Long(value);
-        public static implicit operator Object(bool value) => new Boolean(value);
-        public static implicit operator Object(string value) => value == null ? null : new String(value);
-        public static implicit operator Object(float value) => new Float(value);
-        public static implicit operator Object(double value) => new Double(value);
 
         sealed class ArrayHolder : Object
         {
@@ -34,15 +29,14 @@ namespace Java.Lang
     public interface ICharSequence : IJavaObject, IEnumerable<char>
     {
         int Length();
-        char CharAt(int index);
     }
 
-    public sealed class String : Object, ICharSequence
+    // Not sealed here: Android.Text.Editable (an EditText's text) is one too.
+    public class String : Object, ICharSequence
     {
         readonly string value;
         public String(string value) { this.value = value ?? ""; }
         public int Length() => value.Length;
-        public char CharAt(int index) => value[index];
         public IEnumerator<char> GetEnumerator() => value.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public override string ToString() => value;
@@ -80,41 +74,9 @@ namespace Java.Lang
         readonly int value;
         public Integer(int value) { this.value = value; }
         internal override IConvertible Value => value;
-        public int IntValue() => value;
         public static int ParseInt(string s) =>
             int.TryParse(s, System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out var v)
                 ? v : throw new NumberFormatException("For input string: \"" + s + "\"");
-    }
-
-    public sealed class Long : Number
-    {
-        readonly long value;
-        public Long(long value) { this.value = value; }
-        internal override IConvertible Value => value;
-    }
-
-    public sealed class Float : Number
-    {
-        readonly float value;
-        public Float(float value) { this.value = value; }
-        internal override IConvertible Value => value;
-    }
-
-    public sealed class Double : Number
-    {
-        readonly double value;
-        public Double(double value) { this.value = value; }
-        internal override IConvertible Value => value;
-    }
-
-    public sealed class Boolean : Object
-    {
-        readonly bool value;
-        public Boolean(bool value) { this.value = value; }
-        public bool BooleanValue() => value;
-        public override string ToString() => value ? "true" : "false";
-        public override bool Equals(object obj) => obj is Boolean b && b.value == value;
-        public override int GetHashCode() => value.GetHashCode();
     }
 
     public static class Math
@@ -129,7 +91,6 @@ namespace Java.Lang
 
     public class Throwable : System.Exception
     {
-        public Throwable() { }
         public Throwable(string message) : base(message) { }
         public Throwable(string message, System.Exception inner) : base(message, inner) { }
         public void PrintStackTrace() => Console.Error.WriteLine(ToString());
@@ -137,33 +98,28 @@ namespace Java.Lang
 
     public class Exception : Throwable
     {
-        public Exception() { }
         public Exception(string message) : base(message) { }
         public Exception(string message, System.Exception inner) : base(message, inner) { }
     }
 
     public class RuntimeException : Exception
     {
-        public RuntimeException() { }
         public RuntimeException(string message) : base(message) { }
         public RuntimeException(string message, System.Exception inner) : base(message, inner) { }
     }
 
     public class SecurityException : RuntimeException
     {
-        public SecurityException() { }
         public SecurityException(string message) : base(message) { }
     }
 
     public class IllegalArgumentException : RuntimeException
     {
-        public IllegalArgumentException() { }
         public IllegalArgumentException(string message) : base(message) { }
     }
 
     public class NumberFormatException : IllegalArgumentException
     {
-        public NumberFormatException() { }
         public NumberFormatException(string message) : base(message) { }
     }
 }
@@ -189,19 +145,16 @@ namespace Java.IO
 
     public class ByteArrayOutputStream : OutputStream
     {
-        internal readonly System.IO.MemoryStream Buffer = new System.IO.MemoryStream();
         public ByteArrayOutputStream() { }
     }
 
     public class IOException : Java.Lang.Exception
     {
-        public IOException() { }
         public IOException(string message) : base(message) { }
     }
 
     public class FileNotFoundException : IOException
     {
-        public FileNotFoundException() { }
         public FileNotFoundException(string message) : base(message) { }
     }
 }
@@ -252,11 +205,7 @@ namespace Java.Util
         public override string ToString() => tag;
     }
 
-    public class Date : Java.Lang.Object
-    {
-        internal readonly DateTime Value;
-        public Date() { Value = DateTime.Now; }
-    }
+    public class Date : Java.Lang.Object { }
 
     public abstract class TimeZone : Java.Lang.Object { }
 }
@@ -279,13 +228,11 @@ namespace Java.Security
 {
     public class GeneralSecurityException : Java.Lang.Exception
     {
-        public GeneralSecurityException() { }
         public GeneralSecurityException(string message) : base(message) { }
     }
 
     public class NoSuchAlgorithmException : GeneralSecurityException
     {
-        public NoSuchAlgorithmException() { }
         public NoSuchAlgorithmException(string message) : base(message) { }
     }
 
@@ -313,12 +260,8 @@ namespace Java.Security
 
 namespace Java.Net
 {
-    public class URL : Java.Lang.Object
-    {
-        readonly string spec;
-        public URL(string spec) { this.spec = spec; }
-        public override string ToString() => spec;
-    }
+    // `using Java.Net;` appears in the app without any type of it being used.
+    public class URL : Java.Lang.Object { }
 }
 
 namespace Java.Nio
@@ -328,8 +271,6 @@ namespace Java.Nio
 
 namespace Java.Interop
 {
-    public static class JavaObjectExtensions
-    {
-        public static T JavaCast<T>(this IJavaObject instance) where T : class, IJavaObject => (T)instance;
-    }
+    // `using Java.Interop;` appears in the app without any type of it being used.
+    public static class JavaObjectExtensions { }
 }

@@ -23,17 +23,10 @@ namespace PullToRefresharp.Android.Widget
         public GridView(Context context) : base(context) { }
         public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public bool IsRefreshing { get; private set; }
         public event EventHandler RefreshActivated;
-
-        public void OnRefreshCompleted() => IsRefreshing = false;
-
+        public void OnRefreshCompleted() { }
         // The user's pull-down gesture (stand-in entry for the device and tests).
-        public void PerformRefresh()
-        {
-            IsRefreshing = true;
-            RefreshActivated?.Invoke(this, EventArgs.Empty);
-        }
+        public void PerformRefresh() => RefreshActivated?.Invoke(this, EventArgs.Empty);
     }
 
     public class ListView : global::Android.Widget.ListView, IPullToRefresharpView
@@ -41,16 +34,9 @@ namespace PullToRefresharp.Android.Widget
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public bool IsRefreshing { get; private set; }
         public event EventHandler RefreshActivated;
-
-        public void OnRefreshCompleted() => IsRefreshing = false;
-
-        public void PerformRefresh()
-        {
-            IsRefreshing = true;
-            RefreshActivated?.Invoke(this, EventArgs.Empty);
-        }
+        public void OnRefreshCompleted() { }
+        public void PerformRefresh() => RefreshActivated?.Invoke(this, EventArgs.Empty);
     }
 }
 
@@ -70,9 +56,7 @@ namespace ME.Grantland.Widget
         public AutofitTextView(Context context) : base(context) { }
         public AutofitTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public int MinTextSize { get; private set; }
-
-        public void SetMinTextSize(int minSize) => MinTextSize = minSize;
+        public void SetMinTextSize(int minSize) { }
     }
 }
 

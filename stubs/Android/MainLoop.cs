@@ -19,7 +19,7 @@ namespace Android.StandIn
 
         sealed class Item
         {
-            internal long Due, Seq;
+            internal long Due;
             internal Action Action;
         }
 
@@ -27,9 +27,8 @@ namespace Android.StandIn
         readonly List<Item> queue = new List<Item>();
         readonly Stopwatch clock = Stopwatch.StartNew();
         readonly Action<Exception> crash;
-        long skipped, seq, lastProgress;
+        long skipped, lastProgress;
         int operations, ignoredOperations;
-        Thread owner;
 
         // crash: told of every exception that escapes a posted action.
         internal MainLoop(Action<Exception> crash) { this.crash = crash; }
@@ -37,16 +36,14 @@ namespace Android.StandIn
         // Milliseconds since the loop started, skipped time included.
         internal long Now { get { lock (gate) return clock.ElapsedMilliseconds + skipped; } }
 
-        internal int PendingOperations { get { lock (gate) return Math.Max(0, operations - ignoredOperations); } }
-
         // The thread that runs the loop now (the device's caller).
-        internal Thread Owner { get => owner; set => owner = value; }
+        internal Thread Owner;
 
         public override void Post(SendOrPostCallback d, object state) => Schedule(() => d(state), 0);
 
         public override void Send(SendOrPostCallback d, object state)
         {
-            if (Thread.CurrentThread == owner) { d(state); return; }
+            if (Thread.CurrentThread == Owner) { d(state); return; }
             Exception error = null;
             using (var done = new ManualResetEventSlim())
             {
@@ -78,7 +75,7 @@ namespace Android.StandIn
         {
             lock (gate)
             {
-                var item = new Item { Due = Now + Math.Max(0, delayMillis), Seq = ++seq, Action = action };
+                var item = new Item { Due = Now + Math.Max(0, delayMillis), Action = action };
                 int i = queue.Count;
                 while (i > 0 && (queue[i - 1].Due > item.Due)) i--;
                 queue.Insert(i, item);
@@ -161,12 +158,6 @@ namespace Android.StandIn
                 quietSince = Now;
             }
             RunUntilIdle(work);
-        }
-
-        // Drops everything queued (the device is shutting the app down).
-        internal void Clear()
-        {
-            lock (gate) { queue.Clear(); operations = 0; ignoredOperations = 0; }
         }
     }
 }

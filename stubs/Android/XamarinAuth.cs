@@ -12,9 +12,6 @@ namespace Xamarin.Auth
 {
     public class Account
     {
-        public Account() : this("", null) { }
-        public Account(string username) : this(username, null) { }
-
         public Account(string username, IDictionary<string, string> properties)
         {
             Username = username;
@@ -32,7 +29,6 @@ namespace Xamarin.Auth
 
         public abstract IEnumerable<Account> FindAccountsForService(string serviceId);
         public abstract void Save(Account account, string serviceId);
-        public abstract void Delete(Account account, string serviceId);
 
         sealed class MemoryAccountStore : AccountStore
         {
@@ -53,12 +49,6 @@ namespace Xamarin.Auth
                     list.RemoveAll(a => a.Username == account.Username);
                     list.Add(account);
                 }
-            }
-
-            public override void Delete(Account account, string serviceId)
-            {
-                lock (accounts)
-                    if (accounts.TryGetValue(serviceId ?? "", out var list)) list.RemoveAll(a => a.Username == account.Username);
             }
         }
     }
@@ -89,8 +79,6 @@ namespace Xamarin.Auth
 
         static readonly Dictionary<string, Authenticator> waiting = new Dictionary<string, Authenticator>();
 
-        public string Title { get; set; }
-        public bool AllowCancel { get; set; } = true;
         public bool ClearCookiesBeforeLogin { get; set; }
         public bool HasCompleted { get; private set; }
 
@@ -143,32 +131,12 @@ namespace Xamarin.Auth
         }
     }
 
-    public abstract class WebAuthenticator : Authenticator
-    {
-        public bool IsUsingNativeUI { get; protected set; }
-    }
+    public abstract class WebAuthenticator : Authenticator { }
 
+    // No Twitter here: the keys and URLs are not used; GetUI opens the device's sign-in screen.
     public class OAuth1Authenticator : WebAuthenticator
     {
         public OAuth1Authenticator(string consumerKey, string consumerSecret, Uri requestTokenUrl, Uri authorizeUrl,
-            Uri accessTokenUrl, Uri callbackUrl, GetUsernameAsyncFunc getUsernameAsync = null, bool isUsingNativeUI = false)
-        {
-            ConsumerKey = consumerKey;
-            ConsumerSecret = consumerSecret;
-            RequestTokenUrl = requestTokenUrl;
-            AuthorizeUrl = authorizeUrl;
-            AccessTokenUrl = accessTokenUrl;
-            CallbackUrl = callbackUrl;
-            GetUsernameAsync = getUsernameAsync;
-            IsUsingNativeUI = isUsingNativeUI;
-        }
-
-        public string ConsumerKey { get; }
-        public string ConsumerSecret { get; }
-        public Uri RequestTokenUrl { get; }
-        public Uri AuthorizeUrl { get; }
-        public Uri AccessTokenUrl { get; }
-        public Uri CallbackUrl { get; }
-        public GetUsernameAsyncFunc GetUsernameAsync { get; }
+            Uri accessTokenUrl, Uri callbackUrl, GetUsernameAsyncFunc getUsernameAsync = null, bool isUsingNativeUI = false) { }
     }
 }
