@@ -321,8 +321,6 @@ namespace CALDAVIO
                 clsCommon.SetCustomDrawableBackground(ll_team_parent);
             }
 
-            // Unlike the home-team block, this never sets tv_teamB.Text, so the restored away name
-            // is not shown here until GeneratePicture writes it to tv_teamB_final.
             if (!string.IsNullOrEmpty(SelectedAwayTeam))
             {
                 tv_teamB.Invalidate();
@@ -333,6 +331,7 @@ namespace CALDAVIO
                 textContainerLayout.Height = LinearLayout.LayoutParams.MatchParent;
                 tv_teamB.LayoutParameters = textContainerLayout;
 
+                tv_teamB.Text = SelectedAwayTeam;
                 iv_teamNameB.Visibility = ViewStates.Gone;
                 tv_teamB_sub.Visibility = ViewStates.Gone;
 

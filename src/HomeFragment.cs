@@ -41,7 +41,10 @@ namespace CALDAVIO
         {
             base.OnResume();
             clsCommon.CurrentActiveFragment = this;
-            clsCommon.ResetAllData();
+            // Only while no screen is stacked over Home: the activity's return from the camera or
+            // gallery resumes Home too, and must not wipe the open template's selections.
+            if (FragmentManager.Fragments.LastOrDefault() == this)
+                clsCommon.ResetAllData();
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {

@@ -216,7 +216,7 @@ namespace CALDAVIO
             clsCommon.ShowAlert(Activity, clsMessage.NO_DATA, clsMessage.CALDAVIO_head_popup);
         }
 
-        public void LeagueListReturn(LeagueResponseData objResponseData)
+        public virtual void LeagueListReturn(LeagueResponseData objResponseData)
         {
             try
             {

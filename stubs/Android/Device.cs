@@ -1146,6 +1146,7 @@ namespace Android.StandIn
                 string image = DescribeImage(iv);
                 if (image != null) parts.Add("(" + image + ")");
             }
+            if (v.Background is Android.Graphics.Drawables.BitmapDrawable bd && bd.Bitmap != null) parts.Add("(background " + bd.Bitmap.Width + "x" + bd.Bitmap.Height + ")");
             if (v is Android.Webkit.WebView wv) parts.Add("(" + DescribePage(wv) + ")");
             if (v is AbsSpinner sp) parts.Add("(selected " + sp.SelectedItemPosition + ")");
             if (v is ViewPager vp && vp.Adapter != null) parts.Add("(page " + (vp.CurrentItem + 1) + " of " + vp.Adapter.Count + ")");

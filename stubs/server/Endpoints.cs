@@ -1,5 +1,6 @@
 // The /v3/<name> endpoints and /images/..., answering as the app's client classes read them (API.md).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -172,7 +173,67 @@ namespace CALDAVIO.Server
                     return new { status = 1, msg = "Notifications found", pushNotifications = list };
                 }
             });
+
+            // The catalogue: each list filtered by the ids and names sent (an empty id or name filters nothing).
+            Api(app, "searchSportsByName", r => List("sportlist", s.Seed.sports.Where(x => Has(x.name, r["name"])).OrderBy(x => x.name)
+                .Select(x => new { x.name, backgroundimage = r.Image(x.backgroundimage), image = r.Image(x.image), x.sportsId })));
+
+            Api(app, "searchCountriesByNameAgainstSportId", r => List("countries", s.Seed.countries
+                .Where(c => Has(c.Country, r["countryName"]) && s.Seed.leagues.Any(l => l.CountryId == c.CountryId && Is(l.sportsId, r["sportId"])))
+                .OrderBy(c => c.Country).Select(c => new { c.Country, image = r.Image(c.image), c.CountryId })));
+
+            Api(app, "getLeagueBySportIdAndCountryId", r =>
+            {
+                int.TryParse(r["userId"], out int id);
+                lock (s.Sync)
+                    return List("leagues", s.Seed.leagues.Where(l => Is(l.sportsId, r["sportsId"]) && Is(l.CountryId, r["CountryId"]) && Has(l.name, r["name"]))
+                        .OrderBy(l => l.name).Select(l => new
+                        {
+                            l.name, image = r.Image(l.image), l.leagueId, l.CountryId, l.sportsId,
+                            isFav = s.Favourites.Contains((id, l.leagueId)) ? 1 : 0, userId = r["userId"] ?? ""
+                        }));
+            });
+
+            Api(app, "getTeamByLeagueId", r => Teams(r, s.Seed.teams.Where(t => t.leagueId == r["leagueId"] && Has(t.name, r["name"]))));
+
+            // A team search covers every league of the sport.
+            Api(app, "getTeamByLeagueName", r => Teams(r, s.Seed.teams.Where(t => Has(t.name, r["teamName"])
+                && s.Seed.leagues.Any(l => l.leagueId == t.leagueId && Is(l.sportsId, r["sportsId"])))));
+
+            Api(app, "getFlyerBackgroundList", r => List("FlyerBackground", s.Seed.flyerBackgrounds.Where(b => b.isActive == "1")
+                .Select(b => new { b.flyerBackgroundId, backgroundImage = r.Image(b.backgroundImage), b.isActive, b.created_date })));
+
+            Api(app, "updateFavLeague", r =>
+            {
+                var u = s.FindUser(r["userId"]);
+                string leagueId = r["leagueId"];
+                if (u == null)
+                    return Refuse("User not found");
+                if (!s.Seed.leagues.Any(l => l.leagueId == leagueId))
+                    return Refuse("League not found");
+                lock (s.Sync)
+                {
+                    if (r["isFav"] == "1") s.Favourites.Add((u.UserId, leagueId));
+                    else s.Favourites.Remove((u.UserId, leagueId));
+                }
+                return new { status = 1, msg = r["isFav"] == "1" ? "League added to favourites" : "League removed from favourites" };
+            });
         }
+
+        static bool Has(string value, string filter) =>
+            string.IsNullOrWhiteSpace(filter) || (value ?? "").Contains(filter.Trim(), StringComparison.OrdinalIgnoreCase);
+
+        static bool Is(string value, string id) => string.IsNullOrEmpty(id) || value == id;
+
+        // {"key": [...]}, or the bare "[]" the app reads as no data.
+        static object List<T>(string key, IEnumerable<T> items)
+        {
+            var list = items.ToList();
+            return list.Count == 0 ? "[]" : new Dictionary<string, object> { [key] = list };
+        }
+
+        static object Teams(Req r, IEnumerable<TeamSeed> teams) =>
+            List("teams", teams.OrderBy(t => t.name).Select(t => new { t.teamsId, t.leagueId, t.name, image = r.Image(t.image), t.twitter_handle }));
 
         static object UserJson(UserRecord u) => new
         {

@@ -96,8 +96,54 @@ namespace CALDAVIO.Server
         public string time { get; set; }
     }
 
+    public class SportSeed
+    {
+        public string sportsId { get; set; }
+        public string name { get; set; }
+        public string image { get; set; }
+        public string backgroundimage { get; set; }
+    }
+
+    public class CountrySeed
+    {
+        public string CountryId { get; set; }
+        public string Country { get; set; }
+        public string image { get; set; }
+    }
+
+    public class LeagueSeed
+    {
+        public string leagueId { get; set; }
+        public string name { get; set; }
+        public string image { get; set; }
+        public string CountryId { get; set; }
+        public string sportsId { get; set; }
+    }
+
+    public class TeamSeed
+    {
+        public string teamsId { get; set; }
+        public string leagueId { get; set; }
+        public string name { get; set; }
+        public string image { get; set; }
+        public string twitter_handle { get; set; }
+    }
+
+    public class FlyerBackgroundSeed
+    {
+        public string flyerBackgroundId { get; set; }
+        public string backgroundImage { get; set; }
+        public string isActive { get; set; }
+        public string created_date { get; set; }
+    }
+
     public class Seed
     {
+        public List<SportSeed> sports { get; set; } = new List<SportSeed>();
+        public List<CountrySeed> countries { get; set; } = new List<CountrySeed>();
+        public List<LeagueSeed> leagues { get; set; } = new List<LeagueSeed>();
+        public List<TeamSeed> teams { get; set; } = new List<TeamSeed>();
+        public List<FlyerBackgroundSeed> flyerBackgrounds { get; set; } = new List<FlyerBackgroundSeed>();
         public List<AdvtPositionSeed> advtPositions { get; set; } = new List<AdvtPositionSeed>();
         public List<HomebgSeed> homebgs { get; set; } = new List<HomebgSeed>();
         public List<PushSeed> pushNotifications { get; set; } = new List<PushSeed>();
@@ -114,6 +160,8 @@ namespace CALDAVIO.Server
         public List<PasswordReset> PasswordResets { get; } = new List<PasswordReset>();
         public Dictionary<int, Subscription> Subscriptions { get; } = new Dictionary<int, Subscription>();
         public List<PushNotice> Notifications { get; } = new List<PushNotice>();
+        // (userId, leagueId) of each favourite league.
+        public HashSet<(int, string)> Favourites { get; } = new HashSet<(int, string)>();
 
         // The server's clock: the app reads server times as UTC+1.
         public static DateTime Now => DateTime.UtcNow.AddHours(1);
