@@ -203,6 +203,19 @@ namespace CALDAVIO.Server
             Api(app, "getFlyerBackgroundList", r => List("FlyerBackground", s.Seed.flyerBackgrounds.Where(b => b.isActive == "1")
                 .Select(b => new { b.flyerBackgroundId, backgroundImage = r.Image(b.backgroundImage), b.isActive, b.created_date })));
 
+            // The image library, searched by keywords; no match is an empty list, not "[]".
+            Api(app, "getImageDBList", r =>
+            {
+                var found = s.Seed.imageLibrary.Where(i => Has(i.keywords, r["term"])).ToList();
+                int.TryParse(r["limit"], out int limit);
+                return new
+                {
+                    imageDB = found.Take(limit > 0 ? limit : found.Count)
+                        .Select(i => new { i.imageId, i.imageDirectory, imageFileName = r.Image(i.imageFileName), i.keywords }),
+                    totalRecords = found.Count.ToString(), baseURL = r.Image("/")
+                };
+            });
+
             Api(app, "updateFavLeague", r =>
             {
                 var u = s.FindUser(r["userId"]);

@@ -137,6 +137,14 @@ namespace CALDAVIO.Server
         public string created_date { get; set; }
     }
 
+    public class ImageSeed
+    {
+        public string imageId { get; set; }
+        public string imageDirectory { get; set; }
+        public string imageFileName { get; set; }
+        public string keywords { get; set; }
+    }
+
     public class Seed
     {
         public List<SportSeed> sports { get; set; } = new List<SportSeed>();
@@ -144,6 +152,7 @@ namespace CALDAVIO.Server
         public List<LeagueSeed> leagues { get; set; } = new List<LeagueSeed>();
         public List<TeamSeed> teams { get; set; } = new List<TeamSeed>();
         public List<FlyerBackgroundSeed> flyerBackgrounds { get; set; } = new List<FlyerBackgroundSeed>();
+        public List<ImageSeed> imageLibrary { get; set; } = new List<ImageSeed>();
         public List<AdvtPositionSeed> advtPositions { get; set; } = new List<AdvtPositionSeed>();
         public List<HomebgSeed> homebgs { get; set; } = new List<HomebgSeed>();
         public List<PushSeed> pushNotifications { get; set; } = new List<PushSeed>();
