@@ -115,6 +115,8 @@ namespace Android.App
     {
         static Context current;
         public Application() { current = this; }
+        // The constructor Xamarin calls for an app's [Application] subclass.
+        protected Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : this() { }
         public static Context Context => current ?? new Application();
         public virtual void OnCreate() { }
     }

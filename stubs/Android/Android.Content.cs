@@ -44,6 +44,7 @@ namespace Android.Content
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;
         public virtual PackageManager PackageManager => PackageManager.Instance;
         public virtual Resources Resources => Resources.Instance;
+        public virtual Java.IO.File FilesDir => DataFolder("files");
         public virtual Java.IO.File CacheDir => DataFolder("cache");
         public virtual Java.IO.File ExternalCacheDir => DataFolder("external/cache");
         public virtual string PackageName => packageName ??= ReadPackageName();

@@ -111,7 +111,7 @@ namespace Android.StandIn
                 Safe(() =>
                 {
                     var appType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null && typeof(Application).IsAssignableFrom(t));
-                    var application = appType != null ? (Application)Create(appType) : new Application();
+                    var application = appType != null ? (Application)Activator.CreateInstance(appType, IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer) : new Application();
                     application.OnCreate();
                 });
                 foreach (var t in app.GetTypes().Where(t => !t.IsAbstract && typeof(Service).IsAssignableFrom(t) && t.GetCustomAttribute<ServiceAttribute>() != null))

@@ -61,6 +61,7 @@ namespace CALDAVIO.Tests
             ("manage_profile_layout", "iv_back", typeof(Android.Widget.ImageView)),
             ("nameList_row", "ivBtn", typeof(Android.Widget.ImageView)),
             ("navigation_drawer", "footer_RL", typeof(Android.Widget.RelativeLayout)),
+            ("prepare_post", "cb_instagram", typeof(Android.Widget.CheckBox)),
             ("privacypolicy_layout", "webview_privacy", typeof(Android.Webkit.WebView)),
             ("schedule_more_layout", "list_schedule", typeof(Android.Widget.ListView)),
             ("schedulepost", "btnPublish", typeof(Android.Widget.Button)),
