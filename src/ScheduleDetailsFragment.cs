@@ -1,32 +1,11 @@
-using Android.Graphics;
-using AndroidX.Fragment.App;
-
 namespace CALDAVIO
 {
-    public class ScheduleDetailsFragment : Fragment
+    /// <summary>
+    /// A fixture's graphic, opened from the event list: the template screen filled from the chosen
+    /// fixture (background, badges, league image, teams, date and time). A special event
+    /// (IsFromated "1") keeps its own background.
+    /// </summary>
+    public class ScheduleDetailsFragment : TemplateReadyFragment
     {
-        public void UpdateUI(Bitmap bitmap)
-        {
-        }
-
-        public void BackgroundListReturn(FlyerResponseData objResponseData)
-        {
-        }
-
-        public void NoDataFound()
-        {
-        }
-
-        public void BackgroundListFailed()
-        {
-        }
-
-        public void AdvBannerReturn(AdvObject obj)
-        {
-        }
-
-        public void AdvBannerFailed()
-        {
-        }
     }
 }

@@ -203,6 +203,32 @@ namespace CALDAVIO.Server
             Api(app, "getFlyerBackgroundList", r => List("FlyerBackground", s.Seed.flyerBackgrounds.Where(b => b.isActive == "1")
                 .Select(b => new { b.flyerBackgroundId, backgroundImage = r.Image(b.backgroundImage), b.isActive, b.created_date })));
 
+            // Fixtures kicking off within [startDate, endDate] (server time; the first two words of each), the team
+            // name searched in either team, sorted by kick-off.
+            Api(app, "getFixturesWithinSpecifiedDate", r =>
+            {
+                DateTime start = ServerTime(r["startDate"]) ?? DateTime.MinValue, end = ServerTime(r["endDate"]) ?? DateTime.MaxValue;
+                var rows = from f in s.Seed.fixtures
+                           let at = s.KickOff(f)
+                           let home = s.Seed.teams.First(t => t.teamsId == f.hometeamId)
+                           let away = s.Seed.teams.First(t => t.teamsId == f.awayteamId)
+                           let league = s.Seed.leagues.First(l => l.leagueId == f.leagueId)
+                           let sport = s.Seed.sports.First(x => x.sportsId == league.sportsId)
+                           where at >= start && at <= end && (Has(home.name, r["searchByTeamName"]) || Has(away.name, r["searchByTeamName"]))
+                               && Has(league.name, r["leagueName"]) && Has(sport.name, r["sportName"])
+                           orderby at
+                           select new
+                           {
+                               f.fixturesId, f.hometeamId, f.isFormatted, bannerImg = r.Image(f.bannerImg), eventImg = r.Image(f.eventImg), f.awayteamId,
+                               f.leagueId, fixture_date = at.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), userId = "",
+                               homeTeam = home.name, awayTeam = away.name, date = "", time = "", league_name = league.name, sportName = sport.name,
+                               sportImage = r.Image(sport.image), homeTeamImage = r.Image(home.image), awayTeamImage = r.Image(away.image),
+                               leagueImage = r.Image(league.image), backgroundImage = "", sportBackgroundImage = r.Image(sport.backgroundimage),
+                               tvChannelLogo = r.Image(f.tvChannelLogo), leagueTwitter = "", homeTwitter = home.twitter_handle, awayTwitter = away.twitter_handle
+                           };
+                return List("fixtures", rows);
+            });
+
             // The image library, searched by keywords; no match is an empty list, not "[]".
             Api(app, "getImageDBList", r =>
             {
@@ -235,6 +261,13 @@ namespace CALDAVIO.Server
 
         static bool Has(string value, string filter) =>
             string.IsNullOrWhiteSpace(filter) || (value ?? "").Contains(filter.Trim(), StringComparison.OrdinalIgnoreCase);
+
+        static DateTime? ServerTime(string value)
+        {
+            var words = (value ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            return words.Length > 0 && DateTime.TryParseExact(string.Join(" ", words.Take(2)), new[] { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd" },
+                CultureInfo.InvariantCulture, DateTimeStyles.None, out var at) ? at : null;
+        }
 
         static bool Is(string value, string id) => string.IsNullOrEmpty(id) || value == id;
 

@@ -137,6 +137,21 @@ namespace CALDAVIO.Server
         public string created_date { get; set; }
     }
 
+    // A fixture's kick-off: daysFromToday at time (local, "HH:mm"), or at start-up when no time is given.
+    public class FixtureSeed
+    {
+        public string fixturesId { get; set; }
+        public string hometeamId { get; set; }
+        public string awayteamId { get; set; }
+        public string leagueId { get; set; }
+        public int daysFromToday { get; set; }
+        public string time { get; set; }
+        public string isFormatted { get; set; } = "0";
+        public string bannerImg { get; set; }
+        public string eventImg { get; set; }
+        public string tvChannelLogo { get; set; }
+    }
+
     public class ImageSeed
     {
         public string imageId { get; set; }
@@ -153,6 +168,7 @@ namespace CALDAVIO.Server
         public List<TeamSeed> teams { get; set; } = new List<TeamSeed>();
         public List<FlyerBackgroundSeed> flyerBackgrounds { get; set; } = new List<FlyerBackgroundSeed>();
         public List<ImageSeed> imageLibrary { get; set; } = new List<ImageSeed>();
+        public List<FixtureSeed> fixtures { get; set; } = new List<FixtureSeed>();
         public List<AdvtPositionSeed> advtPositions { get; set; } = new List<AdvtPositionSeed>();
         public List<HomebgSeed> homebgs { get; set; } = new List<HomebgSeed>();
         public List<PushSeed> pushNotifications { get; set; } = new List<PushSeed>();
@@ -175,6 +191,8 @@ namespace CALDAVIO.Server
         // The server's clock: the app reads server times as UTC+1.
         public static DateTime Now => DateTime.UtcNow.AddHours(1);
 
+        readonly DateTime started = DateTime.Now;
+
         public BackendState(Seed seed, byte[] blankPng)
         {
             Seed = seed;
@@ -192,6 +210,14 @@ namespace CALDAVIO.Server
             var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(Path.Combine(folder, "seed.json")),
                 new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
             return new BackendState(seed, File.ReadAllBytes(Path.Combine(folder, "images", "blank.png")));
+        }
+
+        // A fixture's kick-off in server time (UTC+1), from the machine's local date.
+        public DateTime KickOff(FixtureSeed f)
+        {
+            DateTime local = f.time == null ? started.AddSeconds(-started.Second)
+                : started.Date.AddDays(f.daysFromToday).Add(TimeSpan.Parse(f.time, CultureInfo.InvariantCulture));
+            return local.ToUniversalTime().AddHours(1);
         }
 
         public UserRecord FindUser(string userId)

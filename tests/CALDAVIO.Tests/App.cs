@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Android.StandIn;
 using CALDAVIO.Server;
 using Microsoft.AspNetCore.Builder;
@@ -23,10 +25,21 @@ namespace CALDAVIO.Tests
             server.StartAsync().Wait();
             State = Backend.StateOf(server);
             string url = Backend.UrlOf(server);
+            NewProcess();
             clsCommon.Base_URL = url + "/v3/";
             clsCommon.Base_URL_ForAdsImg = url;
             Device = new Device(Directory.CreateTempSubdirectory("caldavio-").FullName);
             Device.Start(typeof(clsCommon).Assembly);
+        }
+
+        // The app's static fields as the process started, put back for each app, as in a new process.
+        static readonly (FieldInfo Field, object Value)[] Started = typeof(clsCommon).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters).SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
+        static void NewProcess()
+        {
+            foreach (var (field, value) in Started) field.SetValue(null, value);
         }
 
         public string Run(params string[] commands)
