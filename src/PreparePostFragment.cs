@@ -55,12 +55,7 @@ namespace CALDAVIO
             et_caption.Text = Caption();
 
             view.FindViewById<ImageView>(Resource.Id.imgBack).Click += delegate { Activity.OnBackPressed(); };
-            view.FindViewById<Button>(Resource.Id.btn_photo_library).Click += delegate
-            {
-                var imageIntent = new Intent(Intent.ActionPick, MediaStore.Images.Media.ExternalContentUri);
-                imageIntent.SetType("image/*");
-                Activity.StartActivityForResult(Intent.CreateChooser(imageIntent, "Select photo"), 6);
-            };
+            view.FindViewById<Button>(Resource.Id.btn_photo_library).Click += delegate { Fragments.ChooseBackgroundFragment.OpenGallery(Activity); };
             view.FindViewById<Button>(Resource.Id.btn_share_now).Click += delegate
             {
                 if (!SaveChoices())

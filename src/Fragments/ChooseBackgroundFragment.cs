@@ -33,12 +33,7 @@ namespace CALDAVIO.Fragments
         {
             View view = inflater.Inflate(Resource.Layout.choose_background_dialog, container, false);
             rv_backgrounds = view.FindViewById<RecyclerView>(Resource.Id.rv_backgrounds);
-            view.FindViewById<Button>(Resource.Id.btn_photo_library).Click += delegate
-            {
-                var imageIntent = new Intent(Intent.ActionPick, MediaStore.Images.Media.ExternalContentUri);
-                imageIntent.SetType("image/*");
-                Activity.StartActivityForResult(Intent.CreateChooser(imageIntent, "Select photo"), 6);
-            };
+            view.FindViewById<Button>(Resource.Id.btn_photo_library).Click += delegate { OpenGallery(Activity); };
 
             if (clsCommon.IsNetworkAvailable(Activity))
             {
@@ -50,6 +45,17 @@ namespace CALDAVIO.Fragments
                 clsCommon.ShowAlert(Activity, clsMessage.Internet_Not_Available, clsMessage.CALDAVIO_head_popup);
             }
             return view;
+        }
+
+        /// <summary>
+        /// The gallery, whose answer (request code 6) NavigationDrawerActivity hands to the active
+        /// fragment's UpdateUI.
+        /// </summary>
+        internal static void OpenGallery(Android.App.Activity activity)
+        {
+            var imageIntent = new Intent(Intent.ActionPick, MediaStore.Images.Media.ExternalContentUri);
+            imageIntent.SetType("image/*");
+            activity.StartActivityForResult(Intent.CreateChooser(imageIntent, "Select photo"), 6);
         }
 
         public override void OnDestroyView()
@@ -112,7 +118,7 @@ namespace CALDAVIO.Fragments
             }
         }
 
-        void SendImage(byte[] image)
+        protected virtual void SendImage(byte[] image)
         {
             Intent intent = new Intent();
             intent.PutExtra("image", image);

@@ -1,11 +1,34 @@
-using AndroidX.Fragment.App;
+using System.Linq;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Bumptech.Glide;
 
 namespace CALDAVIO.Fragments
 {
-    public class GraphicsKitEdit : Fragment
+    /// <summary>
+    /// The graphics kit's edit screen. The code shows no more of it than its admin advert, so that
+    /// is all it holds: the title and the advert.
+    /// </summary>
+    public class GraphicsKitEdit : AndroidX.Fragment.App.Fragment
     {
+        ImageView iv_advt;
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            LinearLayout view = new LinearLayout(Activity);
+            view.AddView(new TextView(Activity) { Text = "Edit Graphic" });
+            iv_advt = new ImageView(Activity) { Id = Resource.Id.iv_advt };
+            view.AddView(iv_advt);
+            new clsAdvBanner(this).callAdvBanner();
+            return view;
+        }
+
         public void AdvBannerReturn(AdvObject obj)
         {
+            AdvtPosition advert = obj?.advtPositions?.FirstOrDefault(a => a.position == "1");
+            if (advert != null)
+                Glide.With(Activity).Load(advert.image).Into(iv_advt);
         }
 
         public void AdvBannerFailed()

@@ -1,32 +1,25 @@
 using Android.Graphics;
-using AndroidX.Fragment.App;
+using static CALDAVIO.clsCommon;
 
 namespace CALDAVIO.Fragments
 {
-    public class GraphicsKitNewFragment : Fragment
+    /// <summary>
+    /// A new graphic of the graphics kit: a custom text over the background, with the logo; the
+    /// background comes from the gallery or the server's strip.
+    /// </summary>
+    public class GraphicsKitNewFragment : GraphicFragment
     {
-        public void UpdateUI(Bitmap bitmap)
-        {
-        }
+        string text = "";
 
-        public void BackgroundListReturn(FlyerResponseData objResponseData)
+        protected override Field[] Fields => new[]
         {
-        }
+            new Field(Resource.Id.tv_custom_text, InputBoxFor.CustomText, "Custom Text", () => text, v => text = v),
+        };
 
-        public void NoDataFound()
-        {
-        }
+        protected override Bitmap Logo { get => SelectedLogo; set => SelectedLogo = value; }
 
-        public void BackgroundListFailed()
-        {
-        }
+        protected override void LoadAdverts() => new clsAdvBanner(this).callAdvBanner();
 
-        public void AdvBannerReturn(AdvObject obj)
-        {
-        }
-
-        public void AdvBannerFailed()
-        {
-        }
+        protected override void LoadBackgrounds() => new clsBackground(this).callBackgroundList();
     }
 }

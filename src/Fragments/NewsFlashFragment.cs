@@ -1,32 +1,25 @@
 using Android.Graphics;
-using AndroidX.Fragment.App;
+using static CALDAVIO.clsCommon;
 
 namespace CALDAVIO.Fragments
 {
-    public class NewsFlashFragment : Fragment
+    /// <summary>
+    /// The News Flash graphic: one news text over the background, with the logo; the background
+    /// comes from the gallery or the server's strip.
+    /// </summary>
+    public class NewsFlashFragment : GraphicFragment
     {
-        public void UpdateUI(Bitmap bitmap)
-        {
-        }
+        string news = "";
 
-        public void BackgroundListReturn(FlyerResponseData objResponseData)
+        protected override Field[] Fields => new[]
         {
-        }
+            new Field(Resource.Id.tv_custom_text, InputBoxFor.CustomText, "News", () => news, v => news = v),
+        };
 
-        public void NoDataFound()
-        {
-        }
+        protected override Bitmap Logo { get => SelectedLogo; set => SelectedLogo = value; }
 
-        public void BackgroundListFailed()
-        {
-        }
+        protected override void LoadAdverts() => new clsAdvBanner(this).callAdvBanner();
 
-        public void AdvBannerReturn(AdvObject obj)
-        {
-        }
-
-        public void AdvBannerFailed()
-        {
-        }
+        protected override void LoadBackgrounds() => new clsBackground(this).callBackgroundList();
     }
 }

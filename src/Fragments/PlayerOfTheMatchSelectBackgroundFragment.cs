@@ -1,24 +1,7 @@
-using Android.Graphics;
-using AndroidX.Fragment.App;
-
 namespace CALDAVIO.Fragments
 {
-    public class PlayerOfTheMatchSelectBackgroundFragment : Fragment
+    /// <summary>The Player of the Match graphic's background picker.</summary>
+    public class PlayerOfTheMatchSelectBackgroundFragment : SelectBackgroundFragment
     {
-        public void UpdateUI(Bitmap bitmap)
-        {
-        }
-
-        public void BackgroundListReturn(FlyerResponseData objResponseData)
-        {
-        }
-
-        public void NoDataFound()
-        {
-        }
-
-        public void BackgroundListFailed()
-        {
-        }
     }
 }

@@ -1,24 +1,7 @@
-using Android.Graphics;
-using AndroidX.Fragment.App;
-
 namespace CALDAVIO.Fragments
 {
-    public class ResultSelectBackgroundFragment : Fragment
+    /// <summary>The Result graphic's background picker.</summary>
+    public class ResultSelectBackgroundFragment : SelectBackgroundFragment
     {
-        public void UpdateUI(Bitmap bitmap)
-        {
-        }
-
-        public void BackgroundListReturn(FlyerResponseData objResponseData)
-        {
-        }
-
-        public void NoDataFound()
-        {
-        }
-
-        public void BackgroundListFailed()
-        {
-        }
     }
 }

@@ -1,24 +1,18 @@
 using Android.Graphics;
-using AndroidX.Fragment.App;
 
 namespace CALDAVIO.Fragments
 {
-    public class SelectBackgroundFragment : Fragment
+    /// <summary>
+    /// The background picker of the graphic screens: the server's backgrounds or a gallery picture,
+    /// as "Show all backgrounds" offers them; the choice becomes clsCommon.SelectedBackground and the
+    /// graphic screen comes back.
+    /// </summary>
+    public class SelectBackgroundFragment : ChooseBackgroundFragment
     {
-        public void UpdateUI(Bitmap bitmap)
+        protected override void SendImage(byte[] image)
         {
-        }
-
-        public void BackgroundListReturn(FlyerResponseData objResponseData)
-        {
-        }
-
-        public void NoDataFound()
-        {
-        }
-
-        public void BackgroundListFailed()
-        {
+            clsCommon.SelectedBackground = BitmapFactory.DecodeByteArray(image, 0, image.Length);
+            FragmentManager.PopBackStack();
         }
     }
 }

@@ -1,24 +1,7 @@
-using Android.Graphics;
-using AndroidX.Fragment.App;
-
 namespace CALDAVIO.Fragments
 {
-    public class TeamSheetSelectBackgroundFragment : Fragment
+    /// <summary>The Team Sheet graphic's background picker.</summary>
+    public class TeamSheetSelectBackgroundFragment : SelectBackgroundFragment
     {
-        public void UpdateUI(Bitmap bitmap)
-        {
-        }
-
-        public void BackgroundListReturn(FlyerResponseData objResponseData)
-        {
-        }
-
-        public void NoDataFound()
-        {
-        }
-
-        public void BackgroundListFailed()
-        {
-        }
     }
 }

@@ -114,9 +114,7 @@ namespace CALDAVIO.Helper
 
                 view.iv_namelist_btn.Click += delegate
                 {
-                    // This allows adding while Count equals maxLimit, so the list can reach
-                    // maxLimit + 1 rows.
-                    if (mListValues.Count <= maxLimit)
+                    if (mListValues.Count < maxLimit)
                     {
                         var index = mListValues.Count;
                         mListValues.Add(new NameListModel());

@@ -229,6 +229,16 @@ namespace CALDAVIO.Server
                 return List("fixtures", rows);
             });
 
+            Api(app, "getTeamSheets", r =>
+            {
+                int.TryParse(r["userId"], out int id);
+                lock (s.Sync)
+                {
+                    var sheets = s.TeamSheets.Where(t => t.UserId == id).Select(SheetJson).ToList();
+                    return sheets.Count == 0 ? "[]" : new { status = 1, teamSheets = sheets };
+                }
+            });
+
             // The image library, searched by keywords; no match is an empty list, not "[]".
             Api(app, "getImageDBList", r =>
             {
@@ -280,6 +290,15 @@ namespace CALDAVIO.Server
 
         static object Teams(Req r, IEnumerable<TeamSeed> teams) =>
             List("teams", teams.OrderBy(t => t.name).Select(t => new { t.teamsId, t.leagueId, t.name, image = r.Image(t.image), t.twitter_handle }));
+
+        static object SheetJson(TeamSheetRecord t) => new
+        {
+            teamSheetID = t.TeamSheetId, userId = t.UserId, teamName = t.TeamName, teamBadge = t.TeamBadge, managerName = t.ManagerName,
+            managerActive = t.ManagerActive, homeAddress = t.HomeAddress, otherInfo = t.OtherInfo, teamActive = t.TeamActive,
+            teamBadgeActive = t.TeamBadgeActive, homeAddressActive = t.HomeAddressActive, otherInfoActive = t.OtherInfoActive,
+            players = t.Players.Select(p => new { playerId = p.Id, teamsheetId = t.TeamSheetId, playerName = p.Name, playerActive = p.Active }),
+            subs = t.Subs.Select(p => new { subId = p.Id, teamsheetId = t.TeamSheetId, subName = p.Name, subActive = p.Active })
+        };
 
         static object UserJson(UserRecord u) => new
         {

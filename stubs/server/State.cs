@@ -61,6 +61,31 @@ namespace CALDAVIO.Server
         public int RemainDays(DateTime now) => Math.Max(0, Days - (int)(now.Date - Start.Date).TotalDays);
     }
 
+    public class SheetName
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int Active { get; set; } = 1;
+    }
+
+    public class TeamSheetRecord
+    {
+        public int TeamSheetId { get; set; }
+        public int UserId { get; set; }
+        public string TeamName { get; set; } = "";
+        public string TeamBadge { get; set; } = "";
+        public string ManagerName { get; set; } = "";
+        public string HomeAddress { get; set; } = "";
+        public string OtherInfo { get; set; } = "";
+        public string TeamActive { get; set; } = "1";
+        public string TeamBadgeActive { get; set; } = "1";
+        public string ManagerActive { get; set; } = "1";
+        public string HomeAddressActive { get; set; } = "1";
+        public string OtherInfoActive { get; set; } = "1";
+        public List<SheetName> Players { get; } = new List<SheetName>();
+        public List<SheetName> Subs { get; } = new List<SheetName>();
+    }
+
     public class PushNotice
     {
         public int Id { get; set; }
@@ -185,6 +210,7 @@ namespace CALDAVIO.Server
         public List<PasswordReset> PasswordResets { get; } = new List<PasswordReset>();
         public Dictionary<int, Subscription> Subscriptions { get; } = new Dictionary<int, Subscription>();
         public List<PushNotice> Notifications { get; } = new List<PushNotice>();
+        public List<TeamSheetRecord> TeamSheets { get; } = new List<TeamSheetRecord>();
         // (userId, leagueId) of each favourite league.
         public HashSet<(int, string)> Favourites { get; } = new HashSet<(int, string)>();
 

@@ -60,6 +60,14 @@ namespace CALDAVIO.Tests
         public string LogIn(string name = "bob", string password = "secret123") =>
             Run("tap btn_login", "type et_username " + name, "type et_password " + password, "tap btn_login");
 
+        // A picture file of that size, for the device's pick.
+        public string Photo(int width = 64, int height = 48)
+        {
+            string photo = Path.Combine(Device.DataFolder, "photo.png");
+            using (var file = File.Create(photo)) Android.Graphics.Bitmap.CreateBitmap(width, height, Android.Graphics.Bitmap.Config.Argb8888).Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, file);
+            return photo;
+        }
+
         public void Dispose() => server.StopAsync().Wait();
     }
 }

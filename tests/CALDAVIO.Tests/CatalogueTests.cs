@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
-using Android.Graphics;
 using Xunit;
 
 namespace CALDAVIO.Tests
@@ -85,8 +83,7 @@ namespace CALDAVIO.Tests
         {
             using var app = TeamScreen();
             Template(app);
-            string photo = System.IO.Path.Combine(app.Device.DataFolder, "photo.png");
-            using (var file = File.Create(photo)) Bitmap.CreateBitmap(64, 48, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
+            string photo = app.Photo();
             Assert.Contains("[Show all backgrounds]", app.Run("tap iv_selected_background"));
             Assert.Contains("LinearLayout ll_background (background 64x48)", app.Run("tap \"Use photo library\"", "pick " + photo));
             string screen = app.Run("item lv_background_list 1");

@@ -1,5 +1,3 @@
-using System.IO;
-using Android.Graphics;
 using Xunit;
 
 namespace CALDAVIO.Tests
@@ -12,13 +10,6 @@ namespace CALDAVIO.Tests
             var app = new App();
             app.Run("tap btnSkip", "tap \"Cancel\"", "tap rl_create", "tap \"Not now\"");
             return app;
-        }
-
-        static string Photo(App app, int width, int height)
-        {
-            string photo = System.IO.Path.Combine(app.Device.DataFolder, "photo.png");
-            using (var file = File.Create(photo)) Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, file);
-            return photo;
         }
 
         [Fact]
@@ -41,7 +32,7 @@ namespace CALDAVIO.Tests
             string screen = app.Run("tap iv_selected_background", "tap \"Show all backgrounds\"");
             Assert.Contains("CreateTemplateFragment, ChooseBackgroundFragment", screen);
             Assert.Contains("#2 ImageView (" + clsCommon.Base_URL_ForAdsImg + "/images/backgrounds/3.png", screen);
-            Assert.Contains("LinearLayout ll_background (background 64x48)", app.Run("tap btn_photo_library", "pick " + Photo(app, 64, 48)));
+            Assert.Contains("LinearLayout ll_background (background 64x48)", app.Run("tap btn_photo_library", "pick " + app.Photo()));
             screen = app.Run("tap iv_selected_background", "tap \"Show all backgrounds\"", "item rv_backgrounds 0");
             Assert.DoesNotContain("ChooseBackgroundFragment", screen);
             Assert.Contains("LinearLayout ll_background (background 1x1)", screen);
@@ -60,7 +51,7 @@ namespace CALDAVIO.Tests
             Assert.Contains("AutofitTextView tv_teamA \"Arsenal\"", screen);
             Assert.Contains(clsMessage.NO_DATA, app.Run("tap ll_teamB", "tap \"Image Search\"", "type et_image_search hockey", "key et_image_search search"));
             app.Run("tap \"OK\"", "back", "wait 2100");
-            Assert.Contains("ImageView iv_teamB (bitmap 48x48)", app.Run("tap ll_teamB", "tap \"Use photo library\"", "pick " + Photo(app, 64, 48)));
+            Assert.Contains("ImageView iv_teamB (bitmap 48x48)", app.Run("tap ll_teamB", "tap \"Use photo library\"", "pick " + app.Photo()));
             Assert.Contains("ImageView iv_League (bitmap 1x1)", app.Run("tap iv_League", "tap \"Image Search\"", "type et_image_search premier", "key et_image_search search", "item gv_images 0"));
         }
 

@@ -47,6 +47,8 @@ namespace CALDAVIO.Tests
             ("fragment_contact_us", "imgBack", typeof(Android.Widget.ImageView)),
             ("fragment_push_notification", "ptr_view", typeof(AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout)),
             ("frgShare", "btn_post", typeof(Android.Widget.Button)),
+            ("graphic_layout", "ll_fields", typeof(Android.Widget.LinearLayout)),
+            ("graphics_kit", "btn_kit_edit", typeof(Android.Widget.Button)),
             ("frg_create_template", "imgBack", typeof(Android.Widget.ImageView)),
             ("input_box_layout", "alertInputText", typeof(Android.Widget.EditText)),
             ("item_manageteamsheet", "txt_num", typeof(Android.Widget.TextView)),
