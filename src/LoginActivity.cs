@@ -194,9 +194,8 @@ namespace CALDAVIO
                 clsCommon.SaveString(clsCommon.UserIDString, objLoginResponseData.user.userId);
                 clsCommon.SaveString(clsCommon.UserEmailString, objLoginResponseData.user.email);
                 clsCommon.SaveString(clsCommon.UserNameString, objLoginResponseData.user.username);
-                clsCommon.SaveString(clsCommon.CaldavioBranding, objLoginResponseData.user.caldavioBranding);
-                clsCommon.SaveString(clsCommon.CaldavioAdverts, objLoginResponseData.user.adverts);
-                clsCommon.SaveString(clsCommon.TwinterHandle, objLoginResponseData.user.twinterHandle);
+                // Branding, adverts and the handle live in the default preferences, where the screens read them.
+                PreferenceManager.GetDefaultSharedPreferences(this).Edit().PutString(clsCommon.CaldavioBranding, objLoginResponseData.user.caldavioBranding).PutString(clsCommon.CaldavioAdverts, objLoginResponseData.user.adverts).PutString(clsCommon.TwinterHandle, objLoginResponseData.user.twinterHandle).Commit();
                 clsCommon.SaveString("LoginVerifyToken", objLoginResponseData.user.loginToken);
 
                 // Null ad positions leave the field empty, which the download step treats as

@@ -15,5 +15,8 @@ namespace CALDAVIO
         public bool IsHeader { get; set; }
 
         public bool IsTeamBadge { get; set; }
+
+        // The saved player's or sub's id; 0 for a row not saved yet.
+        public int Id { get; set; }
     }
 }

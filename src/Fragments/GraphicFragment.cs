@@ -123,21 +123,31 @@ namespace CALDAVIO.Fragments
         void ShowInputBox(Field field, TextView tv_field)
         {
             clsCommon.CurentInputBoxFor = field.Kind;
-            View view = Activity.LayoutInflater.Inflate(Resource.Layout.AlertInputBox, null);
-            AndroidX.AppCompat.App.AlertDialog builder = new AndroidX.AppCompat.App.AlertDialog.Builder(Activity).Create();
+            AskText(Activity, field.Hint, field.Get(), text =>
+            {
+                field.Set(text.ToUpper());
+                tv_field.Text = field.Get();
+            });
+        }
+
+        /// <summary>
+        /// The app's input box: the text typed (trimmed; blank clears) goes to done when OK is tapped.
+        /// </summary>
+        internal static void AskText(Android.App.Activity activity, string hint, string text, Action<string> done)
+        {
+            View view = activity.LayoutInflater.Inflate(Resource.Layout.AlertInputBox, null);
+            AndroidX.AppCompat.App.AlertDialog builder = new AndroidX.AppCompat.App.AlertDialog.Builder(activity).Create();
             builder.SetView(view);
             builder.SetCanceledOnTouchOutside(false);
             EditText editText = view.FindViewById<EditText>(Resource.Id.txt_AlertInputBox);
-            editText.Hint = field.Hint;
-            editText.Text = field.Get();
+            editText.Hint = hint;
+            editText.Text = text;
             view.FindViewById<TextView>(Resource.Id.tv_cap_title1).Text = clsMessage.CALDAVIO_head_popup;
             view.FindViewById<ImageButton>(Resource.Id.ibtn_Close).Click += delegate { builder.Dismiss(); };
-            // The text is kept upper-cased; a blank entry clears the field back to its hint.
             view.FindViewById<Button>(Resource.Id.btn_Ok_InputBox).Click += delegate
             {
                 builder.Dismiss();
-                field.Set(editText.Text.Trim().ToUpper());
-                tv_field.Text = field.Get();
+                done(editText.Text.Trim());
             };
             builder.Show();
         }

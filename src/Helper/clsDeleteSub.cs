@@ -40,7 +40,7 @@ namespace CALDAVIO.Helper
 
                 if (objViewController.GetType() == typeof(ManageTeamFragment))
                 {
-                    (objViewController as ManageTeamFragment).DeletePlayerFailed();
+                    (objViewController as ManageTeamFragment).DeleteSubFailed();
                 }
             }
 

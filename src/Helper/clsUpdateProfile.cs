@@ -29,9 +29,10 @@ namespace CALDAVIO.Helper
                 Uri url = new Uri(clsCommon.Base_URL + "updateUserProfile");
                 var parameters = new NameValueCollection();
                 parameters["userId"] = clsCommon.GetString(clsCommon.UserIDString);
-                parameters["twitter_handle"] = clsCommon.GetString(clsCommon.TwinterHandle);
-                parameters["advt_option"] = clsCommon.GetString(clsCommon.CaldavioAdverts);
-                parameters["caldavio_branding"] = clsCommon.GetString(clsCommon.CaldavioBranding);
+                var prefs = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context);
+                parameters["twitter_handle"] = prefs.GetString(clsCommon.TwinterHandle, "");
+                parameters["advt_option"] = prefs.GetString(clsCommon.CaldavioAdverts, "1");
+                parameters["caldavio_branding"] = prefs.GetString(clsCommon.CaldavioBranding, "1");
                 parameters["apikey"] = clsCommon.APIKEY;
 
                 WebClient objWC = new WebClient();

@@ -44,8 +44,7 @@ namespace CALDAVIO.Helper {
                 parameters["teamActive"] = teamActive;
                 parameters["teamBadgeActive"] = teamBadgeActive;
                 parameters["homeAddressActive"] = homeAddressActive;
-                // This always sends "0" for otherInfoActive, whatever value the caller passed.
-                parameters["otherInfoActive"] = "0";
+                parameters["otherInfoActive"] = otherInfoActive;
               
                 WebClient client = new WebClient();
 

@@ -23,6 +23,7 @@ namespace AndroidX.RecyclerView.Widget
         Adapter adapter;
         LayoutManager layoutManager;
         internal readonly List<ViewHolder> holders = new List<ViewHolder>();
+        internal ItemTouchHelper touchHelper;
 
         public RecyclerView(Context context) : base(context) { }
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -201,6 +202,27 @@ namespace AndroidX.RecyclerView.Widget
     {
         public const int Up = 1;
         public const int Down = 2;
+        internal readonly Callback callback;
+
+        public ItemTouchHelper(Callback callback) { this.callback = callback; }
+
+        public void AttachToRecyclerView(RecyclerView recyclerView) => recyclerView.touchHelper = this;
+
+        // A drag the app starts from a handle; the device's drag command carries it out.
+        public void StartDrag(RecyclerView.ViewHolder viewHolder) { }
+
+        // The drag gesture: the row moves one place at a time towards to, while the callback allows each move.
+        internal int Drag(RecyclerView recyclerView, int from, int to)
+        {
+            int at = from;
+            while (at != to)
+            {
+                int next = at + Math.Sign(to - at);
+                if (!callback.OnMove(recyclerView, recyclerView.holders[at], recyclerView.holders[next])) break;
+                at = next;
+            }
+            return at;
+        }
 
         public abstract class Callback : Java.Lang.Object
         {

@@ -736,6 +736,7 @@ namespace Android.StandIn
                 case "key": Key(rest, Say); return;
                 case "item": Item(rest, Say); return;
                 case "refresh": Refresh(rest, Say); return;
+                case "drag": Drag(rest, Say); return;
                 case "back": Back(Say); return;
                 case "pick": Pick(rest, Say); return;
                 case "push": Push(rest, Say); return;
@@ -896,6 +897,20 @@ namespace Android.StandIn
             if (position < 0 || position >= count) { say("item: " + parts[0] + " has " + count + " rows"); return; }
             if (!av.Enabled) { say("item: " + parts[0] + " is disabled"); return; }
             if (!ActivateRow(av, state.Views[position], position)) say("item: nothing handles an item click on " + parts[0]);
+        }
+
+        // drag ID FROM TO: a list row dragged from one position to another, as far as the list lets it go.
+        void Drag(string rest, Action<string> say)
+        {
+            var parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length != 3 || !int.TryParse(parts[1], out int from) || !int.TryParse(parts[2], out int to)) { say("drag: give a list id and two positions, e.g. drag rv_team_sheet 7 9"); return; }
+            if (!OnScreen(say, "drag")) return;
+            var view = Find(parts[0], out string error);
+            if (view == null) { say("drag: " + error); return; }
+            if (!(view is RecyclerView rv) || rv.touchHelper == null) { say("drag: " + parts[0] + " has no draggable rows"); return; }
+            if (from < 0 || from >= rv.holders.Count || to < 0 || to >= rv.holders.Count) { say("drag: " + parts[0] + " has " + rv.holders.Count + " rows"); return; }
+            int at = rv.touchHelper.Drag(rv, from, to);
+            say("drag: row " + from + " moved to " + at);
         }
 
         void Refresh(string rest, Action<string> say)

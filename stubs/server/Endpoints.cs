@@ -61,7 +61,11 @@ namespace CALDAVIO.Server
 
         public static void Map(WebApplication app, BackendState s)
         {
-            app.MapGet("/images/{**path}", () => Results.File(s.BlankPng, "image/png"));
+            app.MapGet("/images/{**path}", (string path) =>
+            {
+                lock (s.Sync)
+                    return Results.File(s.Uploads.TryGetValue(path, out var image) ? image : s.BlankPng, "image/png");
+            });
 
             Api(app, "createUser", r =>
             {
@@ -229,6 +233,63 @@ namespace CALDAVIO.Server
                 return List("fixtures", rows);
             });
 
+            Api(app, "updateUserProfile", r =>
+            {
+                var u = s.FindUser(r["userId"]);
+                if (u == null)
+                    return Refuse("User not found");
+                lock (s.Sync)
+                {
+                    u.TwinterHandle = r["twitter_handle"] ?? u.TwinterHandle;
+                    u.Adverts = r["advt_option"] ?? u.Adverts;
+                    u.CaldavioBranding = r["caldavio_branding"] ?? u.CaldavioBranding;
+                }
+                return new { status = 1, msg = "Profile updated" };
+            });
+
+            // A logo for advert slot 1, 2 or 3, kept and served under /images/; the next login returns its path.
+            Api(app, "updateUserAdPosition", r =>
+            {
+                var u = s.FindUser(r["userId"]);
+                var image = r.Http.Request.HasFormContentType ? r.Http.Request.Form.Files["image"] : null;
+                if (u == null || image == null || !new[] { "1", "2", "3" }.Contains(r["position"]))
+                    return Refuse("Please send the user, a position 1, 2 or 3 and an image");
+                string path = $"adpositions/{u.UserId}_{r["position"]}.png";
+                using var bytes = new System.IO.MemoryStream();
+                image.CopyTo(bytes);
+                lock (s.Sync)
+                {
+                    s.Uploads[path] = bytes.ToArray();
+                    if (r["position"] == "1") u.AdPosition1 = "/images/" + path;
+                    else if (r["position"] == "2") u.AdPosition2 = "/images/" + path;
+                    else u.AdPosition3 = "/images/" + path;
+                }
+                return new { status = 1, msg = "Logo uploaded" };
+            });
+
+            // The team sheet and its players and subs; each change answers with the sheet as it now is.
+            Api(app, "createTeamSheet", r =>
+            {
+                var u = s.FindUser(r["userId"]);
+                if (u == null)
+                    return Refuse("User not found");
+                lock (s.Sync)
+                {
+                    var sheet = new TeamSheetRecord { TeamSheetId = s.TeamSheets.Select(t => t.TeamSheetId).DefaultIfEmpty(0).Max() + 1, UserId = u.UserId };
+                    s.TeamSheets.Add(sheet);
+                    return SheetReply(Fill(sheet, r));
+                }
+            });
+
+            Api(app, "updateTeamSheet", r => Change(s, r, sheet => Fill(sheet, r)));
+
+            Api(app, "teamsheetAddPlayer", r => Change(s, r, sheet => sheet.Players.Add(new SheetName { Id = NextNameId(s), Name = r["playerName"], Active = Flag(r["playerActive"]) })));
+            Api(app, "teamsheetAddSub", r => Change(s, r, sheet => sheet.Subs.Add(new SheetName { Id = NextNameId(s), Name = r["subName"], Active = Flag(r["subActive"]) })));
+            Api(app, "teamsheetUpdatePlayer", r => Change(s, r, sheet => Rename(sheet.Players, r["playerId"], r["playerName"], r["playerActive"])));
+            Api(app, "teamsheetUpdateSub", r => Change(s, r, sheet => Rename(sheet.Subs, r["subId"], r["subName"], r["subActive"])));
+            Api(app, "teamsheetDeletePlayer", r => Change(s, r, sheet => sheet.Players.RemoveAll(p => p.Id.ToString() == r["playerId"])));
+            Api(app, "teamsheetDeleteSub", r => Change(s, r, sheet => sheet.Subs.RemoveAll(p => p.Id.ToString() == r["subID"])));
+
             Api(app, "getTeamSheets", r =>
             {
                 int.TryParse(r["userId"], out int id);
@@ -290,6 +351,42 @@ namespace CALDAVIO.Server
 
         static object Teams(Req r, IEnumerable<TeamSeed> teams) =>
             List("teams", teams.OrderBy(t => t.name).Select(t => new { t.teamsId, t.leagueId, t.name, image = r.Image(t.image), t.twitter_handle }));
+
+        // Applies a change to the sheet teamSheetID names (of userId where it is sent).
+        static object Change(BackendState s, Req r, Action<TeamSheetRecord> change)
+        {
+            lock (s.Sync)
+            {
+                var sheet = s.TeamSheets.FirstOrDefault(t => t.TeamSheetId.ToString() == r["teamSheetID"]
+                    && (string.IsNullOrEmpty(r["userId"]) || t.UserId.ToString() == r["userId"]));
+                if (sheet == null)
+                    return Refuse("Team sheet not found");
+                change(sheet);
+                return SheetReply(sheet);
+            }
+        }
+
+        static TeamSheetRecord Fill(TeamSheetRecord t, Req r)
+        {
+            t.TeamName = r["teamName"] ?? ""; t.TeamBadge = r["teamBadge"] ?? ""; t.ManagerName = r["managerName"] ?? "";
+            t.HomeAddress = r["homeAddress"] ?? ""; t.OtherInfo = r["otherInfo"] ?? "";
+            t.TeamActive = r["teamActive"] ?? "1"; t.TeamBadgeActive = r["teamBadgeActive"] ?? "1"; t.ManagerActive = r["managerActive"] ?? "1";
+            t.HomeAddressActive = r["homeAddressActive"] ?? "1"; t.OtherInfoActive = r["otherInfoActive"] ?? "1";
+            return t;
+        }
+
+        static void Rename(List<SheetName> names, string id, string name, string active)
+        {
+            var entry = names.FirstOrDefault(n => n.Id.ToString() == id);
+            if (entry != null) { entry.Name = name; entry.Active = Flag(active); }
+        }
+
+        static int Flag(string value) => value == "0" ? 0 : 1;
+
+        static int NextNameId(BackendState s) => s.TeamSheets.SelectMany(t => t.Players.Concat(t.Subs)).Select(n => n.Id).DefaultIfEmpty(0).Max() + 1;
+
+        // One shape for both replies the app reads: the sheet in "teamSheets" and in "teamSheet".
+        static object SheetReply(TeamSheetRecord t) => new { status = 1, teamSheets = new[] { SheetJson(t) }, teamSheet = SheetJson(t) };
 
         static object SheetJson(TeamSheetRecord t) => new
         {

@@ -211,6 +211,8 @@ namespace CALDAVIO.Server
         public Dictionary<int, Subscription> Subscriptions { get; } = new Dictionary<int, Subscription>();
         public List<PushNotice> Notifications { get; } = new List<PushNotice>();
         public List<TeamSheetRecord> TeamSheets { get; } = new List<TeamSheetRecord>();
+        // Images uploaded to the server, by their path under /images/.
+        public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
         // (userId, leagueId) of each favourite league.
         public HashSet<(int, string)> Favourites { get; } = new HashSet<(int, string)>();
 

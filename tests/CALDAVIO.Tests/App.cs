@@ -42,6 +42,15 @@ namespace CALDAVIO.Tests
             foreach (var (field, value) in Started) field.SetValue(null, value);
         }
 
+        // The main screen as a guest or as a user the server holds, the follow-us dialog answered.
+        public static App Home(bool logIn = false)
+        {
+            var app = new App();
+            if (logIn) { app.AddUser(); app.LogIn(); } else app.Run("tap btnSkip");
+            app.Run("tap \"Cancel\"");
+            return app;
+        }
+
         public string Run(params string[] commands)
         {
             string output = "";

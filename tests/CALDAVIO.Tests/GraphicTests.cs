@@ -6,20 +6,12 @@ namespace CALDAVIO.Tests
 {
     public class GraphicTests
     {
-        static App Home(bool logIn = false)
-        {
-            var app = new App();
-            if (logIn) { app.AddUser(); app.LogIn(); } else app.Run("tap btnSkip");
-            app.Run("tap \"Cancel\"");
-            return app;
-        }
-
         static string Type(App app, string id, string text) => app.Run("tap " + id, "type txt_AlertInputBox " + text, "tap btn_Ok_InputBox");
 
         [Fact]
         public void EachTileOpensItsScreen()
         {
-            using var app = Home();
+            using var app = App.Home();
             Assert.Contains("fragments: HomeFragment, ResultFragment", app.Run("tap rl_result"));
             Assert.Contains("fragments: HomeFragment, PlayerOfTheMatchFragment", app.Run("back", "tap rl_player_of_match"));
             Assert.Contains("fragments: HomeFragment, TeamSheetFragment", app.Run("back", "tap rl_team_sheet"));
@@ -34,7 +26,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void EachFieldsInputSetsItsValueUpperCasedAndABlankEntryClearsIt()
         {
-            using var app = Home();
+            using var app = App.Home();
             app.Run("tap rl_result");
             foreach (var id in new[] { "tv_teamA", "tv_home_score", "tv_teamB", "tv_away_score", "tv_result_score", "tv_date", "tv_custom_text" })
                 Type(app, id, id.Substring(3) + "x");
@@ -53,7 +45,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void AGraphicTakesABackgroundFromItsPickerAndALogoThenPreviewsWithoutEmptyFieldsAndPosts()
         {
-            using var app = Home();
+            using var app = App.Home();
             app.Run("tap rl_result");
             Type(app, "tv_teamA", "arsenal");
             Assert.Contains("HomeFragment, ResultSelectBackgroundFragment", app.Run("tap iv_selected_background"));
@@ -72,7 +64,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void TheNewsFlashBackgroundComesFromTheStripOrTheGallery()
         {
-            using var app = Home();
+            using var app = App.Home();
             Assert.Contains("LinearLayout ll_background (background 1x1)", app.Run("tap rl_news_flash", "item lv_background_list 0"));
             Assert.Contains("LinearLayout ll_background (background 64x48)", app.Run("tap iv_selected_background", "pick " + app.Photo()));
         }
@@ -80,7 +72,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void TheTeamSheetLoadsTheUsersSavedSheetWithItsActiveNamesAndFields()
         {
-            using var app = Home(logIn: true);
+            using var app = App.Home(logIn: true);
             var sheet = new TeamSheetRecord { TeamSheetId = 1, UserId = 1, TeamName = "City FC", ManagerName = "Pep", ManagerActive = "0", HomeAddress = "Main Road" };
             sheet.Players.Add(new SheetName { Id = 1, Name = "Ann" });
             sheet.Players.Add(new SheetName { Id = 2, Name = "Ben", Active = 0 });
@@ -97,7 +89,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void ThePlayerAndSubListsStopAtTheirLimits()
         {
-            using var app = Home();
+            using var app = App.Home();
             app.Run("tap rl_team_sheet");
             for (int i = 1; i < Fragments.TeamSheetFragment.MaxPlayers; i++) app.Run("tap ivBtn#0");
             Assert.Equal(Fragments.TeamSheetFragment.MaxPlayers, clsCommon.TeamsheetPlayerList.Count);

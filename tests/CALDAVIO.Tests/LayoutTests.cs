@@ -60,6 +60,8 @@ namespace CALDAVIO.Tests
             ("list_item", "tv_listname", typeof(Android.Widget.TextView)),
             ("login_activity", "et_password", typeof(Android.Widget.EditText)),
             ("lv_location", "location_tv", typeof(Android.Widget.TextView)),
+            ("manage_team", "rv_team_sheet", typeof(AndroidX.RecyclerView.Widget.RecyclerView)),
+            ("search_color_dialog", "gv_colors", typeof(Android.Widget.GridView)),
             ("manage_profile_layout", "iv_back", typeof(Android.Widget.ImageView)),
             ("nameList_row", "ivBtn", typeof(Android.Widget.ImageView)),
             ("navigation_drawer", "footer_RL", typeof(Android.Widget.RelativeLayout)),

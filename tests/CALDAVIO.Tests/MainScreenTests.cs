@@ -7,20 +7,12 @@ namespace CALDAVIO.Tests
 {
     public class MainScreenTests
     {
-        static App Home(bool logIn)
-        {
-            var app = new App();
-            if (logIn) { app.AddUser(); app.LogIn(); } else app.Run("tap btnSkip");
-            app.Run("tap \"Cancel\"");
-            return app;
-        }
-
         [Theory]
         [InlineData(false, "UpdateFinalFragment|ManageProfileFragment|ManageTeamFragment|SettingsFragment|To use this feature you need to login|ContactUsFragment|TermsFragment|PrivacyPolicyFragment|Write Review")]
         [InlineData(true, "UpdateFinalFragment|ManageProfileFragment|ManageTeamFragment|SettingsFragment|PushNotificationFragment|ContactUsFragment|TermsFragment|PrivacyPolicyFragment|Write Review")]
         public void EachDrawerRowOpensItsScreen(bool logIn, string screens)
         {
-            using var app = Home(logIn);
+            using var app = App.Home(logIn);
             string[] expected = screens.Split('|');
             Assert.Contains(logIn ? "#0 TextView text1 \"GET PRO VERSION\"" : "#0 TextView text1 \"UPGRADE NOW\"", app.Run("tap Menu_IV"));
             for (int row = 0; row < expected.Length; row++)
@@ -34,7 +26,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void BackFromNotificationsGoesHomeAndBackOnHomeLeavesTheAppInTheBackground()
         {
-            using var app = Home(true);
+            using var app = App.Home(true);
             Assert.Contains("fragments: HomeFragment (back stack 1)", app.Run("tap Menu_IV", "item left_drawer 4", "back"));
             Assert.Contains("the app is in the background", app.Run("back"));
         }
@@ -42,7 +34,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void HomeSlidesTheBannersAndKeepsTheAdminAdverts()
         {
-            using var app = Home(false);
+            using var app = App.Home(false);
             string screen = app.Run("screen");
             Assert.Contains("ViewPager viewPager (page 1 of 3)", screen);
             Assert.Contains("/images/home/banner1.png", screen);
@@ -62,7 +54,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void ALoginOnAnotherDeviceSendsThisSessionToLogin()
         {
-            using var app = Home(true);
+            using var app = App.Home(true);
             Assert.DoesNotContain("another device", app.Run("tap HomeLogo_IV"));
             using var http = new HttpClient();
             http.PostAsync(clsCommon.Base_URL + "login", new FormUrlEncodedContent(new Dictionary<string, string>
@@ -74,7 +66,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void APaidFlagWithoutASubscriptionIsClearedAndTheFreeMenuShows()
         {
-            using var app = Home(true);
+            using var app = App.Home(true);
             clsCommon.SaveString("isPaid", "true");
             app.Run("tap HomeLogo_IV");
             Assert.Equal("false", clsCommon.GetString("isPaid"));
@@ -84,7 +76,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void TheNotificationListShowsTheUsersAndAllUsersNotificationsOrNoData()
         {
-            using var app = Home(true);
+            using var app = App.Home(true);
             app.State.AddNotification(1, "Team sheet saved", "Your team sheet is ready.", Server.BackendState.Now.AddHours(-1));
             string screen = app.Run("tap Menu_IV", "item left_drawer 4");
             Assert.Contains("tv_title \"Team sheet saved\"", screen);
@@ -96,7 +88,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void APushedMessageBecomesANotificationThatOpensTheList()
         {
-            using var app = Home(true);
+            using var app = App.Home(true);
             Assert.Contains("notification 0: \"Match day\" \"Kick-off at 3\"", app.Run("push title=\"Match day\" body=\"Kick-off at 3\""));
             Assert.Contains("fragments: PushNotificationFragment", app.Run("open 0"));
         }
@@ -104,7 +96,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void ContactUsRowsOpenMailWebAndSocialApps()
         {
-            using var app = Home(false);
+            using var app = App.Home(false);
             app.Run("tap Menu_IV", "item left_drawer 5");
             Assert.Contains("outside: SEND type=message/rfc822", app.Run("tap email_layout"));
             Assert.Contains("outside: VIEW " + clsCommon.WebAdress, app.Run("tap web_layout"));
@@ -116,7 +108,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void TermsAndPrivacyShowTheirAssetPages()
         {
-            using var app = Home(false);
+            using var app = App.Home(false);
             Assert.Contains("WebView webview_terms (file:///android_asset/CALDAVIO_Terms.html", app.Run("tap Menu_IV", "item left_drawer 6"));
             Assert.Contains("WebView webview_privacy (file:///android_asset/CALDAVIO_Privacy.html", app.Run("back", "tap Menu_IV", "item left_drawer 7"));
         }
@@ -124,7 +116,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void WriteReviewOpensTheStoreOrElseItsWebPage()
         {
-            using var app = Home(false);
+            using var app = App.Home(false);
             Assert.Contains("outside: VIEW https://play.google.com/store/apps/details?id=com.soldarix.caldavio", app.Run("tap Menu_IV", "item left_drawer 8", "tap \"Rate it\""));
             app.Run("install com.android.vending");
             Assert.Contains("outside: VIEW market://details?id=com.soldarix.caldavio", app.Run("tap Menu_IV", "item left_drawer 8", "tap \"Rate it\""));
@@ -133,7 +125,7 @@ namespace CALDAVIO.Tests
         [Fact]
         public void OpeningAScreenLogsItsUsageEvent()
         {
-            using var app = Home(false);
+            using var app = App.Home(false);
             app.Run("tap rl_template");
             lock (app.State.Sync) Assert.Contains("select_sports_guest_android", app.State.Logs.Select(l => l.EventName));
         }
