@@ -503,12 +503,12 @@ namespace CALDAVIO
                             if (productId == clsCommon.SUBSCRIPTION_PLAN_PREMIER)
                             {
                                 checkSubscription = "premier";
-                                obj.callBuySubscription("premier", difference.Days.ToString());
+                                obj.callBuySubscription("premier", (30 - difference.Days).ToString());
                             }
                             else
                             {
                                 checkSubscription = "pro";
-                                obj.callBuySubscription("pro", difference.Days.ToString());
+                                obj.callBuySubscription("pro", (30 - difference.Days).ToString());
                             }
                         }
                     }

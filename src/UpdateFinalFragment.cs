@@ -154,12 +154,12 @@ namespace CALDAVIO
                             if (productId == clsCommon.SUBSCRIPTION_PLAN_PREMIER)
                             {
                                 checkSubscription = "premier";
-                                buy.callBuySubscription("premier", timeSpan.Days.ToString());
+                                buy.callBuySubscription("premier", (30 - timeSpan.Days).ToString());
                             }
                             else
                             {
                                 checkSubscription = "pro";
-                                buy.callBuySubscription("pro", timeSpan.Days.ToString());
+                                buy.callBuySubscription("pro", (30 - timeSpan.Days).ToString());
                             }
                         }
                     }

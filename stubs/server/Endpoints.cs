@@ -153,6 +153,18 @@ namespace CALDAVIO.Server
                 return Refuse("No subscription found");
             });
 
+            // A purchase the app made in the store: the plan and the days it runs from now.
+            Api(app, "buySubscription", r =>
+            {
+                var u = s.FindUser(r["userId"]);
+                if (u == null)
+                    return Refuse("User not found");
+                if (r["stype"] != "pro" && r["stype"] != "premier" || !int.TryParse(r["days"], out int days) || days <= 0)
+                    return Refuse("Please send the plan (pro or premier) and its days");
+                s.SetSubscription(u.UserId, r["stype"], days);
+                return new { status = 1, msg = "Subscription saved" };
+            });
+
             Api(app, "addLog", r =>
             {
                 string eventName = r["eventName"]?.Trim();

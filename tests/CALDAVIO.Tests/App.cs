@@ -26,6 +26,7 @@ namespace CALDAVIO.Tests
             State = Backend.StateOf(server);
             string url = Backend.UrlOf(server);
             NewProcess();
+            Plugin.InAppBilling.InAppBillingImplementation.ResetForTest(); // a new device: no purchase
             clsCommon.Base_URL = url + "/v3/";
             clsCommon.Base_URL_ForAdsImg = url;
             Device = new Device(Directory.CreateTempSubdirectory("caldavio-").FullName);
