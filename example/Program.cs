@@ -13,6 +13,7 @@ namespace CALDAVIO.Example
             string api = Environment.GetEnvironmentVariable("CALDAVIO_API") ?? "http://127.0.0.1:5080";
             clsCommon.Base_URL = api + "/v3/";
             clsCommon.Base_URL_ForAdsImg = api;
+            clsCommon.Twitter_API_URL = api + "/";
             var device = new Device(Path.Combine(AppContext.BaseDirectory, "device"));
             device.Start(typeof(clsCommon).Assembly);
             device.RunConsole(Console.In, Console.Out);

@@ -418,6 +418,7 @@ namespace CALDAVIO
 				clsCommon.SaveString(clsCommon.UserNameString, objLoginResponseData.user.username);
 				// Branding, adverts and the handle live in the default preferences, where the screens read them.
 				PreferenceManager.GetDefaultSharedPreferences(this).Edit().PutString(clsCommon.CaldavioBranding, objLoginResponseData.user.caldavioBranding).PutString(clsCommon.CaldavioAdverts, objLoginResponseData.user.adverts).PutString(clsCommon.TwinterHandle, objLoginResponseData.user.twinterHandle).Commit();
+				clsCommon.SaveString("LoginVerifyToken", objLoginResponseData.user.loginToken);
 
 				StartActivity(typeof(NavigationDrawerActivity));
 				Finish();
@@ -576,7 +577,7 @@ namespace CALDAVIO
 				// make the request fail with an authorization error.
 				var oauth_timestamp = Convert.ToInt64(timeSpan.TotalSeconds).ToString();
 
-				var resource_url = "https://api.twitter.com/1.1/account/verify_credentials.json";
+				var resource_url = clsCommon.Twitter_API_URL + "1.1/account/verify_credentials.json";
 				var parameters = @"include_email=true";
 				var signature_parameters = @"oauth_consumer_key={0}&oauth_nonce={1}&oauth_signature_method={2}&oauth_timestamp={3}&oauth_token={4}&oauth_version={5}";
 				var signature_base_string = string.Format(signature_parameters, oauth_consumer_key, oauth_nonce, oauth_signature_method, oauth_timestamp, oauth_token, oauth_version);
@@ -768,17 +769,17 @@ namespace CALDAVIO
 				{
 					if (userGenderVal.ToLower().Equals("male"))
 					{
-						et_gender.SetSelection(1);
+						et_gender.SetSelection(0);
 						et_gender.Enabled = false;
 					}
 					else if (userGenderVal.ToLower().Equals("female"))
 					{
-						et_gender.SetSelection(2);
+						et_gender.SetSelection(1);
 						et_gender.Enabled = false;
 					}
 					else
 					{
-						et_gender.SetSelection(3);
+						et_gender.SetSelection(2);
 						et_gender.Enabled = false;
 					}
 				}

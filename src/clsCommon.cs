@@ -81,6 +81,7 @@ namespace CALDAVIO
         public static bool isBackgroundReq = false ;
         public static string Base_URL = "https://api.matchgraphics.example/v3/";
         public static string Base_URL_ForAdsImg = "https://api.matchgraphics.example";
+        public static string Twitter_API_URL = "https://api.twitter.com/";
         public static string APIKEY = "YOUR_API_KEY";
         public static string FacebookSettingsString = "FacebookSettings";
         public static string TwitterSettingsString = "TwitterSettings";

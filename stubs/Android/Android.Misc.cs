@@ -267,21 +267,37 @@ namespace Android.Locations
         public Power PowerRequirement { get; set; }
     }
 
+    // Knows the one place the device was told of (its location command): the address at that fix.
     public class Geocoder : Java.Lang.Object
     {
+        internal static (double Latitude, double Longitude, string Line)? Place;
+
         public Geocoder(Context context) { }
-        public IList<Address> GetFromLocation(double latitude, double longitude, int maxResults) => new List<Address>();
+
+        public IList<Address> GetFromLocation(double latitude, double longitude, int maxResults)
+        {
+            var list = new List<Address>();
+            var place = Place;
+            if (place != null && place.Value.Latitude == latitude && place.Value.Longitude == longitude)
+            {
+                var address = new Address();
+                address.Lines.Add(place.Value.Line);
+                list.Add(address);
+            }
+            return list;
+        }
     }
 
-    // The device has a network provider but never gets a fix.
+    // The device has a network provider; it gets a fix only when the device is told one (its location command).
     public class LocationManager : Java.Lang.Object
     {
         internal static readonly LocationManager Instance = new LocationManager();
+        internal readonly List<ILocationListener> Listeners = new List<ILocationListener>();
         LocationManager() { }
 
         public string GetBestProvider(Criteria criteria, bool enabledOnly) => "network";
-        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { }
-        public void RemoveUpdates(ILocationListener listener) { }
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { if (!Listeners.Contains(listener)) Listeners.Add(listener); }
+        public void RemoveUpdates(ILocationListener listener) => Listeners.Remove(listener);
     }
 }
 

@@ -204,6 +204,8 @@ namespace Android.StandIn
             lock (Toast.Shown) Toast.Shown.Clear();
             lock (NotificationManager.Posted) NotificationManager.Posted.Clear();
             lock (AlarmManager.Alarms) AlarmManager.Alarms.Clear();
+            Android.Locations.LocationManager.Instance.Listeners.Clear();
+            Android.Locations.Geocoder.Place = null;
             lock (PackageManager.Installed) PackageManager.Installed.Clear();
             BaseTransientBottomBar.Showing.Clear();
             InputMethodManager.Instance.KeyboardShown = false;
@@ -737,6 +739,7 @@ namespace Android.StandIn
                 case "item": Item(rest, Say); return;
                 case "refresh": Refresh(rest, Say); return;
                 case "drag": Drag(rest, Say); return;
+                case "location": Locate(rest, Say); return;
                 case "back": Back(Say); return;
                 case "pick": Pick(rest, Say); return;
                 case "push": Push(rest, Say); return;
@@ -911,6 +914,19 @@ namespace Android.StandIn
             if (from < 0 || from >= rv.holders.Count || to < 0 || to >= rv.holders.Count) { say("drag: " + parts[0] + " has " + rv.holders.Count + " rows"); return; }
             int at = rv.touchHelper.Drag(rv, from, to);
             say("drag: row " + from + " moved to " + at);
+        }
+
+        // location LAT LON ADDRESS: the device gets that fix, and its geocoder knows the address there.
+        void Locate(string rest, Action<string> say)
+        {
+            var parts = rest.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            var invariant = System.Globalization.CultureInfo.InvariantCulture;
+            if (parts.Length != 3 || !double.TryParse(parts[0], System.Globalization.NumberStyles.Float, invariant, out double lat)
+                || !double.TryParse(parts[1], System.Globalization.NumberStyles.Float, invariant, out double lon))
+            { say("location: give latitude, longitude and the address, e.g. location 53.8 -1.55 Elland Road, Leeds"); return; }
+            Android.Locations.Geocoder.Place = (lat, lon, parts[2]);
+            var fix = new Android.Locations.Location("network") { Latitude = lat, Longitude = lon };
+            foreach (var listener in Android.Locations.LocationManager.Instance.Listeners.ToList()) Safe(() => listener.OnLocationChanged(fix));
         }
 
         void Refresh(string rest, Action<string> say)

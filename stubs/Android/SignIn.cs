@@ -52,12 +52,16 @@ namespace Android.StandIn
             string token = Guid.NewGuid().ToString("N");
             if (IsTwitter)
             {
+                string userId = BitConverter.ToUInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(id)), 0).ToString();
+                // The access token carries the profile, for the verify_credentials stand-in to answer with.
+                string profileToken = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(System.Text.Json.JsonSerializer.Serialize(
+                    new Dictionary<string, string> { ["id"] = userId, ["screen_name"] = id, ["name"] = name.Text, ["email"] = email.Text })));
                 var properties = new Dictionary<string, string>
                 {
-                    ["oauth_token"] = id + "-" + token,
+                    ["oauth_token"] = profileToken + "." + token,
                     ["oauth_token_secret"] = Guid.NewGuid().ToString("N"),
                     ["screen_name"] = id,
-                    ["user_id"] = Math.Abs(id.GetHashCode()).ToString(),
+                    ["user_id"] = userId,
                     ["name"] = name.Text,
                     ["email"] = email.Text,
                 };

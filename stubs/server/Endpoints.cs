@@ -93,7 +93,7 @@ namespace CALDAVIO.Server
             Api(app, "login", r =>
             {
                 if (!string.IsNullOrEmpty(r["loginType"]))
-                    return Refuse("Social login is not available yet");
+                    return SocialLogin(s, r);
                 string username = r["username"]?.Trim(), password = r["password"];
                 if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password))
                     return Refuse("Please enter username and password");
@@ -107,6 +107,41 @@ namespace CALDAVIO.Server
                     u.Token = r["token"] ?? u.Token;
                     u.LoginToken = Guid.NewGuid().ToString("N");
                     return new { status = 1, msg = "Login successful", user = UserJson(u) };
+                }
+            });
+
+            Api(app, "checkSocialUserId", r =>
+            {
+                lock (s.Sync)
+                    return s.Users.Any(u => u.LoginType == r["SocialLoginType"] && u.SocialUserId == r["SocialUserId"] && !string.IsNullOrEmpty(u.SocialUserId))
+                        ? new { status = 1, msg = "SocialUserId available" }
+                        : new { status = 0, msg = "SocialUserId not available" };
+            });
+
+            Api(app, "verifyUserName", r =>
+            {
+                string name = r["userName"]?.Trim();
+                if (string.IsNullOrEmpty(name))
+                    return new { status = 0, msg = "Please enter a user name", aFlag = 0 };
+                lock (s.Sync)
+                    return s.Users.Any(u => string.Equals(u.Username, name, StringComparison.OrdinalIgnoreCase))
+                        ? new { status = 0, msg = "Username already exists", aFlag = 0 }
+                        : new { status = 1, msg = "Username available", aFlag = 1 };
+            });
+
+            // Twitter's verify_credentials, for the sign-in stand-in's users: the profile its access token carries.
+            app.MapGet("/1.1/account/verify_credentials.json", (HttpContext http) =>
+            {
+                var token = System.Text.RegularExpressions.Regex.Match(http.Request.Headers["Authorization"].ToString(), "oauth_token=\"([^\"]*)\"");
+                try
+                {
+                    string profile = Uri.UnescapeDataString(token.Groups[1].Value).Split('.')[0];
+                    var user = JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, string>>(Convert.FromBase64String(profile));
+                    return Results.Json(new { id = user["id"], name = user["name"], email = user["email"], screen_name = user["screen_name"], profile_image_url = "" });
+                }
+                catch (FormatException)
+                {
+                    return Results.Unauthorized();
                 }
             });
 
@@ -408,6 +443,39 @@ namespace CALDAVIO.Server
             players = t.Players.Select(p => new { playerId = p.Id, teamsheetId = t.TeamSheetId, playerName = p.Name, playerActive = p.Active }),
             subs = t.Subs.Select(p => new { subId = p.Id, teamsheetId = t.TeamSheetId, subName = p.Name, subActive = p.Active })
         };
+
+        // A social login: the user of that network and id, made from the profile sent the first time.
+        static object SocialLogin(BackendState s, Req r)
+        {
+            string type = r["loginType"], id = r["socialUserId"];
+            if (string.IsNullOrEmpty(id))
+                return Refuse("Please send the social user id");
+            lock (s.Sync)
+            {
+                var u = s.Users.FirstOrDefault(x => x.LoginType == type && x.SocialUserId == id);
+                if (u == null)
+                {
+                    string username = r["username"]?.Trim();
+                    if (string.IsNullOrEmpty(username))
+                        return Refuse("Please choose a user name");
+                    if (s.Users.Any(x => string.Equals(x.Username, username, StringComparison.OrdinalIgnoreCase)))
+                        return Refuse("Username already exists");
+                    u = new UserRecord
+                    {
+                        UserId = s.Users.Select(x => x.UserId).DefaultIfEmpty(0).Max() + 1, Username = username, Email = r["email"] ?? "",
+                        LoginType = type, SocialUserId = id, Name = r["name"] ?? "", Birthdate = r["birthdate"] ?? "", Age = r["age"] ?? "",
+                        Gender = r["gender"] ?? "", Location = r["location"] ?? "", ProfilePicture = r["profilePicture"] ?? "",
+                        CreatedDate = BackendState.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)
+                    };
+                    s.Users.Add(u);
+                }
+                u.DeviceType = r["deviceType"] ?? u.DeviceType;
+                u.Udid = r["udid"] ?? u.Udid;
+                u.Token = r["token"] ?? u.Token;
+                u.LoginToken = Guid.NewGuid().ToString("N");
+                return new { status = 1, msg = "Login successful", user = UserJson(u) };
+            }
+        }
 
         static object UserJson(UserRecord u) => new
         {

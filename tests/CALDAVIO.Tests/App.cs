@@ -29,6 +29,7 @@ namespace CALDAVIO.Tests
             Plugin.InAppBilling.InAppBillingImplementation.ResetForTest(); // a new device: no purchase
             clsCommon.Base_URL = url + "/v3/";
             clsCommon.Base_URL_ForAdsImg = url;
+            clsCommon.Twitter_API_URL = url + "/";
             Device = new Device(Directory.CreateTempSubdirectory("caldavio-").FullName);
             Device.Start(typeof(clsCommon).Assembly);
         }
