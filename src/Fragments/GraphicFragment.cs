@@ -199,11 +199,16 @@ namespace CALDAVIO.Fragments
             transaction.Commit();
         }
 
-        public void AdvBannerReturn(AdvObject obj)
+        public void AdvBannerReturn(AdvObject obj) => ShowAdvert(this, obj, iv_advt);
+
+        /// <summary>
+        /// The admin advert of position "1" (the top one), if the answer has one.
+        /// </summary>
+        internal static void ShowAdvert(AndroidX.Fragment.App.Fragment fragment, AdvObject obj, ImageView iv_advt)
         {
             AdvtPosition advert = obj?.advtPositions?.FirstOrDefault(a => a.position == "1");
             if (advert != null)
-                Glide.With(Activity).Load(advert.image).Into(iv_advt);
+                Glide.With(fragment).Load(advert.image).Into(iv_advt);
         }
 
         public void AdvBannerFailed()

@@ -1,8 +1,6 @@
-using System.Linq;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Bumptech.Glide;
 
 namespace CALDAVIO.Fragments
 {
@@ -24,12 +22,7 @@ namespace CALDAVIO.Fragments
             return view;
         }
 
-        public void AdvBannerReturn(AdvObject obj)
-        {
-            AdvtPosition advert = obj?.advtPositions?.FirstOrDefault(a => a.position == "1");
-            if (advert != null)
-                Glide.With(Activity).Load(advert.image).Into(iv_advt);
-        }
+        public void AdvBannerReturn(AdvObject obj) => GraphicFragment.ShowAdvert(this, obj, iv_advt);
 
         public void AdvBannerFailed()
         {
