@@ -1,4 +1,4 @@
-// The /v3/<name> endpoints and /images/..., answering as the app's client classes read them (API.md).
+// The /v3/<name> endpoints and /images/..., answering as the app's client classes read them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

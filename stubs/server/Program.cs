@@ -1,4 +1,4 @@
-// Stand-in for the CALDAVIO app's backend API: serves /v3/<endpoint> as the app calls it (see API.md),
+// Stand-in for the CALDAVIO app's backend API: serves /v3/<endpoint> as the app calls it,
 // holding its state in memory, seeded from seed.json; /images/... answers a blank PNG.
 using System;
 using System.Linq;

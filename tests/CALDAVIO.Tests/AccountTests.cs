@@ -97,7 +97,7 @@ namespace CALDAVIO.Tests
             app.LogIn();
             string screen = app.Run("tap \"Cancel\"", "tap Menu_IV", "tap footer_RL");
             Assert.Contains("tv_header \"Confirmation\"", screen);
-            Assert.Contains("activity: LandingActivity", app.Run("tap btnRefresh"));
+            Assert.Contains("activity: LandingActivity", app.Run("tap \"Yes\""));
             Assert.Null(clsCommon.GetString2(clsCommon.UserIDString));
             Assert.Null(clsCommon.GetString2(clsCommon.UserEmailString));
         }

@@ -56,7 +56,14 @@ namespace CALDAVIO.Tests
         public string Run(params string[] commands)
         {
             string output = "";
-            foreach (string command in commands) output = Device.Run(command);
+            foreach (string command in commands)
+            {
+                output = Device.Run(command);
+                // A command the device cannot carry out is answered "verb: why" (drag alone reports its move so, screen the app's state).
+                string verb = command.Split(' ')[0] + ": ";
+                string refusal = output.Split('\n').FirstOrDefault(line => line.StartsWith("unknown command") || line.StartsWith(verb) && verb != "screen: " && !line.StartsWith("drag: row "));
+                Assert.True(refusal == null, command + " -> " + refusal);
+            }
             return output;
         }
 

@@ -31,7 +31,7 @@ namespace CALDAVIO.Tests
             Assert.Contains("LinearLayout ll_background (background 1x1)", app.Run("item lv_background_list 2"));
             string screen = app.Run("tap iv_selected_background", "tap \"Show all backgrounds\"");
             Assert.Contains("CreateTemplateFragment, ChooseBackgroundFragment", screen);
-            Assert.Contains("#2 ImageView (" + clsCommon.Base_URL_ForAdsImg + "/images/backgrounds/3.png", screen);
+            Assert.Contains("#2 ImageView (" + clsCommon.Base_URL_ForAdsImg + "/images/backgrounds/3.png", screen.Substring(screen.IndexOf("RecyclerView rv_backgrounds")));
             Assert.Contains("LinearLayout ll_background (background 64x48)", app.Run("tap btn_photo_library", "pick " + app.Photo()));
             screen = app.Run("tap iv_selected_background", "tap \"Show all backgrounds\"", "item rv_backgrounds 0");
             Assert.DoesNotContain("ChooseBackgroundFragment", screen);

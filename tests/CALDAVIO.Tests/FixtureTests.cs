@@ -33,7 +33,7 @@ namespace CALDAVIO.Tests
             using (var free = Calendar())
             {
                 Assert.Contains(clsMessage.Need_to_Upgrade_new.Replace("\n", "\\n"), free.Run("tap tv_free_user"));
-                Assert.Contains("EventListFragment, UpdateFinalFragment", free.Run("tap buttonClose"));
+                Assert.Contains("EventListFragment, UpdateFinalFragment", free.Run("tap \"Upgrade\"#1"));
             }
             using var app = new App();
             var user = app.AddUser();

@@ -70,7 +70,7 @@ namespace CALDAVIO.Tests
             clsCommon.SaveString("isPaid", "true");
             app.Run("tap HomeLogo_IV");
             Assert.Equal("false", clsCommon.GetString("isPaid"));
-            Assert.Contains("#0 TextView text1 \"GET PRO VERSION\"", app.Run("tap \"Cancel\"", "tap Menu_IV"));
+            Assert.Contains("#0 TextView text1 \"GET PRO VERSION\"", app.Run("tap Menu_IV"));
         }
 
         [Fact]

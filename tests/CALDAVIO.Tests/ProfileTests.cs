@@ -25,8 +25,8 @@ namespace CALDAVIO.Tests
         {
             using var app = Profile(false, out _);
             Assert.Contains("ToggleButton tb_caption_edit (on)", app.Run("tap tb_caption_edit"));
-            Assert.Contains("TextView tv_caption_edit \"Up the Gunners\"", app.Run("tap iv_caption_edit", "type et_typeMessage Up the Gunners", "tap btn_upgrade"));
-            Assert.Contains("TextView tv_hashtags \"#Home #League\"", app.Run("tap iv_hashtags", "tap cb_hashtag_hometeam", "tap cb_hashtag_league", "tap btn_upgrade"));
+            Assert.Contains("TextView tv_caption_edit \"Up the Gunners\"", app.Run("tap iv_caption_edit", "type et_typeMessage Up the Gunners", "tap \"OK\""));
+            Assert.Contains("TextView tv_hashtags \"#Home #League\"", app.Run("tap iv_hashtags", "tap cb_hashtag_hometeam", "tap cb_hashtag_league", "tap \"OK\""));
             Assert.Contains("CardView ccCCardView", app.Run("tap iv_default_color"));
             Assert.DoesNotContain("SearchColorDialogFragment", app.Run("item gv_colors 1"));
             Assert.Contains(clsMessage.Need_to_Upgrade, app.Run("tap btn_profile_save"));
@@ -34,14 +34,14 @@ namespace CALDAVIO.Tests
             Assert.False(prefs.GetBoolean("profile_caption", false));
             Assert.Equal("", prefs.GetString("profile_caption_tv", ""));
             Assert.Equal("", clsCommon.GetString(clsCommon.DEFAULT_COLOR));
-            Assert.Contains(clsMessage.Need_to_Upgrade, app.Run("tap buttonOk", "tap iv_edit_center_logo"));
+            Assert.Contains(clsMessage.Need_to_Upgrade, app.Run("tap \"No\"", "tap iv_edit_center_logo"));
         }
 
         [Fact]
         public void APaidSaveStoresTheProfileHereAndOnTheServerAndALogoComesBackAtTheNextLogin()
         {
             using var app = Profile(true, out var user);
-            app.Run("tap iv_twitter", "type et_typeMessage @cityfc", "tap btn_upgrade", "tap tb_default_color", "tap iv_default_color", "item gv_colors 1",
+            app.Run("tap iv_twitter", "type et_typeMessage @cityfc", "tap \"OK\"", "tap tb_default_color", "tap iv_default_color", "item gv_colors 1",
                 "tap iv_default_back", "item rv_backgrounds 0");
             Assert.Contains("Successfully saved your settings.", app.Run("tap btn_profile_save"));
             Assert.Equal("#e53935", clsCommon.GetString(clsCommon.DEFAULT_COLOR));

@@ -98,7 +98,7 @@ namespace CALDAVIO.Tests
             Assert.Contains("fragments: ManageProfileFragment", screen);
             lock (app.State.Sync) Assert.Equal(("pro", 30), (app.State.Subscriptions[1].Stype, app.State.Subscriptions[1].Days));
             Assert.Equal("true", clsCommon.GetString("isPaid"));
-            Assert.Contains("#0 TextView text1 \"GET PREMIUM VERSION\"", app.Run("tap \"OK\"", "tap Menu_IV"));
+            Assert.Contains("#0 TextView text1 \"GET PREMIUM VERSION\"", app.Run("tap Menu_IV"));
         }
 
         [Theory]

@@ -9,7 +9,7 @@ namespace CALDAVIO.Tests
         static string NewUser(App app, string userName, int gender) => app.Run("type et_userName " + userName, "tap btn_SaveValue",
             "tap et_birthDate", "type date 1990-05-17", "tap \"OK\"", "item et_gender " + gender, "tap ivGetLocation", "tap btn_SaveValue");
 
-        static string LogOut(App app) => app.Run("tap \"Cancel\"", "tap Menu_IV", "tap footer_RL", "tap \"Yes\"");
+        static string LogOut(App app) => app.Run("tap Menu_IV", "tap footer_RL", "tap \"Yes\"");
 
         [Fact]
         public void AFacebookUserSignsUpWithTheirDataThenComesStraightBack()
@@ -22,8 +22,8 @@ namespace CALDAVIO.Tests
             Assert.Equal(("facebook", "10001", "samfc", "sam@example.com", "Female", "Elland Road, Leeds", "05/17/1990"),
                 (user.LoginType, user.SocialUserId, user.Username, user.Email, user.Gender, user.Location, user.Birthdate));
             Assert.Equal(user.UserId.ToString(), clsCommon.GetString(clsCommon.UserIDString));
-            Assert.DoesNotContain("another device", app.Run("tap HomeLogo_IV"));
-            LogOut(app);
+            Assert.DoesNotContain("another device", app.Run("tap \"Cancel\"", "tap HomeLogo_IV"));
+            Assert.Contains("activity: LandingActivity", LogOut(app));
             Assert.Contains("activity: NavigationDrawerActivity", app.Run("tap iv_login_with_facebook"));
             Assert.Single(app.State.Users);
         }
@@ -41,7 +41,8 @@ namespace CALDAVIO.Tests
             var user = app.State.Users.Single();
             Assert.Equal(("twitter", "jofc", "Male"), (user.LoginType, user.Username, user.Gender));
             Assert.Equal("jobloggs", clsCommon.GetString(clsCommon.TwitterString));
-            LogOut(app);
+            app.Run("tap \"Cancel\"");
+            Assert.Contains("activity: LandingActivity", LogOut(app));
             Assert.Contains("activity: NavigationDrawerActivity", app.Run("tap iv_login_with_twitter", "type signin_user jobloggs", "tap signin_allow", "wait 3100"));
             Assert.Single(app.State.Users);
         }
@@ -62,8 +63,12 @@ namespace CALDAVIO.Tests
         public void CancellingSignInStaysOnTheLandingScreen()
         {
             using var app = new App();
-            Assert.Contains("activity: LandingActivity", app.Run("tap iv_login_with_facebook", "tap signin_cancel"));
-            Assert.Contains("activity: LandingActivity", app.Run("tap iv_login_with_twitter", "tap signin_cancel"));
+            foreach (string network in new[] { "facebook", "twitter" })
+            {
+                string screen = app.Run("tap iv_login_with_" + network, "tap signin_cancel", "wait 3100");
+                Assert.Contains("activity: LandingActivity", screen);
+                Assert.DoesNotContain("dialog", screen);
+            }
             Assert.Empty(app.State.Users);
         }
     }
