@@ -461,7 +461,7 @@ namespace CALDAVIO
             try
             {
 
-                if (viewPager.CurrentItem < banner.Count - 1)
+                if (banner != null && viewPager.CurrentItem < banner.Count - 1)
                 {
                     viewPager.CurrentItem++;
                 }

@@ -157,9 +157,9 @@ namespace CALDAVIO.Fragments
                 }
                 catch (System.Exception Ex)
                 {
-                    // If the call throws synchronously, no callback will hide the loader, so it is
-                    // hidden here.
-                    clsCommon.HideLoader();
+                    // If the call throws synchronously, no callback will stop the loader, the
+                    // spinner or tell the user, so the failure callback is called here.
+                    UpdateNotificationFailed();
                 }
             }
             else

@@ -72,11 +72,11 @@ namespace CALDAVIO.Helper
         {
             Android.Util.Log.Debug(TAG, "From: " + message.From);
 
-            Android.Util.Log.Debug(TAG, "Notification Message Body: " + message.GetNotification().Body);
-            string message1 = message.GetNotification().Body;
+            Android.Util.Log.Debug(TAG, "Notification Message Body: " + message.GetNotification()?.Body);
+            string message1 = message.GetNotification()?.Body;
 
-            Android.Util.Log.Debug(TAG, "Notification Message Title: " + message.GetNotification().Title);
-            string title = message.GetNotification().Title;
+            Android.Util.Log.Debug(TAG, "Notification Message Title: " + message.GetNotification()?.Title);
+            string title = message.GetNotification()?.Title;
 
             if (!string.IsNullOrEmpty(title) && !string.IsNullOrEmpty(message1))
             {
@@ -187,8 +187,8 @@ namespace CALDAVIO.Helper
 
                 WebClient webClient = new WebClient();
                 webClient.Headers["apikey"] = clsCommon.APIKEY;
-                webClient.UploadValuesAsync(uri, "POST", outgoingQueryString);
                 webClient.UploadValuesCompleted += GetLoginCompletedMethod;
+                webClient.UploadValuesAsync(uri, "POST", outgoingQueryString);
                 webClient = null;
             }
             catch (Exception)

@@ -35,8 +35,8 @@ namespace CALDAVIO.Helper
 
                 WebClient objWC = new WebClient();
                 objWC.Headers["apikey"] = clsCommon.APIKEY;
-                objWC.UploadValuesAsync(url, "POST", parameters);
                 objWC.UploadValuesCompleted += GetPushNotificationCompletedMethod;
+                objWC.UploadValuesAsync(url, "POST", parameters);
                 objWC = null;
             }
             catch (Exception ex)

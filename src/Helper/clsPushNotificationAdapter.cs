@@ -33,8 +33,8 @@ namespace CALDAVIO.Helper
             ((PushNotificationViewHolder)holder).tv_description.Text = values[position].description;
 
             TimeZoneInfo localZone = TimeZoneInfo.Local;
-            // The DST test checks the device zone at the current moment, not at the push time.
-            // When DST is active, an hour is subtracted before pushDateTime is treated as UTC.
+            // pushDateTime is server time, UTC+1: an hour is subtracted before it is treated as UTC,
+            // whether or not the device zone is in DST.
             bool isDayLightSavingActive = localZone.IsDaylightSavingTime(DateTime.Now);
             DateTime eventUTCDateTime;
 
@@ -44,12 +44,11 @@ namespace CALDAVIO.Helper
             }
             else
             {
-                eventUTCDateTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(values[position].pushDateTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), TimeZoneInfo.Utc, TimeZoneInfo.Local);
+                eventUTCDateTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(values[position].pushDateTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).AddHours(-1), TimeZoneInfo.Utc, TimeZoneInfo.Local);
             }
 
 
-            // A saved zone id replaces the device zone, but the DST decision above still comes
-            // from the device zone. An id not known on the device throws.
+            // A saved zone id replaces the device zone. An id not known on the device throws.
             if (!string.IsNullOrEmpty(clsCommon.GetString(clsCommon.TimezoneId)))
             {
                 if (isDayLightSavingActive)
@@ -60,7 +59,7 @@ namespace CALDAVIO.Helper
                 }
                 else
                 {
-                    eventUTCDateTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(values[position].pushDateTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
+                    eventUTCDateTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(values[position].pushDateTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).AddHours(-1),
                                                                   TimeZoneInfo.Utc,
                                                                   TimeZoneInfo.FindSystemTimeZoneById(clsCommon.GetString(clsCommon.TimezoneId)));
                 }

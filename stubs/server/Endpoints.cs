@@ -61,6 +61,8 @@ namespace CALDAVIO.Server
 
         public static void Map(WebApplication app, BackendState s)
         {
+            app.Use(async (http, next) => { await Task.Delay(s.DelayMs); await next(); });
+
             app.MapGet("/images/{**path}", (string path) =>
             {
                 lock (s.Sync)

@@ -216,6 +216,9 @@ namespace CALDAVIO.Server
         // (userId, leagueId) of each favourite league.
         public HashSet<(int, string)> Favourites { get; } = new HashSet<(int, string)>();
 
+        // How long each answer waits, as on a slow network (0: at once).
+        public int DelayMs;
+
         // The server's clock: the app reads server times as UTC+1.
         public static DateTime Now => DateTime.UtcNow.AddHours(1);
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -44,6 +45,16 @@ namespace CALDAVIO.Tests
         }
 
         [Fact]
+        public void BannersThatComeAfterTheFirstSlideStillSlide()
+        {
+            using var app = new App();
+            app.State.DelayMs = 2500; // a slow network: the banners come after the slider's first move at 4 s
+            app.Run("tap btnSkip", "tap \"Cancel\"");
+            app.State.DelayMs = 0;
+            Assert.Contains("ViewPager viewPager (page 2 of 3)", app.Run("wait 10100"));
+        }
+
+        [Fact]
         public void FollowUsOpensTwitterOnceAndIsNotAskedAgain()
         {
             using var app = new App();
@@ -86,11 +97,37 @@ namespace CALDAVIO.Tests
         }
 
         [Fact]
+        public void TheNotificationListShowsTheServerTimeInTheDeviceZoneOrTheChosenOne()
+        {
+            using var app = App.Home(true);
+            DateTime at = Server.BackendState.Now.AddHours(-2); // server time, UTC+1
+            app.State.AddNotification(1, "Team sheet saved", "Your team sheet is ready.", at);
+            string Shown(TimeZoneInfo zone)
+            {
+                DateTime time = TimeZoneInfo.ConvertTime(at.AddHours(-1), TimeZoneInfo.Utc, zone);
+                return "tv_push_dateTime \"" + time.ToString("MM-dd-yyyy") + "\\n" + time.ToString("hh:mm:tt") + "\"";
+            }
+            Assert.Contains(Shown(TimeZoneInfo.Local), app.Run("tap Menu_IV", "item left_drawer 4"));
+            app.Run("tap HomeLogo_IV", "tap Menu_IV", "item left_drawer 3", "tap iv_timezone", "item lvtimezone 3");
+            var chosen = TimeZoneInfo.FindSystemTimeZoneById(clsCommon.GetString(clsCommon.TimezoneId));
+            Assert.Contains(Shown(chosen), app.Run("tap Menu_IV", "item left_drawer 4"));
+        }
+
+        [Fact]
         public void APushedMessageBecomesANotificationThatOpensTheList()
         {
             using var app = App.Home(true);
             Assert.Contains("notification 0: \"Match day\" \"Kick-off at 3\"", app.Run("push title=\"Match day\" body=\"Kick-off at 3\""));
             Assert.Contains("fragments: PushNotificationFragment", app.Run("open 0"));
+        }
+
+        [Fact]
+        public void APushWithOnlyDataPostsNothingAndDoesNotCrash()
+        {
+            using var app = App.Home(false);
+            string screen = app.Run("push kind=news");
+            Assert.DoesNotContain("CRASH", screen);
+            Assert.DoesNotContain("notification 0", screen);
         }
 
         [Fact]
