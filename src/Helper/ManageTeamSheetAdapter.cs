@@ -181,19 +181,22 @@ namespace CALDAVIO.Helper
 
                 _reOrderViewHolder.tb_toggle_btn.Checked = values[position].IsChecked;
 
-                _reOrderViewHolder.tb_toggle_btn.Click += (o, e) =>
+                if (!_reOrderViewHolder.tb_toggle_btn.HasOnClickListeners)
                 {
-                    if ((holder as ManageTeamItemViewHolder).tb_toggle_btn.Checked)
+                    _reOrderViewHolder.tb_toggle_btn.Click += (o, e) =>
                     {
-                        values[holder.AdapterPosition].IsChecked = true;
-                        (context as ManageTeamFragment).ToggoleOnOff(holder.AdapterPosition, true);
-                    }
-                    else
-                    {
-                        values[holder.AdapterPosition].IsChecked = false;
-                        (context as ManageTeamFragment).ToggoleOnOff(holder.AdapterPosition, false);
-                    }
-                };
+                        if ((holder as ManageTeamItemViewHolder).tb_toggle_btn.Checked)
+                        {
+                            values[holder.AdapterPosition].IsChecked = true;
+                            (context as ManageTeamFragment).ToggoleOnOff(holder.AdapterPosition, true);
+                        }
+                        else
+                        {
+                            values[holder.AdapterPosition].IsChecked = false;
+                            (context as ManageTeamFragment).ToggoleOnOff(holder.AdapterPosition, false);
+                        }
+                    };
+                }
 
                 if (!_reOrderViewHolder.iv_edit_icon.HasOnClickListeners)
                 {

@@ -89,11 +89,15 @@ namespace CALDAVIO.Helper
                 {
                     
                     view.tv_namelist_text.Text = (mListValues[position].value ?? "").ToUpper();
-                    // The add button is hidden on final rows but never shown again here, so a
-                    // recycled view can keep it hidden.
+                    // The add button is hidden on final rows and shown again on the others, as
+                    // views are recycled.
                     if (mListValues[position].isFinal == 1)
                     {
                         view.iv_namelist_btn.Visibility = ViewStates.Gone;
+                    }
+                    else
+                    {
+                        view.iv_namelist_btn.Visibility = ViewStates.Visible;
                     }
                     if (clsCommon.GetString(clsCommon.SQUAD_ON_KEY) == "true")
                     {
@@ -105,27 +109,33 @@ namespace CALDAVIO.Helper
                     }
                 }
                 view.tv_namelist_text.Hint = hint;
-                // Each bind adds one more Click handler to the same view. A recycled row then
-                // fires several handlers, and the isShowing guard limits this to one dialog.
-                view.tv_namelist_text.Click += delegate
+                // A view gets its Click handlers on its first bind only; a recycled row reads its
+                // position when tapped.
+                if (!view.tv_namelist_text.HasOnClickListeners)
                 {
-                    ItemClickedListner(view.tv_namelist_text, position, view.iv_namelist_btn);
-                };
+                    view.tv_namelist_text.Click += delegate
+                    {
+                        ItemClickedListner(view.tv_namelist_text, view.AdapterPosition, view.iv_namelist_btn);
+                    };
+                }
 
-                view.iv_namelist_btn.Click += delegate
+                if (!view.iv_namelist_btn.HasOnClickListeners)
                 {
-                    if (mListValues.Count < maxLimit)
+                    view.iv_namelist_btn.Click += delegate
                     {
-                        var index = mListValues.Count;
-                        mListValues.Add(new NameListModel());
-                        NotifyItemInserted(index);
-                    }
-                    else
-                    {
-                        clsCommon.ShowAlert(mContext.Activity, "Maximum number of items reached.", "CALDAVIO");
-                    }
+                        if (mListValues.Count < maxLimit)
+                        {
+                            var index = mListValues.Count;
+                            mListValues.Add(new NameListModel());
+                            NotifyItemInserted(index);
+                        }
+                        else
+                        {
+                            clsCommon.ShowAlert(mContext.Activity, "Maximum number of items reached.", "CALDAVIO");
+                        }
 
-                };
+                    };
+                }
 
 
             }
@@ -184,6 +194,7 @@ namespace CALDAVIO.Helper
                 builder.Window.SetTitleColor(Color.Red);
                 builder.SetView(alertLayout);
                 builder.SetCanceledOnTouchOutside(false);
+                builder.CancelEvent += delegate { isShowing = false; };
 
 
                 var editText = alertLayout.FindViewById<EditText>(Resource.Id.alertInputText);
@@ -215,8 +226,7 @@ namespace CALDAVIO.Helper
 
                         builder.Dismiss();
                         text.Text = editText.Text;
-                        // The captured pos comes from bind time, so after the list changes it can
-                        // point to a different row.
+                        // pos is the row's position when it was tapped.
                         mListValues[pos].value = editText.Text;
                         isShowing = false;
                         

@@ -33,11 +33,10 @@ namespace CALDAVIO.Helper {
                 parameters["playerActive"] = playerActive.ToString();
                 WebClient client = new WebClient();
 
-                // The completed handler is attached after the upload starts. This still works
-                // because the completion event is raised later on the async path, so the order
-                // should not be reversed in a way that blocks.
-                client.UploadValuesAsync(url, "POST", parameters);
+                // The completed handler is attached before the upload starts, so a quick
+                // completion still reaches it.
                 client.UploadValuesCompleted += AddPlayerCompletedMethod;
+                client.UploadValuesAsync(url, "POST", parameters);
 
                 // The request keeps running after the local reference is cleared. Only the event
                 // subscription keeps the handler reachable.
@@ -60,6 +59,7 @@ namespace CALDAVIO.Helper {
         /// network errors become AddPlayerFailed.
         /// </summary>
         private void AddPlayerCompletedMethod(object sender, UploadValuesCompletedEventArgs e) {
+            ((WebClient)sender).Dispose();
             try
             {
                 var result = e.Result;

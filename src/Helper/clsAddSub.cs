@@ -34,10 +34,10 @@ namespace CALDAVIO.Helper {
               
                 WebClient client = new WebClient();
 
-                // The handler is subscribed after the upload starts, as in the other request
-                // helpers. Completion is delivered asynchronously.
-                client.UploadValuesAsync(url, "POST", parameters);
+                // The handler is subscribed before the upload starts. Completion is delivered
+                // asynchronously.
                 client.UploadValuesCompleted += AddSubCompletedMethod;
+                client.UploadValuesAsync(url, "POST", parameters);
 
                 client = null;
 
@@ -60,6 +60,7 @@ namespace CALDAVIO.Helper {
         /// </summary>
         private void AddSubCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 var result = e.Result;

@@ -51,10 +51,10 @@ namespace CALDAVIO.Helper {
               
                 WebClient client = new WebClient();
 
-                // The handler is attached after the upload starts. Completion comes back through
-                // the event, as in the other helpers.
-                client.UploadValuesAsync(url, "POST", parameters);
+                // The handler is attached before the upload starts. Completion comes back through
+                // the event.
                 client.UploadValuesCompleted += CreateTeamSheetCompletedMethod;
+                client.UploadValuesAsync(url, "POST", parameters);
 
                 client = null;
 
@@ -75,6 +75,7 @@ namespace CALDAVIO.Helper {
 
         private void CreateTeamSheetCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
 
 
             try

@@ -32,8 +32,8 @@ namespace CALDAVIO.Helper
 
 
                 WebClient webClient = new WebClient();
-                webClient.UploadValuesAsync(uri, "POST", outgoingQueryString);
                 webClient.UploadValuesCompleted += DeletePlayerCompletedMethod;
+                webClient.UploadValuesAsync(uri, "POST", outgoingQueryString);
                 webClient = null;
             }
             catch (Exception ex)
@@ -49,6 +49,7 @@ namespace CALDAVIO.Helper
         }
         void DeletePlayerCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 byte[] responseBytes = e.Result;

@@ -30,8 +30,8 @@ namespace CALDAVIO.Helper
                 outgoingQueryString["subID"] = subId.ToString();
 
                 WebClient webClient = new WebClient();
-                webClient.UploadValuesAsync(uri, "POST", outgoingQueryString);
                 webClient.UploadValuesCompleted += DeletePlayerCompletedMethod;
+                webClient.UploadValuesAsync(uri, "POST", outgoingQueryString);
                 webClient = null;
             }
             catch (Exception ex)
@@ -47,6 +47,7 @@ namespace CALDAVIO.Helper
         }
         void DeletePlayerCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 byte[] responseBytes = e.Result;

@@ -36,8 +36,8 @@ namespace CALDAVIO.Helper
 
                 WebClient objWC = new WebClient();
                 objWC.Headers["apikey"] = clsCommon.APIKEY;
-                objWC.UploadValuesAsync(url, "POST", parameters);
                 objWC.UploadValuesCompleted += GetTeamSheetCompletedMethod;
+                objWC.UploadValuesAsync(url, "POST", parameters);
                 objWC = null;
             }
             catch (Exception ex)
@@ -56,6 +56,7 @@ namespace CALDAVIO.Helper
 
         private void GetTeamSheetCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 var responsedata = e.Result;

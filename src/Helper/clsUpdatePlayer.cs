@@ -36,10 +36,10 @@ namespace CALDAVIO.Helper {
                 parameters["playerId"] = playerId.ToString();
                 WebClient client = new WebClient();
 
-                // The upload starts before the handler is attached. Delivery is through the
+                // The handler is attached before the upload starts. Delivery is through the
                 // completion event.
-                client.UploadValuesAsync(url, "POST", parameters);
                 client.UploadValuesCompleted += UpdatePlayerCompletedMethod;
+                client.UploadValuesAsync(url, "POST", parameters);
 
                 client = null;
 
@@ -62,6 +62,7 @@ namespace CALDAVIO.Helper {
         /// </summary>
         private void UpdatePlayerCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 var result = e.Result;

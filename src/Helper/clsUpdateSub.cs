@@ -35,9 +35,9 @@ namespace CALDAVIO.Helper {
                 parameters["subId"] = subId.ToString();
                 WebClient client = new WebClient();
 
-                // The handler is attached after the async upload starts, as in the other helpers.
-                client.UploadValuesAsync(url, "POST", parameters);
+                // The handler is attached before the async upload starts.
                 client.UploadValuesCompleted += UpdateSubCompletedMethod;
+                client.UploadValuesAsync(url, "POST", parameters);
 
                 client = null;
 
@@ -59,6 +59,7 @@ namespace CALDAVIO.Helper {
         /// </summary>
         private void UpdateSubCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 var result = e.Result;

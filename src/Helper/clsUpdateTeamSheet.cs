@@ -48,10 +48,10 @@ namespace CALDAVIO.Helper {
               
                 WebClient client = new WebClient();
 
-                // The handler is subscribed after the upload starts. The result arrives only
+                // The handler is subscribed before the upload starts. The result arrives only
                 // through the event.
-                client.UploadValuesAsync(url, "POST", parameters);
                 client.UploadValuesCompleted += UpdateTeamSheetCompletedMethod;
+                client.UploadValuesAsync(url, "POST", parameters);
 
                 client = null;
 
@@ -74,6 +74,7 @@ namespace CALDAVIO.Helper {
         /// </summary>
         private void UpdateTeamSheetCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             
                 
             try

@@ -152,7 +152,8 @@ namespace Android.App
 
         public void Show() { if (IsShowing) return; IsShowing = true; lock (Open) Open.Add(this); }
         public void Dismiss() { if (!IsShowing) return; IsShowing = false; lock (Open) Open.Remove(this); }
-        public void Cancel() => Dismiss();
+        public event EventHandler CancelEvent;
+        public void Cancel() { CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
         public void SetCancelable(bool flag) => Cancelable = flag;
         public void SetCanceledOnTouchOutside(bool cancel) => CanceledOnTouchOutside = cancel;
         public void SetTitle(string title) => TitleText = title;

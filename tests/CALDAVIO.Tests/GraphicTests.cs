@@ -101,5 +101,21 @@ namespace CALDAVIO.Tests
             Assert.Contains("Maximum number of items reached.", app.Run("tap " + subs));
             Assert.Equal(7, clsCommon.TeamsheetSubList.Count);
         }
+
+        [Fact]
+        public void AnAddTapAfterANameIsRemovedAddsOneRow()
+        {
+            using var app = App.Home();
+            string screen = app.Run("tap rl_team_sheet", "tap ivBtn#0", "tap tvName#1", "tap alertInputOk", "tap ivBtn#0");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(screen, @"tvName \[Player Name\]").Count);
+        }
+
+        [Fact]
+        public void ANameDialogClosedWithBackOpensAgain()
+        {
+            using var app = App.Home();
+            app.Run("tap rl_team_sheet", "tap tvName#0", "back", "tap tvName#0", "type alertInputText Ann", "tap alertInputOk");
+            Assert.Equal("Ann", clsCommon.TeamsheetPlayerList[0].value);
+        }
     }
 }
