@@ -161,7 +161,7 @@ namespace CALDAVIO
 
                 try
                 {
-                    FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
+                    AndroidX.Fragment.App.FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
                     PreparePostFragment preparePostFragment = new PreparePostFragment();
                     // The capture runs here, before the transaction, so the bitmap reflects this
                     // fragment's views as currently laid out; if capture throws, no transaction is
@@ -452,7 +452,7 @@ namespace CALDAVIO
                 isRidirect = false;
                 try
                 {
-                    FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
+                    AndroidX.Fragment.App.FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
                     PreparePostFragment preparePostFragment = new PreparePostFragment();
                     preparePostFragment.CaptureImage = CaptureAsync();
                     fragmentTransaction.Replace(Resource.Id.container, preparePostFragment);
@@ -478,7 +478,7 @@ namespace CALDAVIO
                 isRidirect = false;
                 try
                 {
-                    FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
+                    AndroidX.Fragment.App.FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
                     PreparePostFragment preparePostFragment = new PreparePostFragment();
                     preparePostFragment.CaptureImage = CaptureAsync();
                     fragmentTransaction.Replace(Resource.Id.container, preparePostFragment);

@@ -192,9 +192,8 @@ namespace CALDAVIO
 
             ((View)iv_League).Click += delegate
             {
-                // Delays clicks on ll_UploadLogo, not iv_League itself, and the league image is
-                // not made unclickable first.
-                DelayClick(ll_UploadLogo);
+                ((View)iv_League).Clickable = false;
+                DelayClick(iv_League);
                 CurentImageCaptureFor = ImageCaptureFor.League;
                 SelectOptionForImage(true);
             };
@@ -836,7 +835,7 @@ namespace CALDAVIO
                 try
                 {
                     bytes = await webClient.DownloadDataTaskAsync(new System.Uri(url));
-                    imageBitmap = BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length);
+                    imageBitmap = BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length) ?? BitmapFactory.DecodeResource(Resources, Resource.Drawable.default_background);
                 }
                 catch
                 {
@@ -1314,9 +1313,8 @@ namespace CALDAVIO
                             tv_custom_text.Text = "ADD TEXT HERE";
                             iv_custom_text.Visibility = ViewStates.Visible;
                             tv_custom_text_sub.Visibility = ViewStates.Visible;
-                            // GetDimension already returns pixels, so passing it as a Dip size
-                            // scales it a second time by the screen density.
-                            tv_custom_text.SetTextSize(ComplexUnitType.Dip,   Resources.GetDimension(Resource.Dimension.textCustomSizeHint));
+                            // GetDimension already returns pixels, so it is passed as a Px size.
+                            tv_custom_text.SetTextSize(ComplexUnitType.Px,   Resources.GetDimension(Resource.Dimension.textCustomSizeHint));
 
                             tv_custom_text.Invalidate();
                         }

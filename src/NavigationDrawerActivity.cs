@@ -804,7 +804,7 @@ namespace CALDAVIO
 					}
 					// The rotated image replaces the original at quality 100, so the file no
 					// longer needs its EXIF rotation.
-					FileStream outFile = new FileStream(path, FileMode.Create);
+					using FileStream outFile = new FileStream(path, FileMode.Create);
 					rotatedBitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, outFile);
 					outFile.Close();
 					return rotatedBitmap;
@@ -813,6 +813,10 @@ namespace CALDAVIO
 				{
 					Toast.MakeText(this, e.Message, ToastLength.Long).Show();
 					return null;
+				}
+				finally
+				{
+					inputStream?.Close();
 				}
 			}
 			else

@@ -166,7 +166,9 @@ namespace CALDAVIO
             Intent share = new Intent(Intent.ActionSend);
             share.SetType("image/*");
             share.PutExtra(Intent.ExtraText, text);
-            share.PutExtra(Intent.ExtraStream, Android.Net.Uri.Parse(MediaStore.Images.Media.InsertImage(context.ContentResolver, clsCommon.StringToBitMap(image), "CALDAVIO", "CALDAVIO")));
+            string path = MediaStore.Images.Media.InsertImage(context.ContentResolver, clsCommon.StringToBitMap(image), "CALDAVIO", "CALDAVIO");
+            if (path != null)
+                share.PutExtra(Intent.ExtraStream, Android.Net.Uri.Parse(path));
             share.AddFlags(ActivityFlags.NewTask);
             if (type == "t")
                 share.SetPackage("com.twitter.android");

@@ -103,11 +103,12 @@ namespace CALDAVIO
             {
                 if (datetoggle.Checked == true)
                 {
-                    string selectedDate = "";
+                    // Today, in the date callback's form, unless the date picker is answered.
+                    string selectedDate = DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                     // The time picker is shown first and the date picker second, so the date
                     // picker appears on top and is answered first. The time callback reads
-                    // selectedDate when it runs, so the date must already be chosen by then.
+                    // selectedDate when it runs, so a cancelled date keeps today's.
                     TimePickerFragment frag1 = TimePickerFragment.NewInstance(
                         delegate (TimeSpan time1)
                         {
@@ -367,7 +368,7 @@ namespace CALDAVIO
                             // ParseExact throws if the date was picked but the time was not. The
                             // catch below only covers the click handler, so an exception thrown on
                             // this background thread is not caught there.
-                            DateTime UserTime1 = DateTime.ParseExact(schedule_date, "dd/MM/yyyy HH:mm", null);
+                            DateTime UserTime1 = DateTime.ParseExact(schedule_date, "dd/MM/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                             TimeSpan t1 = UserTime1.ToUniversalTime() - new DateTime(1970, 1, 1);
                             long timeshare = (long)t1.TotalMilliseconds;
                             int pendingId1 = (int)timeshare;

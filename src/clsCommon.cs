@@ -1111,11 +1111,11 @@ namespace CALDAVIO
             float imgRatio = 1;
 
 
-            // Only images with a side over 512 are scaled down. The ratio is taken from the
+            // Only images with both sides over 512 are scaled down. The ratio is taken from the
             // shorter side, so the shorter side ends at 512 and the longer side stays above it.
-            // For 2048x1024, the ratio is 1024/512 = 2 and the result is 1024x512. Smaller images
+            // For 2048x1024, the ratio is 1024/512 = 2 and the result is 1024x512. Other images
             // keep ratio 1, and an unchanged-size copy is still made.
-            if (actualHeight > 512 || actualWidth > 512)
+            if (actualHeight > 512 && actualWidth > 512)
             {
                 if (actualWidth > actualHeight)
                     imgRatio = actualHeight / (float)512;

@@ -78,7 +78,7 @@ namespace CALDAVIO.Activities
         public Android.Net.Uri getImageUri(Bitmap inImage)
         {
             string path = MediaStore.Images.Media.InsertImage(Application.Context.ContentResolver, inImage, "CALDAVIO", "CALDAVIO");
-            return Android.Net.Uri.Parse(path);
+            return path == null ? null : Android.Net.Uri.Parse(path);
         }
     }
 }

@@ -88,10 +88,9 @@ namespace CALDAVIO.Activities
 
         public Android.Net.Uri getImageUri(Bitmap inImage)
         {
-            // InsertImage returns null when the insert fails. Uri.Parse would then throw, and that
-            // exception is not caught inside this method.
+            // InsertImage returns null when the insert fails, and so does this method then.
             string path = MediaStore.Images.Media.InsertImage(Application.Context.ContentResolver, inImage, "CALDAVIO", "CALDAVIO");
-            return Android.Net.Uri.Parse(path);
+            return path == null ? null : Android.Net.Uri.Parse(path);
         }
     }
 }

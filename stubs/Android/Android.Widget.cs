@@ -52,7 +52,9 @@ namespace Android.Widget
 
         public void SetHeight(int pixels) { }
         public void SetTextColor(Color color) { }
-        public void SetTextSize(ComplexUnitType unit, float size) { }
+        // The text size in pixels, as the last SetTextSize gave it (0 before any).
+        public float TextSize { get; private set; }
+        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = TypedValue.ApplyDimension(unit, size, Context?.Resources?.DisplayMetrics ?? new DisplayMetrics());
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
 
         // The keyboard's action key (Search, Done...) on this field; false when nobody handled it.

@@ -69,6 +69,7 @@ namespace CALDAVIO.Tests
             using var app = Create();
             Assert.Contains("tv_custom_text \"GO TEAM\"", app.Run("tap ll_customtext", "type txt_AlertInputBox go team", "tap btn_Ok_InputBox"));
             Assert.Contains("tv_custom_text \"ADD TEXT HERE\"", app.Run("wait 2100", "tap ll_customtext", "tap btn_Ok_InputBox"));
+            Assert.Equal(app.Device.TopActivity.Resources.GetDimension(Resource.Dimension.textCustomSizeHint), app.Device.TopActivity.FindViewById<Android.Widget.TextView>(Resource.Id.tv_custom_text).TextSize);
             Assert.Contains("tv_teamB \"ROVERS\"", app.Run("tap ll_teamNameB", "type txt_AlertInputBox rovers", "tap btn_Ok_InputBox"));
             Assert.Contains("tv_time \"3-0\"", app.Run("tap ll_time", "type txt_AlertInputBox 3-0", "tap btn_Ok_InputBox"));
             Assert.Contains("tv_date \"Saturday 1st March\"", app.Run("tap ll_date", "type date 2025-03-01", "tap \"OK\""));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Android.App;
@@ -95,6 +96,32 @@ namespace CALDAVIO.Tests
             string alarms = Alarms(app, 2);
             Assert.True(alarms.Contains("RtcWakeup at " + inTwoHours.ToString("yyyy-MM-dd HH:mm")) || alarms.Contains("RtcWakeup at " + inTwoHours.AddMinutes(1).ToString("yyyy-MM-dd HH:mm")), alarms);
             Assert.Contains("RtcWakeup at 2026-12-24 18:30:00", alarms);
+        }
+
+        [Fact]
+        public void ATimeChosenAfterTheDatePickerIsCancelledIsKeptForToday()
+        {
+            using var app = PostScreen();
+            DateTime today = DateTime.Today;
+            string screen = app.Run("tap cb_twitter", "tap btn_schedule", "tap datetoggle", "tap \"Cancel\"", "type time 18:30", "tap \"OK\"");
+            Assert.Contains("TextView tick \"" + today.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + " 18:30\"", screen);
+            app.Run("tap btnPublish");
+            Assert.Contains("RtcWakeup at " + today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " 18:30:00", Alarms(app, 1));
+        }
+
+        [Fact]
+        public void AChosenDateAndTimeIsKeptOnADeviceWithABuddhistCalendar()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            App app;
+            try
+            {
+                app = PostScreen();
+                app.Run("tap cb_twitter", "tap btn_schedule", "tap datetoggle", "type date 2026-12-24", "tap \"OK\"", "type time 18:30", "tap \"OK\"", "tap btnPublish");
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+            using (app) Assert.Contains("alarm 0: RtcWakeup at 2026-12-24 18:30:00", Alarms(app, 1));
         }
     }
 }
