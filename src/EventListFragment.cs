@@ -329,7 +329,7 @@ namespace CALDAVIO
                 var localTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(lstclsEventList[position].fixture_date, "yyyy-MM-dd HH:mm:ss", null).AddHours(-1), TimeZoneInfo.Utc, TimeZoneInfo.Local);
 
                 // A saved time zone id replaces the device zone; FindSystemTimeZoneById throws on
-                // an unknown id, which the outer catch swallows, and then no images load.
+                // an unknown id, which the outer catch shows, and then no images load.
                 if (!string.IsNullOrEmpty(clsCommon.GetString(clsCommon.TimezoneId)))
                 {
                     localTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(lstclsEventList[position].fixture_date, "yyyy-MM-dd HH:mm:ss", null).AddHours(-1), TimeZoneInfo.Utc, TimeZoneInfo.FindSystemTimeZoneById(clsCommon.GetString(clsCommon.TimezoneId)));
@@ -381,9 +381,9 @@ namespace CALDAVIO
                 }
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                clsCommon.ShowAlert(this.Activity, ex.Message, clsMessage.CALDAVIO_head_popup);
             }
 
 
@@ -407,7 +407,7 @@ namespace CALDAVIO
             try
             {
                 Android.Graphics.Bitmap imageBitmap = null;
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
 
                 byte[] imgBytes = null;
 
@@ -427,7 +427,7 @@ namespace CALDAVIO
 
                 if (imgBytes != null)
                 {
-                    imageBitmap = BitmapFactory.DecodeByteArray(imgBytes, 0, imgBytes.Length);
+                    imageBitmap = BitmapFactory.DecodeByteArray(imgBytes, 0, imgBytes.Length) ?? BitmapFactory.DecodeResource(Resources, Resource.Drawable.SoccerDefault);
                 }
                 else
                 {

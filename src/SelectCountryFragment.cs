@@ -65,7 +65,7 @@ namespace CALDAVIO
             grid_country.FastScrollEnabled = true;
             // As on the sport screen, ptr_view stays null if the grid lacks pull-to-refresh
             // support, and the callbacks below depend on it.
-            if (ptr_view == null && grid_country is IPullToRefresharpView)
+            if (grid_country is IPullToRefresharpView)
             {
                 ptr_view = grid_country as IPullToRefresharpView;
 

@@ -72,7 +72,7 @@ namespace CALDAVIO
             grid_league.FastScrollEnabled = false;
             // ptr_view stays null when the list view lacks pull-to-refresh support, and the
             // callbacks below call it without a check.
-            if (ptr_view == null && grid_league is IPullToRefresharpView)
+            if (grid_league is IPullToRefresharpView)
             {
                 ptr_view = grid_league as IPullToRefresharpView;
 

@@ -69,7 +69,7 @@ namespace CALDAVIO
             // Pull-to-refresh is wired only when the inflated grid implements
             // IPullToRefresharpView; otherwise ptr_view stays null, and the result callbacks
             // below, which call OnRefreshCompleted on it unconditionally, would throw.
-            if (ptr_view == null && grid_sports is IPullToRefresharpView)
+            if (grid_sports is IPullToRefresharpView)
             {
                 ptr_view = grid_sports as IPullToRefresharpView;
 
@@ -201,12 +201,12 @@ namespace CALDAVIO
             try
             {
                 byte[] imageBytes = null;
-                var webClient = new WebClient();
+                using var webClient = new WebClient();
                 Bitmap imageBitmap;
                 try
                 {
                     imageBytes = await webClient.DownloadDataTaskAsync(new Uri(url));
-                    imageBitmap = BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);
+                    imageBitmap = BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length) ?? BitmapFactory.DecodeResource(Resources, Resource.Drawable.sportsplaceholder);
                 }
                 catch
                 {
@@ -238,7 +238,7 @@ namespace CALDAVIO
             try
             {
                 byte[] imageBytes = null;
-                var webClient = new WebClient();
+                using var webClient = new WebClient();
                 Bitmap imageBitmap;
                 try
                 {
@@ -252,7 +252,7 @@ namespace CALDAVIO
                     return;
                 }
 
-                imageBitmap = BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);
+                imageBitmap = BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length) ?? BitmapFactory.DecodeResource(Resources, Resource.Drawable.sportsplaceholder);
                 clsCommon.HideLoader();
                 clsCommon.SelectedBackground = imageBitmap;
 

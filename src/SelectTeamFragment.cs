@@ -28,9 +28,8 @@ namespace CALDAVIO
         public List<Team> allListTeam;
         RelativeLayout rl_Time, rl_Date, rl_AwayTeam, rl_HomeTeam;
         /// <summary>
-        /// Indexes are positions in lstTeam at the moment of selection; lstTeam can be swapped for
-        /// allListTeam once a search is typed, so an index is only meaningful against the list that
-        /// was current then.
+        /// Indexes are positions in the list the picker searched at the moment of selection:
+        /// allListTeam once a search was typed or sent, else lstTeam.
         /// </summary>
         public int HomeTeamSelectedIndex, AwayTeamSelectedIndex;
         public Team HomeTeamObj, AwayTeamObj;
@@ -253,12 +252,12 @@ namespace CALDAVIO
             try
             {
                 Bitmap imageBitmap = null;
-                WebClient wc = new WebClient();
+                using WebClient wc = new WebClient();
                 byte[] imgBytes = null;
                 try
                 {
                     imgBytes = await wc.DownloadDataTaskAsync(new System.Uri(url));
-                    imageBitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imgBytes, 0, imgBytes.Length);
+                    imageBitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imgBytes, 0, imgBytes.Length) ?? BitmapFactory.DecodeResource(this.Resources, Resource.Drawable.default_logo);
                 }
                 catch
                 {
@@ -289,7 +288,7 @@ namespace CALDAVIO
             }
             catch
             {
-
+                clsCommon.HideLoader();
             }
         }
         void OnDateSet(object sender, DatePickerDialog.DateSetEventArgs e)
@@ -375,15 +374,17 @@ namespace CALDAVIO
             showListSearchOptionAdapter.ItemClick += (sender, position) =>
             {
                 textView.Text = (showListSearchOptionAdapter._items[position].name);
+                // Indexes below are looked up in the list the picker searched, as isAll says.
+                List<Team> searched = isAll ? ((SelectTeamFragment)fragment).allListTeam : ((SelectTeamFragment)fragment).lstTeam;
                 // Type 12 stands for the away team and 13 for the home team.
                 if (type == 12)
                 {
                     clsCommon.SelectedAwayTeam = showListSearchOptionAdapter._items[position].name;
                     AwayTeamObj = showListSearchOptionAdapter._items[position];
-                    // Searches lstTeam by name; with duplicate names the last match wins.
-                    for (int i = 0; i < ((SelectTeamFragment)fragment).lstTeam.Count; i++)
+                    // Matches by name; with duplicate names the last match wins.
+                    for (int i = 0; i < searched.Count; i++)
                     {
-                        if (((SelectTeamFragment)fragment).lstTeam[i].name == showListSearchOptionAdapter._items[position].name)
+                        if (searched[i].name == showListSearchOptionAdapter._items[position].name)
                         {
                             ((SelectTeamFragment)fragment).AwayTeamSelectedIndex = i;
                             if (isAll)
@@ -401,9 +402,9 @@ namespace CALDAVIO
                 {
                     clsCommon.SelectedHomeTeam = showListSearchOptionAdapter._items[position].name;
                     HomeTeamObj = showListSearchOptionAdapter._items[position];
-                    for (int i = 0; i < ((SelectTeamFragment)fragment).lstTeam.Count; i++)
+                    for (int i = 0; i < searched.Count; i++)
                     {
-                        if (((SelectTeamFragment)fragment).lstTeam[i].name == showListSearchOptionAdapter._items[position].name)
+                        if (searched[i].name == showListSearchOptionAdapter._items[position].name)
                         {
                             ((SelectTeamFragment)fragment).HomeTeamSelectedIndex = i;
                             if (isAll)
@@ -464,6 +465,9 @@ namespace CALDAVIO
         public void AllTeamListReturn(TeamResponseData objResponseData)
         {
             clsCommon.HideLoader();
+            // As on the first load, a reply with no team list leaves the lists as they were.
+            if (objResponseData.teams == null)
+                return;
             allListTeam = objResponseData.teams;
             var team = new Team();
             team.name = "";

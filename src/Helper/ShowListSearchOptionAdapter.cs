@@ -54,6 +54,7 @@ namespace CALDAVIO.Helper
         {
             PhotoViewHolder vh = holder as PhotoViewHolder;
             vh.tv_list_name.Text = _items[position].name;
+            vh.iv_logo.Visibility = ViewStates.Visible;
 
             if (!string.IsNullOrEmpty(_items[position].image))
             {
@@ -63,8 +64,7 @@ namespace CALDAVIO.Helper
             else
             {
                 // A row with no image at position 0 hides its logo, and other positions show the
-                // imageNA placeholder. Once a recycled view is hidden, it stays invisible even
-                // after it is rebound to a row that has an image.
+                // imageNA placeholder. A recycled view is made visible again above on each bind.
                 if (position == 0)
                 {
                     vh.iv_logo.Visibility = ViewStates.Invisible;
@@ -124,10 +124,9 @@ namespace CALDAVIO.Helper
             if (_adapter._originalData == null)
                 _adapter._originalData = _adapter._items;
 
-            // A null constraint returns results with no Values, and PublishResults would then
-            // dereference null.
+            // A null constraint, as when the search text is cleared, matches every named team.
             if (constraint == null)
-                return results;
+                constraint = new Java.Lang.String("");
 
             if (_adapter._originalData != null && _adapter._originalData.Any())
             {
@@ -158,7 +157,7 @@ namespace CALDAVIO.Helper
             _adapter.NotifyDataSetChanged();
 
             // Don't do this and see GREF counts rising
-            constraint.Dispose();
+            constraint?.Dispose();
             results.Dispose();
         }
     }

@@ -59,13 +59,11 @@ namespace CALDAVIO.Helper
                     Glide.With(context).Load(values[position].bannerImg).Transition(DrawableTransitionOptions.WithCrossFade()).Into(((SpecialViewHolder)holder).iv_specialEventBanner);
                 }
 
-                // Click is subscribed on every bind, so a recycled view gathers several handlers,
-                // each holding the position it was bound with. The cast assumes the owning
-                // fragment is an EventListFragment.
-                holder.ItemView.Click += (sender, e) =>
-                {
-                    ((EventListFragment)context).RecyItemClicked(holder.ItemView, position);
-                };
+                // Removing the handler before adding it keeps one subscription on a recycled view,
+                // and the tag is rewritten on every bind so a tap reports the row shown now.
+                holder.ItemView.Click -= ItemView_Click;
+                holder.ItemView.Click += ItemView_Click;
+                holder.ItemView.Tag = position;
 
             }
             else if (holder.ItemViewType == TYPE_NORMAL)
@@ -94,27 +92,40 @@ namespace CALDAVIO.Helper
                 ((NormalViewHolder)holder).tv_day.Text = eventDateTime.ToString("ddd");
 
                 // The ripple foreground is added only when a logo URL is present. Rows with no
-                // logo keep whatever image and foreground the recycled view already had.
+                // logo clear what the recycled view showed before.
                 if (!string.IsNullOrEmpty(values[position].tvChannelLogo))
                 {
                     Glide.With(context).Load(values[position].tvChannelLogo).Transition(DrawableTransitionOptions.WithCrossFade()).Into(((NormalViewHolder)holder).iv_tv_channel_logo);
                     ((NormalViewHolder)holder).iv_tv_channel_logo.Foreground = ContextCompat.GetDrawable(context.Context, Resource.Drawable.ripple);
+                }
+                else
+                {
+                    ((NormalViewHolder)holder).iv_tv_channel_logo.SetImageDrawable(null);
+                    ((NormalViewHolder)holder).iv_tv_channel_logo.Foreground = null;
                 }
 
                 if (!string.IsNullOrEmpty(values[position].sportImage))
                 {
                     Glide.With(context).Load(values[position].sportImage).Transition(DrawableTransitionOptions.WithCrossFade()).Into(((NormalViewHolder)holder).iv_sports);
                 }
-
-                holder.ItemView.Click += (sender, e) =>
+                else
                 {
-                    ((EventListFragment)context).RecyItemClicked(holder.ItemView, position);
-                };
+                    ((NormalViewHolder)holder).iv_sports.SetImageDrawable(null);
+                }
+
+                holder.ItemView.Click -= ItemView_Click;
+                holder.ItemView.Click += ItemView_Click;
+                holder.ItemView.Tag = position;
 
             }
            
         }
-        
+
+        // The cast assumes the owning fragment is an EventListFragment.
+        private void ItemView_Click(object sender, EventArgs e)
+        {
+            ((EventListFragment)context).RecyItemClicked(sender, Convert.ToInt32(((View)sender).Tag));
+        }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup viewGroup, int viewType)
         {

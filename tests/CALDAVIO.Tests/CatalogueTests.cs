@@ -79,6 +79,31 @@ namespace CALDAVIO.Tests
         }
 
         [Fact]
+        public void ALeagueTeamFoundBySearchShowsItsLogoAndIsPicked()
+        {
+            using var app = TeamScreen();
+            Assert.Contains("iv_logo (" + clsCommon.Base_URL_ForAdsImg + "/images/teams/chelsea.png", app.Run("tap rl_HomeTeam", "type et_option_search chel"));
+            string screen = app.Run("key et_option_search search", "tap tv_listname#0");
+            Assert.DoesNotContain("et_option_search", screen);
+            Assert.Contains("tv_HomeTeam \"Chelsea\"", screen);
+        }
+
+        [Fact]
+        public void TheLeagueCountryAndSportScreensStillRefreshWhenBackReturnsToThem()
+        {
+            using var app = TeamScreen();
+            string screen = app.Run("back", "type tv_select#1 champ", "refresh gridLeague");
+            Assert.Contains("txtLeagueName \"Championship\"", screen);
+            Assert.DoesNotContain("txtLeagueName \"Premier League\"", screen);
+            screen = app.Run("back", "type tv_select#1 spa", "refresh gridCountry");
+            Assert.Contains("txtCountryName \"Spain\"", screen);
+            Assert.DoesNotContain("txtCountryName \"England\"", screen);
+            screen = app.Run("back", "tap rl_calendar", "back", "type tv_select rug", "refresh gridSports");
+            Assert.Contains("tv_league_name \"Rugby\"", screen);
+            Assert.DoesNotContain("tv_league_name \"Football\"", screen);
+        }
+
+        [Fact]
         public void TheBackgroundChangesFromAPickedImageAndFromTheServersList()
         {
             using var app = TeamScreen();
