@@ -501,7 +501,7 @@ namespace CALDAVIO
                 }
                 else if (clsCommon.CurrentActiveFragment.ChildFragmentManager.ToString().Contains("HomeFragment"))
                 {
-					var fragmentManager = this.FragmentManager;
+					var fragmentManager = this.SupportFragmentManager;
 					if (fragmentManager.BackStackEntryCount > 1)
 					{
 						fragmentManager.PopBackStack();

@@ -33,6 +33,13 @@ namespace CALDAVIO.Tests
         }
 
         [Fact]
+        public void BackOnAHomeReachedFromAnotherScreenGoesBackToThatScreen()
+        {
+            using var app = App.Home(false);
+            Assert.Contains("fragments: SettingsFragment (back stack 2)", app.Run("tap Menu_IV", "item left_drawer 3", "tap HomeLogo_IV", "back"));
+        }
+
+        [Fact]
         public void HomeSlidesTheBannersAndKeepsTheAdminAdverts()
         {
             using var app = App.Home(false);
