@@ -250,9 +250,18 @@ namespace CALDAVIO
 				{
 					// Geocoder.GetFromLocation blocks on a network lookup, so it runs on its own
 					// thread. The field is then written back on the UI thread.
-					Geocoder gc = new Geocoder(this);
-					IList<Address> addresses = gc.GetFromLocation(location.Latitude, location.Longitude, 5);
-					RunOnUiThread(() => addresses.ToList().ForEach(addr =>
+					// A failed lookup (no network) leaves the location unset.
+					IList<Address> addresses;
+					try
+					{
+						Geocoder gc = new Geocoder(this);
+						addresses = gc.GetFromLocation(location.Latitude, location.Longitude, 5);
+					}
+					catch
+					{
+						return;
+					}
+					RunOnUiThread(() => addresses?.ToList().ForEach(addr =>
 					{
 						// Only the first address line of the first result is kept, and
 						// locationValue is never reset, so the first location fix for this
@@ -882,10 +891,12 @@ namespace CALDAVIO
 									dtDob = DateTime.ParseExact(et_birthDate.Text, "MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 								}
 								var today = DateTime.Today;
-								// Age is the difference of calendar years only. For example, a
-								// birth date of 12/31/2000 gives 24 on 01/01/2024. It is computed
-								// only when the social profile supplied no age.
-								ageVal = (today.Year - dtDob.Year).ToString();
+								// Age in whole years: a year less until this year's birthday. For
+								// example, a birth date of 12/31/2000 gives 23 on 01/01/2024. It is
+								// computed only when the social profile supplied no age.
+								int age = today.Year - dtDob.Year;
+								if (dtDob.Date > today.AddYears(-age)) age--;
+								ageVal = age.ToString();
 							}
 
 
@@ -899,8 +910,9 @@ namespace CALDAVIO
 
 
 							// setAdditionalBuilder holds the user-name dialog, which is still open
-							// underneath. The profile dialog ("builder") is not dismissed here.
+							// underneath. Both it and this profile dialog ("builder") close here.
 							setAdditionalBuilder.Dismiss();
+							builder.Dismiss();
 
 
 
@@ -1021,8 +1033,8 @@ namespace CALDAVIO
 				// A cancelled login completes with a null Account rather than an exception.
 				// Dereferencing that null in twitter_auth_Completed_Modify throws, and its general
 				// catch absorbs it, so a cancel only logs.
-				auth.Completed += (sender, e) => tcs.SetResult(e.IsAuthenticated ? e.Account : null);
-				auth.Error += (sender, e) => tcs.SetException(e.Exception);
+				auth.Completed += (sender, e) => tcs.TrySetResult(e.IsAuthenticated ? e.Account : null);
+				auth.Error += (sender, e) => tcs.TrySetException(e.Exception ?? new Exception(e.Message));
 
 				var intent = auth.GetUI(context);
 

@@ -36,6 +36,8 @@ namespace CALDAVIO
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            // The pages' answer (AccountResponse) finds this screen here.
+            clsCommon.CurrentActiveFragment = this;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -180,6 +182,11 @@ namespace CALDAVIO
 
                 LinkedAccountFragment linkedAccountFrag = (LinkedAccountFragment)clsCommon.CurrentActiveFragment;
 
+                // A failed request (no valid token, no network) answers with no JSON: the pages stay as they are.
+                if (response.JSONObject == null)
+                {
+                    return;
+                }
                 var data = response.JSONObject.GetJSONArray("data");
                 for (int i = 0; i < data.Length(); i++)
                 {

@@ -251,7 +251,7 @@ namespace CALDAVIO
                 string path = CacheDir.AbsolutePath;
                 string filePath = System.IO.Path.Combine(path, theFile);
                 // FileMode.Create overwrites the file from a previous login.
-                FileStream outStream = new FileStream(filePath, FileMode.Create);
+                using FileStream outStream = new FileStream(filePath, FileMode.Create);
                 bmp.Compress(Bitmap.CompressFormat.Png, 100, outStream);
                 outStream.Close();
                 if (pos == "1")

@@ -210,15 +210,15 @@ namespace CALDAVIO
                             saveTVSharedPreference(clsCommon.CaldavioBranding, "0");
                         }
                     }
-                    else
+                    else if (!e.IsChecked)
                     {
                         // Forcing Checked raises CheckedChange again, with IsChecked true, and it
-                        // runs through this same handler.
+                        // runs through this same handler, which then leaves it alone.
                         enable_branding.Checked = true;
                         clsCommon.ShowAlertNewUpgrade(Activity,clsMessage.Need_to_Upgrade_Premium,"Upgrade");
                     }
                 }
-                else
+                else if (!e.IsChecked)
                 {
                     enable_branding.Checked = true;
                     clsCommon.ShowAlertLogin(Activity, clsMessage.Need_To_Login, clsMessage.CALDAVIO_head_popup);
@@ -241,13 +241,13 @@ namespace CALDAVIO
                             saveTVSharedPreference(clsCommon.CaldavioAdverts, "0");
                         }
                     }
-                    else
+                    else if (!e.IsChecked)
                     {
                         enable_adverts.Checked = true;
                         clsCommon.ShowAlertNewUpgrade(Activity, clsMessage.Need_to_Upgrade_new, "Upgrade");
                     }
                 }
-                else
+                else if (!e.IsChecked)
                 {
                     enable_adverts.Checked = true;
                     clsCommon.ShowAlertLogin(Activity, clsMessage.Need_To_Login, clsMessage.CALDAVIO_head_popup);
@@ -450,6 +450,7 @@ namespace CALDAVIO
                     clsCommon.ClearSession();
                     var editor = prefs.Edit();
                     editor.Clear();
+                    editor.Apply();
                     Activity.StartActivity(typeof(LoginActivity));
                     Activity.Finish();
                 };
@@ -458,7 +459,7 @@ namespace CALDAVIO
 
             // Guests cannot turn alerts off. The toggle is forced back on after the login prompt.
             enable_alert.CheckedChange += ((sender, e) => {
-                if (String.IsNullOrEmpty(clsCommon.GetString(clsCommon.UserIDString)))
+                if (String.IsNullOrEmpty(clsCommon.GetString(clsCommon.UserIDString)) && !e.IsChecked)
                 {
                     clsCommon.ShowAlertLogin(Activity, clsMessage.Need_To_Login, clsMessage.CALDAVIO_head_popup);
                     enable_alert.Checked = true;

@@ -53,6 +53,7 @@ namespace CALDAVIO
 
         private void GetCMSCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 byte[] resultBytes = e.Result;

@@ -463,11 +463,11 @@ namespace CALDAVIO
         #endregion Preference End
         public static bool IsValidEmail(string inputEmail)
         {
-            // Accepts a bracketed IP-style domain or dotted names ending in a 2-to-4 letter or
-            // 1-to-3 digit part. Passing null throws.
+            // Accepts a bracketed IP-style domain or dotted names ending in a part of two or more
+            // letters or of 1 to 3 digits. Passing null throws.
             string strRegex = @"^([a-zA-Z0-9_\-\.]+)@((\[[0-9]{1,3}" +
                   @"\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([a-zA-Z0-9\-]+\" +
-                  @".)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$";
+                  @".)+))([a-zA-Z]{2,}|[0-9]{1,3})(\]?)$";
             Regex re = new Regex(strRegex);
             if (re.IsMatch(inputEmail))
             {

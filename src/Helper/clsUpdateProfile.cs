@@ -60,6 +60,7 @@ namespace CALDAVIO.Helper
 
         private void GetUpdateProfileCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
+            ((WebClient)sender).Dispose();
             try
             {
                 // Reading Result rethrows if the request failed or was cancelled, and that lands

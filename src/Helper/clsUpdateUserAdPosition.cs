@@ -27,8 +27,8 @@ namespace CALDAVIO.Helper
 
             try
             {
-                HttpClient httpClient = new HttpClient();
-                MultipartFormDataContent form = new MultipartFormDataContent();
+                using HttpClient httpClient = new HttpClient();
+                using MultipartFormDataContent form = new MultipartFormDataContent();
 
                 string userId = clsCommon.GetString(clsCommon.UserIDString);
 
@@ -38,7 +38,7 @@ namespace CALDAVIO.Helper
 
                 form.Add(new ByteArrayContent(file_bytes, 0, file_bytes.Length), "image", imageName);
 
-                var response = await httpClient.PostAsync(clsCommon.Base_URL + "updateUserAdPosition", form);
+                using var response = await httpClient.PostAsync(clsCommon.Base_URL + "updateUserAdPosition", form);
                 response.EnsureSuccessStatusCode();
                 httpClient.Dispose();
                 string sd = response.Content.ReadAsStringAsync().Result;
