@@ -86,6 +86,7 @@ namespace CALDAVIO.Tests
             return photo;
         }
 
-        public void Dispose() => server.StopAsync().Wait();
+        // Disposing releases the server's file watchers, which the machine allows only a few of.
+        public void Dispose() { server.StopAsync().Wait(); server.DisposeAsync().AsTask().Wait(); }
     }
 }
