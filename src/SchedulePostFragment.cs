@@ -461,7 +461,7 @@ namespace CALDAVIO
                     else
                         Toast.MakeText(Activity, "Please choose at least one option" , ToastLength.Long).Show();
                 }
-                catch (Exception) { }
+                catch (Exception ex) { Toast.MakeText(Activity, ex.Message, ToastLength.Long).Show(); }
             };
 
             Helper.clsLog helper = new Helper.clsLog();

@@ -34,8 +34,8 @@ namespace CALDAVIO
 
                 WebClient webClient = new WebClient();
                 webClient.Headers["apikey"] = clsCommon.APIKEY;
-                webClient.UploadValuesAsync(uri, "POST", nameValueCollection);
                 webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCMSCompletedMethod);
+                webClient.UploadValuesAsync(uri, "POST", nameValueCollection);
                 webClient = null;
             }
             catch

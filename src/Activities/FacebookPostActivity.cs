@@ -69,8 +69,9 @@ namespace CALDAVIO.Activities
                 else
                     Toast.MakeText(this, "Facebook App not Installed", ToastLength.Long).Show();
             }
-            catch
+            catch (Exception ex)
             {
+                Toast.MakeText(this, ex.Message, ToastLength.Long).Show();
             }
 
         }
