@@ -8,6 +8,7 @@ using Android.Widget;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using CALDAVIO.Helper;
 using Android.Graphics;
 using Android.Text;
@@ -90,7 +91,7 @@ namespace CALDAVIO
             // The default range matches the All filter: it starts three hours before now so
             // fixtures already under way still show, converted to UTC and then shifted one hour to
             // the offset the server works in.
-            StartDate = TimeZoneInfo.ConvertTime(DateTime.Now.AddHours(-3), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss");
+            StartDate = TimeZoneInfo.ConvertTime(DateTime.Now.AddHours(-3), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             EndDate = "2100-01-01";
             tv_select.EditorAction += (sender, args) =>
             {
@@ -137,8 +138,8 @@ namespace CALDAVIO
                 // 23:59:59.
                 var startdate = TimeZoneInfo.ConvertTime(DateTime.Now.AddDays(7), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1);
                 var date15 = TimeZoneInfo.ConvertTime(DateTime.Now.Date.AddDays(15).AddSeconds(-1), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1);
-                StartDate = startdate.ToString("yyyy-MM-dd HH:mm:ss");
-                EndDate = date15.ToString("yyyy-MM-dd HH:mm:ss");
+                StartDate = startdate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                EndDate = date15.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                 callEventListAPI(false);
             };
             rl_Thisweek.Click += (sender, e) =>
@@ -162,8 +163,8 @@ namespace CALDAVIO
                 // This week ends at 23:59:59 local time seven days after today, e.g. on 1 March it
                 // ends at 8 March 23:59:59.
                 var date7 = TimeZoneInfo.ConvertTime(DateTime.Now.Date.AddDays(8).AddSeconds(-1), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1);
-                StartDate = startdate.ToString("yyyy-MM-dd HH:mm:ss");
-                EndDate = date7.ToString("yyyy-MM-dd HH:mm:ss");
+                StartDate = startdate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                EndDate = date7.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                 callEventListAPI(false);
             };
             rl_Tomorrow.Click += (sender, e) =>
@@ -187,8 +188,8 @@ namespace CALDAVIO
                 // hour.
                 var startDate = TimeZoneInfo.ConvertTime(DateTime.Now.Date.AddDays(1), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1);
                 var endDate = TimeZoneInfo.ConvertTime(DateTime.Now.Date.AddDays(2).AddSeconds(-1), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1);
-                StartDate = startDate.ToString("yyyy-MM-dd HH:mm:ss");
-                EndDate = endDate.ToString("yyyy-MM-dd HH:mm:ss");
+                StartDate = startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                EndDate = endDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                 callEventListAPI(false);
             };
             rl_Today.Click += (sender, e) =>
@@ -211,8 +212,8 @@ namespace CALDAVIO
                 var startDate = TimeZoneInfo.ConvertTime(DateTime.Now.AddHours(-3), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1);
                 // Today starts three hours back like All and ends at 23:59:59 local time today.
                 var endDate = TimeZoneInfo.ConvertTime(DateTime.Now.Date.AddDays(1).AddSeconds(-1), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1);
-                StartDate = startDate.ToString("yyyy-MM-dd HH:mm:ss");
-                EndDate = endDate.ToString("yyyy-MM-dd HH:mm:ss");
+                StartDate = startDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                EndDate = endDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                 callEventListAPI(false);
             };
             rl_All.Click += (sender, e) =>
@@ -236,7 +237,7 @@ namespace CALDAVIO
                     viewblue3.Visibility = ViewStates.Invisible;
                     viewblue4.Visibility = ViewStates.Invisible;
                     viewblue5.Visibility = ViewStates.Visible;
-                    StartDate = TimeZoneInfo.ConvertTime(DateTime.Now.AddHours(-3), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss");
+                    StartDate = TimeZoneInfo.ConvertTime(DateTime.Now.AddHours(-3), TimeZoneInfo.Local, TimeZoneInfo.Utc).AddHours(1).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                     // The far-off end date stands in for no upper limit.
                     EndDate = "2100-01-01 00:00:00";
                     callEventListAPI(false);
@@ -326,18 +327,18 @@ namespace CALDAVIO
                 // UTC, the same offset the filters add when sending dates, so one hour is taken
                 // off before converting; e.g. "2024-05-04 15:00:00" becomes 14:00 UTC and then
                 // local time.
-                var localTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(lstclsEventList[position].fixture_date, "yyyy-MM-dd HH:mm:ss", null).AddHours(-1), TimeZoneInfo.Utc, TimeZoneInfo.Local);
+                var localTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(lstclsEventList[position].fixture_date, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).AddHours(-1), TimeZoneInfo.Utc, TimeZoneInfo.Local);
 
                 // A saved time zone id replaces the device zone; FindSystemTimeZoneById throws on
                 // an unknown id, which the outer catch shows, and then no images load.
                 if (!string.IsNullOrEmpty(clsCommon.GetString(clsCommon.TimezoneId)))
                 {
-                    localTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(lstclsEventList[position].fixture_date, "yyyy-MM-dd HH:mm:ss", null).AddHours(-1), TimeZoneInfo.Utc, TimeZoneInfo.FindSystemTimeZoneById(clsCommon.GetString(clsCommon.TimezoneId)));
+                    localTime = TimeZoneInfo.ConvertTime(DateTime.ParseExact(lstclsEventList[position].fixture_date, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture).AddHours(-1), TimeZoneInfo.Utc, TimeZoneInfo.FindSystemTimeZoneById(clsCommon.GetString(clsCommon.TimezoneId)));
                 }
 
                 clsCommon.SelectedTime = localTime.ToString("HH:mm");
                 clsCommon.SelectedDate = localTime.ToString("MMM dd");
-                clsCommon.SelectedDateTime = localTime.ToString("yyyy-MM-dd HH:mm");
+                clsCommon.SelectedDateTime = localTime.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
 
                 CurrentSelectedIndex = position;
                 // The loader stays up until the last image in the chain arrives or the download

@@ -218,7 +218,7 @@ namespace CALDAVIO
                                 // The event time minus two hours: an event at 18:30 gives 16:30.
                                 // ParseExact throws if SelectedDateTime does not match "yyyy-MM-dd
                                 // HH:mm" exactly.
-                                schedulepost = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", null).AddHours(-2);
+                                schedulepost = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture).AddHours(-2);
                             }
                             using (var connection = new SQLiteConnection(clsCommon.DataBasePath))
                             {
@@ -285,7 +285,7 @@ namespace CALDAVIO
                                 {
                                     // The event time minus four hours: an event at 18:30 gives
                                     // 14:30.
-                                    scheduleTime4 = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", null).AddHours(-4);
+                                    scheduleTime4 = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture).AddHours(-4);
                                 }
                                 TimeSpan t4 = scheduleTime4.ToUniversalTime() - new DateTime(1970, 1, 1);
                                 timeshare4 = (long)t4.TotalMilliseconds;
@@ -333,7 +333,7 @@ namespace CALDAVIO
                                 {
                                     // The event time minus six hours: an event at 18:30 gives
                                     // 12:30.
-                                    scheduleTime6 = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", null).AddHours(-6);
+                                    scheduleTime6 = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture).AddHours(-6);
                                 }
                                 TimeSpan t6 = scheduleTime6.ToUniversalTime() - new DateTime(1970, 1, 1);
                                 timeshare6 = (long)t6.TotalMilliseconds;

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -68,6 +70,22 @@ namespace CALDAVIO.Tests
             app.Run("item lv_background_list 0");
             Assert.NotSame(before, clsCommon.SelectedBackground);
             Assert.Contains("TextView twohour \"2 hours before event\"", app.Run("tap btn_share", "tap cb_facebook", "tap btn_schedule"));
+        }
+
+        [Fact]
+        public void OnADeviceWithABuddhistCalendarTomorrowsFixtureIsListedAndScheduledOnItsDay()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            App app;
+            try
+            {
+                app = Calendar();
+                Assert.Equal("Liverpool", Listed(app.Run("tap rl_Tomorrow")));
+                app.Run("item list_Event 0", "tap \"Not now\"", "tap btn_share", "tap cb_facebook", "tap btn_schedule", "tap twohourtoggle", "tap btnPublish");
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+            using (app) Assert.Contains("alarm 0: RtcWakeup at " + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), PostTests.Alarms(app, 1));
         }
 
         [Fact]

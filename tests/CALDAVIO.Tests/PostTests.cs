@@ -30,7 +30,7 @@ namespace CALDAVIO.Tests
         }
 
         // Publish stores the rows and sets the alarms on a thread of its own.
-        static string Alarms(App app, int count)
+        internal static string Alarms(App app, int count)
         {
             string alarms = app.Run("alarms");
             for (int i = 0; i < 50 && !alarms.Contains("alarm " + (count - 1) + ":"); i++) { Thread.Sleep(100); alarms = app.Run("alarms"); }
