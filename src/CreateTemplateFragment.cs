@@ -175,38 +175,38 @@ namespace CALDAVIO
             iv_frd_background = (ImageView)view.FindViewById(Resource.Id.iv_frd_background);
             lv_background_list = (AndroidX.RecyclerView.Widget.RecyclerView)view.FindViewById(Resource.Id.lv_background_list);
 
-            ((View)ll_customtext).Click += delegate
+            ll_customtext.Click += delegate
             {
-                ((View)ll_customtext).Clickable = false;
+                ll_customtext.Clickable = false;
                 DelayClick(ll_customtext);
                 CurentInputBoxFor = InputBoxFor.CustomText;
                 ShowInputBoxAlert("Custom Text");
             };
-            ((View)ll_teamNameA).Click += delegate
+            ll_teamNameA.Click += delegate
             {
-                ((View)ll_teamNameA).Clickable = false;
+                ll_teamNameA.Clickable = false;
                 DelayClick(ll_teamNameA);
                 CurentInputBoxFor = InputBoxFor.HomeTeamName;
                 ShowInputBoxAlert("Home Team Name");
             };
 
-            ((View)iv_League).Click += delegate
+            iv_League.Click += delegate
             {
-                ((View)iv_League).Clickable = false;
+                iv_League.Clickable = false;
                 DelayClick(iv_League);
                 CurentImageCaptureFor = ImageCaptureFor.League;
                 SelectOptionForImage(true);
             };
 
-            ((View)ll_teamNameB).Click += delegate
+            ll_teamNameB.Click += delegate
             {
-                ((View)ll_teamNameB).Clickable = false;
+                ll_teamNameB.Clickable = false;
                 DelayClick(ll_teamNameB);
                 CurentInputBoxFor = InputBoxFor.AwayTeamName;
                 ShowInputBoxAlert("Away Team Name");
             };
 
-            ((View)ll_date).Click += delegate
+            ll_date.Click += delegate
             {
                 DelayClick(ll_date);
                 // Android months are zero-based, hence Month - 1; the picker opens on today's
@@ -215,31 +215,31 @@ namespace CALDAVIO
                 datePickerDialog.Show();
             };
 
-            ((View)ll_time).Click += delegate
+            ll_time.Click += delegate
             {
-                ((View)ll_time).Clickable = false;
+                ll_time.Clickable = false;
                 DelayClick(ll_time);
                 CurentInputBoxFor = InputBoxFor.TimeOrResult;
                 ShowInputBoxAlert("Time or Result");
             };
 
-            ((View)ll_teamA).Click += delegate
+            ll_teamA.Click += delegate
             {
-                ((View)ll_teamA).Clickable = false;
+                ll_teamA.Clickable = false;
                 DelayClick(ll_teamA);
                 CurentImageCaptureFor = ImageCaptureFor.HomeTeam;
                 SelectOptionForImage(true);
             };
 
-            ((View)ll_teamB).Click += delegate
+            ll_teamB.Click += delegate
             {
-                ((View)ll_teamB).Clickable = false;
+                ll_teamB.Clickable = false;
                 DelayClick(ll_teamB);
                 CurentImageCaptureFor = ImageCaptureFor.AwayTeam;
                 SelectOptionForImage(true);
             };
 
-            ((View)imgBack).Click += delegate
+            imgBack.Click += delegate
             {
                 Activity.OnBackPressed();
             };
@@ -247,13 +247,13 @@ namespace CALDAVIO
 
             btn_Create.Typeface = tfType;
 
-            ((View)btn_Create).Click += delegate
+            btn_Create.Click += delegate
             { 
                 GetPictureAndPreview();
             };
 
             btn_share.Typeface = tfType;
-            ((View)btn_share).Click += delegate
+            btn_share.Click += delegate
             {
                 GetPictureAndShare();
             };
@@ -265,25 +265,25 @@ namespace CALDAVIO
 
             if (SelectedBackground != null)
             {
-                ((View)ll_background).Background = new BitmapDrawable(Activity.Resources, SelectedBackground);
+                ll_background.Background = new BitmapDrawable(Activity.Resources, SelectedBackground);
             }
 
             if (SelectedHomebadge != null)
             {
                 iv_teamA.SetImageBitmap(SelectedHomebadge);
-                ((View)iv_teamA).Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
+                iv_teamA.Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
 
-                ((View)ll_teamA_inner).Visibility = ViewStates.Invisible;
-                ((View)ll_teamA).Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
+                ll_teamA_inner.Visibility = ViewStates.Invisible;
+                ll_teamA.Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
             }
 
             if (SelectedAwaybadge != null)
             {
                 iv_teamB.SetImageBitmap(SelectedAwaybadge);
-                ((View)iv_teamB).Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
+                iv_teamB.Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
 
-                ((View)ll_teamB_inner).Visibility = ViewStates.Invisible;
-                ((View)ll_teamB).Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
+                ll_teamB_inner.Visibility = ViewStates.Invisible;
+                ll_teamB.Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
             }
 
 
@@ -527,7 +527,7 @@ namespace CALDAVIO
                 .Apply(RequestOptions.SkipMemoryCacheOf(false)).Into(iv_UploadLogo);
                 iv_UploadLogo.SetScaleType(ImageView.ScaleType.FitCenter);
                 iv_UploadLogo.Visibility = ViewStates.Visible;
-                ((View)iv_UploadLogo).Click += delegate
+                iv_UploadLogo.Click += delegate
                 {
                     if (!string.IsNullOrEmpty(adminTopAds[0].turl))
                     {
@@ -544,7 +544,7 @@ namespace CALDAVIO
                 .Apply(RequestOptions.SkipMemoryCacheOf(false)).Into(iv_bottomLogo);
                 iv_bottomLogo.SetScaleType(ImageView.ScaleType.FitCenter);
                 iv_bottomLogo.Visibility = ViewStates.Visible;
-                ((View)iv_bottomLogo).Click += delegate
+                iv_bottomLogo.Click += delegate
                 {
                     if (!string.IsNullOrEmpty(adminBottomAds[0].turl))
                     {
@@ -561,7 +561,7 @@ namespace CALDAVIO
                 .Apply(RequestOptions.SkipMemoryCacheOf(false)).Into(iv_centerLogo);
                 iv_centerLogo.SetScaleType(ImageView.ScaleType.FitCenter);
                 iv_centerLogo.Visibility = ViewStates.Visible;
-                ((View)iv_centerLogo).Click += delegate
+                iv_centerLogo.Click += delegate
                 {
                     if (!string.IsNullOrEmpty(adminCenterAds[0].turl))
                     {
@@ -842,7 +842,7 @@ namespace CALDAVIO
                     imageBitmap = BitmapFactory.DecodeResource(Resources, Resource.Drawable.default_background);
                 }
 
-                ((View)ll_background).Background = new BitmapDrawable(Activity.Resources, imageBitmap);
+                ll_background.Background = new BitmapDrawable(Activity.Resources, imageBitmap);
                 SelectedBackground = imageBitmap;
 
 
@@ -851,7 +851,7 @@ namespace CALDAVIO
             {
                 imageBitmap = BitmapFactory.DecodeResource(Resources, Resource.Drawable.default_background);
                 SelectedBackground = imageBitmap;
-                ((View)ll_background).Background = new BitmapDrawable(Activity.Resources, imageBitmap);
+                ll_background.Background = new BitmapDrawable(Activity.Resources, imageBitmap);
             }
         }
 
@@ -1073,13 +1073,13 @@ namespace CALDAVIO
                             // gallery images get the transparentbg drawable, so IsImageSearch must
                             // be set before the picker opens.
                             if (!IsImageSearch)
-                                ((View)iv_teamA).Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
+                                iv_teamA.Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
                             else
-                                ((View)iv_teamA).Foreground = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
+                                iv_teamA.Foreground = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
 
 
-                            ((View)ll_teamA_inner).Visibility = ViewStates.Invisible;
-                            ((View)ll_teamA).Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
+                            ll_teamA_inner.Visibility = ViewStates.Invisible;
+                            ll_teamA.Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
                         }
                         catch
                         {
@@ -1094,11 +1094,11 @@ namespace CALDAVIO
                             SelectedAwaybadge = getRoundedShape(bitmap1);
                             iv_teamB.SetImageBitmap(SelectedAwaybadge);
                             if (!IsImageSearch)
-                                ((View)iv_teamB).Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
+                                iv_teamB.Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
                             else
-                                ((View)iv_teamB).Foreground = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
-                            ((View)ll_teamB_inner).Visibility = ViewStates.Invisible;
-                            ((View)ll_teamB).Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
+                                iv_teamB.Foreground = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
+                            ll_teamB_inner.Visibility = ViewStates.Invisible;
+                            ll_teamB.Background = ContextCompat.GetDrawable(Activity, Resource.Color.transparant);
 
                         }
                         catch
@@ -1111,8 +1111,8 @@ namespace CALDAVIO
                         try
                         {
                             SelectedLogo = bitmap1;
-                            ((View)ll_UploadLogo).Alpha = 1.0f;
-                            ((View)ll_UploadLogo).Background = ContextCompat.GetDrawable(Context, Resource.Color.transparant);
+                            ll_UploadLogo.Alpha = 1.0f;
+                            ll_UploadLogo.Background = ContextCompat.GetDrawable(Context, Resource.Color.transparant);
                             iv_UploadLogo.SetImageBitmap(SelectedLogo);
                             iv_UploadLogo.Visibility = ViewStates.Visible;
                         }
@@ -1126,7 +1126,7 @@ namespace CALDAVIO
                         try
                         {
 
-                            ((View)iv_League).Clickable = true;
+                            iv_League.Clickable = true;
                             SelectedSportsLogo = bitmap1;
                             iv_League.SetImageBitmap(getRoundedShape(SelectedSportsLogo));
                         }
@@ -1142,7 +1142,7 @@ namespace CALDAVIO
                             if (bitmap1 != null)
                             {
                                 SelectedBackground = bitmap1;
-                                ((View)ll_background).Background = new BitmapDrawable(Activity.Resources, bitmap1);
+                                ll_background.Background = new BitmapDrawable(Activity.Resources, bitmap1);
                             }
                         }
                         catch
