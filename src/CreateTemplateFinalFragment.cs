@@ -36,7 +36,7 @@ namespace CALDAVIO
         /// When set, the next banner callback (success or failure) captures the poster and opens
         /// PreparePostFragment.
         /// </summary>
-        public bool isRidirect = false;
+        public bool isRedirect = false;
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -75,13 +75,11 @@ namespace CALDAVIO
 
             prefs = PreferenceManager.GetDefaultSharedPreferences(Activity.ApplicationContext);
 
-            string tf1_path = "BPreplay.otf";
-            Typeface tf1 = Typeface.CreateFromAsset(Activity.Assets, tf1_path);
+            Typeface tf1 = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             btn_post.Typeface = tf1;
             btn_save.Typeface = tf1;
 
-            string tf2_path = "BebasNeue Regular.otf";
-            Typeface tf2 = Typeface.CreateFromAsset(Activity.Assets, tf2_path);
+            Typeface tf2 = Typeface.CreateFromAsset(Activity.Assets, "BebasNeue Regular.otf");
 
             tv_custom_text.Typeface = tf2;
             tv_teamA.Typeface = tf2;
@@ -166,7 +164,7 @@ namespace CALDAVIO
                     // The capture runs here, before the transaction, so the bitmap reflects this
                     // fragment's views as currently laid out; if capture throws, no transaction is
                     // started and the alert is shown instead.
-                    preparePostFragment.CaptureImage = CaptureAsync();
+                    preparePostFragment.CaptureImage = Capture();
                     fragmentTransaction.Replace(Resource.Id.container, preparePostFragment);
                     fragmentTransaction.AddToBackStack(null);
                     fragmentTransaction.Commit();
@@ -303,7 +301,7 @@ namespace CALDAVIO
             base.OnViewCreated(view, savedInstanceState);
         }
 
-        public Bitmap CaptureAsync()
+        public Bitmap Capture()
         {
             // Only ll_background is captured, so any view outside it (back button, post and save
             // buttons) never appears in the saved or posted image.
@@ -356,7 +354,7 @@ namespace CALDAVIO
 
             try
             {
-                Bitmap bitmap = CaptureAsync();
+                Bitmap bitmap = Capture();
                 // The timestamp is used as both title and description, e.g. "20240105143012"; two
                 // saves within the same second produce the same title.
                 MediaStore.Images.Media.InsertImage(Activity.ContentResolver, bitmap, DateTime.Now.ToString("yyyyMMddHHmmss"), DateTime.Now.ToString("yyyyMMddHHmmss"));
@@ -445,16 +443,16 @@ namespace CALDAVIO
                 }
             }
 
-            // isRidirect is cleared before navigating so that a second banner callback cannot push
+            // isRedirect is cleared before navigating so that a second banner callback cannot push
             // PreparePostFragment twice.
-            if (isRidirect == true)
+            if (isRedirect == true)
             {
-                isRidirect = false;
+                isRedirect = false;
                 try
                 {
                     AndroidX.Fragment.App.FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
                     PreparePostFragment preparePostFragment = new PreparePostFragment();
-                    preparePostFragment.CaptureImage = CaptureAsync();
+                    preparePostFragment.CaptureImage = Capture();
                     fragmentTransaction.Replace(Resource.Id.container, preparePostFragment);
                     fragmentTransaction.AddToBackStack(null);
                     fragmentTransaction.Commit();
@@ -473,14 +471,14 @@ namespace CALDAVIO
         /// </summary>
         public void AdvBannerFailed()
         {
-            if (isRidirect == true)
+            if (isRedirect == true)
             {
-                isRidirect = false;
+                isRedirect = false;
                 try
                 {
                     AndroidX.Fragment.App.FragmentTransaction fragmentTransaction = FragmentManager.BeginTransaction();
                     PreparePostFragment preparePostFragment = new PreparePostFragment();
-                    preparePostFragment.CaptureImage = CaptureAsync();
+                    preparePostFragment.CaptureImage = Capture();
                     fragmentTransaction.Replace(Resource.Id.container, preparePostFragment);
                     fragmentTransaction.AddToBackStack(null);
                     fragmentTransaction.Commit();

@@ -114,14 +114,12 @@ namespace CALDAVIO
             vv_line2 = view.FindViewById(Resource.Id.vv_line2);
 
             ll_team_parent = view.FindViewById<LinearLayout>(Resource.Id.ll_team_parent);
-            string path = "BPreplay.otf";
-            Typeface tfType = Typeface.CreateFromAsset(Activity.Assets, path);
+            Typeface tfType = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
 
             tv_away_badge.Typeface = tfType;
             tv_home_badge.Typeface = tfType;
 
-            string path2 = "BebasNeue Regular.otf";
-            Typeface tfType2 = Typeface.CreateFromAsset(Activity.Assets, path2);
+            Typeface tfType2 = Typeface.CreateFromAsset(Activity.Assets, "BebasNeue Regular.otf");
 
             tv_custom_text.Typeface = tfType2;
             tv_teamA.Typeface = tfType2;
@@ -461,12 +459,12 @@ namespace CALDAVIO
                 }
                 else
                 {
-                    ShowBradingImage();
+                    ShowBrandingImage();
                 }
             }
             else
             {
-                ShowBradingImage();
+                ShowBrandingImage();
             }
 
             iv_frd_background.Click += delegate
@@ -501,7 +499,7 @@ namespace CALDAVIO
             return view;
         }
 
-        private void ShowBradingImage()
+        private void ShowBrandingImage()
         {
             // Admin ad position "4" is the branding slot; only the first match is used.
             var brandingAds = clsCommon.adminAds.Where(c => c.position == "4").ToList();
@@ -580,7 +578,7 @@ namespace CALDAVIO
             {
                 var transaction = FragmentManager.BeginTransaction();
                 var fragment = new PreparePostFragment();
-                fragment.CaptureImage = CaptureAsync();
+                fragment.CaptureImage = Capture();
                 transaction.Replace(Resource.Id.frameLayout, fragment);
                 transaction.AddToBackStack(null);
                 transaction.Commit();
@@ -605,7 +603,7 @@ namespace CALDAVIO
 
                     var transaction = FragmentManager.BeginTransaction();
                     var fragment = new CALDAVIO.Fragments.PreviewFragment();
-                    fragment.CaptureImage = CaptureAsync();
+                    fragment.CaptureImage = Capture();
                     transaction.Replace(Resource.Id.frameLayout, fragment);
                     transaction.AddToBackStack(null);
                     transaction.Commit();
@@ -696,10 +694,10 @@ namespace CALDAVIO
             }
         }
         /// <summary>
-        /// Runs synchronously on the UI thread despite its name; it captures whatever ll_background
+        /// Runs synchronously on the UI thread; it captures whatever ll_background
         /// currently draws, so visibility changes made by GeneratePicture must already be applied.
         /// </summary>
-        public Bitmap CaptureAsync()
+        public Bitmap Capture()
         {
             ll_background.BuildDrawingCache(true);
             // The drawing cache is copied to RGB_565 before it is destroyed, so the returned
@@ -798,7 +796,7 @@ namespace CALDAVIO
                             ShowAlert(Activity, "This feature is not available for special events", "CALDAVIO");
                             return;
                         }
-                        GetImageBitmapFromUrl2(lstBackground[e].backgroundImage);
+                        GetImageBitmapFromUrl(lstBackground[e].backgroundImage);
                     };
                 }
             }
@@ -824,7 +822,7 @@ namespace CALDAVIO
         /// bundled default background is used, so SelectedBackground is never left unset by this
         /// method.
         /// </summary>
-        private async void GetImageBitmapFromUrl2(string url)
+        private async void GetImageBitmapFromUrl(string url)
         {
             Bitmap imageBitmap = null;
 
@@ -926,9 +924,9 @@ namespace CALDAVIO
                     {
                         IsImageSearch = true;
                         var transaction = FragmentManager.BeginTransaction();
-                        SearchImageDialogFragment editNameDialog = new SearchImageDialogFragment();
-                        editNameDialog.SetTargetFragment(this, 13);
-                        editNameDialog.Show(transaction, "Dialog Fragment");
+                        SearchImageDialogFragment searchImageDialog = new SearchImageDialogFragment();
+                        searchImageDialog.SetTargetFragment(this, 13);
+                        searchImageDialog.Show(transaction, "Dialog Fragment");
                     });
                 }
                 else
@@ -936,9 +934,9 @@ namespace CALDAVIO
                     builder.SetPositiveButton("Show all backgrounds", (s, ev) =>
                     {
                         var transaction = FragmentManager.BeginTransaction();
-                        ChooseBackgroundFragment editNameDialog = new ChooseBackgroundFragment();
-                        editNameDialog.SetTargetFragment(this, 13);
-                        editNameDialog.Show(transaction, "Dialog Fragment");
+                        ChooseBackgroundFragment chooseBackgroundDialog = new ChooseBackgroundFragment();
+                        chooseBackgroundDialog.SetTargetFragment(this, 13);
+                        chooseBackgroundDialog.Show(transaction, "Dialog Fragment");
                     });
                 }
 
@@ -1057,17 +1055,17 @@ namespace CALDAVIO
         /// circular copies, while logo, league and background keep the original bitmap; the league
         /// is rounded only for display. A null bitmap is ignored.
         /// </summary>
-        public void UpdateUI(Bitmap bitmap1)
+        public void UpdateUI(Bitmap bitmap)
         {
             try
             {
-                if (bitmap1 != null)
+                if (bitmap != null)
                 {
                     if (CurentImageCaptureFor == ImageCaptureFor.HomeTeam)
                     {
                         try
                         {
-                            SelectedHomebadge = getRoundedShape(bitmap1);
+                            SelectedHomebadge = getRoundedShape(bitmap);
                             iv_teamA.SetImageBitmap(SelectedHomebadge);
                             // Image-search results get a transparent foreground and camera or
                             // gallery images get the transparentbg drawable, so IsImageSearch must
@@ -1091,7 +1089,7 @@ namespace CALDAVIO
                     {
                         try
                         {
-                            SelectedAwaybadge = getRoundedShape(bitmap1);
+                            SelectedAwaybadge = getRoundedShape(bitmap);
                             iv_teamB.SetImageBitmap(SelectedAwaybadge);
                             if (!IsImageSearch)
                                 iv_teamB.Foreground = ContextCompat.GetDrawable(Activity, Resource.Drawable.transparentbg);
@@ -1110,7 +1108,7 @@ namespace CALDAVIO
                     {
                         try
                         {
-                            SelectedLogo = bitmap1;
+                            SelectedLogo = bitmap;
                             ll_UploadLogo.Alpha = 1.0f;
                             ll_UploadLogo.Background = ContextCompat.GetDrawable(Context, Resource.Color.transparant);
                             iv_UploadLogo.SetImageBitmap(SelectedLogo);
@@ -1127,7 +1125,7 @@ namespace CALDAVIO
                         {
 
                             iv_League.Clickable = true;
-                            SelectedSportsLogo = bitmap1;
+                            SelectedSportsLogo = bitmap;
                             iv_League.SetImageBitmap(getRoundedShape(SelectedSportsLogo));
                         }
                         catch
@@ -1139,10 +1137,10 @@ namespace CALDAVIO
                     {
                         try
                         {
-                            if (bitmap1 != null)
+                            if (bitmap != null)
                             {
-                                SelectedBackground = bitmap1;
-                                ll_background.Background = new BitmapDrawable(Activity.Resources, bitmap1);
+                                SelectedBackground = bitmap;
+                                ll_background.Background = new BitmapDrawable(Activity.Resources, bitmap);
                             }
                         }
                         catch
@@ -1199,17 +1197,15 @@ namespace CALDAVIO
             canvas.ClipPath(path);
 
             // Draw the original bitmap into the clipped Canvas
-            var sourceBitmap = scaleBitmapImage;
-
             // The whole source rectangle is stretched into the square, so a non-square source is
             // squashed rather than cropped before the circular clip is applied.
-            canvas.DrawBitmap(sourceBitmap,
-                new Rect(0, 0, sourceBitmap.Width, sourceBitmap.Height),
+            canvas.DrawBitmap(scaleBitmapImage,
+                new Rect(0, 0, scaleBitmapImage.Width, scaleBitmapImage.Height),
                 new Rect(0, 0, targetWidth, targetHeight), null);
             return output;
         }
 
-        private void ShowInputBoxAlert(string Hinstext)
+        private void ShowInputBoxAlert(string hintText)
         {
             try
             {
@@ -1223,7 +1219,7 @@ namespace CALDAVIO
                 builder.SetCanceledOnTouchOutside(false);
 
                 EditText editText = view.FindViewById<EditText>(Resource.Id.txt_AlertInputBox);
-                editText.Hint = Hinstext;
+                editText.Hint = hintText;
 
                 TextView tv_cap_title1 = view.FindViewById<TextView>(Resource.Id.tv_cap_title1);
                 tv_cap_title1.Text = clsMessage.CALDAVIO_head_popup;

@@ -25,8 +25,7 @@ namespace CALDAVIO
         {
             View view = inflater.Inflate(Resource.Layout.schedule_more_layout, container, false);
             list_schedule = (ListView)view.FindViewById(Resource.Id.list_schedule);
-            String fontPath = "BPreplay.otf";
-            Typeface font = Typeface.CreateFromAsset(Activity.Assets, fontPath);
+            Typeface font = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
 
             lstclsSchedule = new List<clsSchedule>();
             clsSchedule schedule = new clsSchedule();

@@ -54,11 +54,9 @@ namespace CALDAVIO
             four_hours = (ToggleButton)view.FindViewById(Resource.Id.fourhourtoggle);
             six_hours = (ToggleButton)view.FindViewById(Resource.Id.sixhourtoggle);
 
-            string FontPath = "BPreplay.otf";
-
-            Android.Graphics.Typeface NaviagationBarFont = Android.Graphics.Typeface.CreateFromAsset(Activity.Assets, FontPath);
-            btn_Finish.Typeface = NaviagationBarFont;
-            tv_PageTitle.Typeface = NaviagationBarFont;
+            Android.Graphics.Typeface font = Android.Graphics.Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
+            btn_Finish.Typeface = font;
+            tv_PageTitle.Typeface = font;
 
             // cal holds the event time and ScheduleCal holds the custom date and time. Both start
             // at the current moment, so any field a picker does not set keeps today's value.
@@ -109,55 +107,55 @@ namespace CALDAVIO
                     // The time picker is shown first and the date picker second, so the date
                     // picker appears on top and is answered first. The time callback reads
                     // selectedDate when it runs, so a cancelled date keeps today's.
-                    TimePickerFragment frag1 = TimePickerFragment.NewInstance(
-                        delegate (TimeSpan time1)
+                    TimePickerFragment timePicker = TimePickerFragment.NewInstance(
+                        delegate (TimeSpan time)
                         {
                             string minute = "";
-                            if (time1.Minutes.ToString().Length == 1)
+                            if (time.Minutes.ToString().Length == 1)
                             {
-                                minute = "0" + time1.Minutes.ToString();
+                                minute = "0" + time.Minutes.ToString();
                             }
                             else
                             {
-                                minute = time1.Minutes.ToString();
+                                minute = time.Minutes.ToString();
                             }
                             // The hour is shown without padding but the minute is padded: 9 hours
                             // and 5 minutes shows as "9:05".
-                            tv_tick.Text = selectedDate + " " + time1.Hours.ToString() + ":" + minute;
-                            Console.WriteLine("Time=" + time1.ToString());
-                            setdate = setdate + "/" + time1.Hours.ToString() + ":" + time1.Minutes.ToString();
+                            tv_tick.Text = selectedDate + " " + time.Hours.ToString() + ":" + minute;
+                            Console.WriteLine("Time=" + time.ToString());
+                            setdate = setdate + "/" + time.Hours.ToString() + ":" + time.Minutes.ToString();
                             // This overwrites the dash form written by the date callback with
                             // "dd/MM/yyyy HH:mm", for example "07/03/yyyy 09:05". The Finish
                             // handler parses exactly this pattern, so a change to either side must
                             // be matched on the other.
-                            schedule_date = selectedDate + " " + time1.Hours.ToString().PadLeft(2, '0') + ":" + time1.Minutes.ToString().PadLeft(2, '0');
+                            schedule_date = selectedDate + " " + time.Hours.ToString().PadLeft(2, '0') + ":" + time.Minutes.ToString().PadLeft(2, '0');
                             Console.Write("setdate=" + setdate);
-                            ScheduleCal.Set(Java.Util.CalendarField.HourOfDay, time1.Hours);
-                            ScheduleCal.Set(Java.Util.CalendarField.Minute, time1.Minutes);
+                            ScheduleCal.Set(Java.Util.CalendarField.HourOfDay, time.Hours);
+                            ScheduleCal.Set(Java.Util.CalendarField.Minute, time.Minutes);
                             // The seconds are copied from the moment the screen opened, not from
                             // the picker.
                             ScheduleCal.Set(Java.Util.CalendarField.Second, cal.Get(Java.Util.CalendarField.Second));
                         });
 
-                        frag1.Show(FragmentManager, TimePickerFragment.TAG);
+                        timePicker.Show(FragmentManager, TimePickerFragment.TAG);
 
-                    DatePickerFragment frag = DatePickerFragment.NewInstance(delegate (DateTime time)
+                    DatePickerFragment datePicker = DatePickerFragment.NewInstance(delegate (DateTime date)
                     {
                         Console.WriteLine("getDate");
                             // This padded, slash-separated date is the prefix the time callback
                             // combines with the time to build schedule_date.
-                            selectedDate = time.Day.ToString().PadLeft(2, '0') + "/" + time.Month.ToString().PadLeft(2, '0') + "/" + time.Year.ToString();
-                        setdate = time.Day.ToString() + "-" + time.Month.ToString() + "-" + time.Year.ToString();
+                            selectedDate = date.Day.ToString().PadLeft(2, '0') + "/" + date.Month.ToString().PadLeft(2, '0') + "/" + date.Year.ToString();
+                        setdate = date.Day.ToString() + "-" + date.Month.ToString() + "-" + date.Year.ToString();
                             // This value is temporary. The time callback replaces it with the
                             // slash form, so schedule_date only parses once a time has been picked
                             // after the date.
-                            schedule_date = time.Day.ToString().PadLeft(2, '0') + "-" + time.Month.ToString().PadLeft(2, '0') + "-" + time.Year.ToString();
-                        ScheduleCal.Set(Java.Util.CalendarField.Month, time.Month - 1);
-                        ScheduleCal.Set(Java.Util.CalendarField.Year, time.Year);
-                        ScheduleCal.Set(Java.Util.CalendarField.DayOfMonth, time.Day);
+                            schedule_date = date.Day.ToString().PadLeft(2, '0') + "-" + date.Month.ToString().PadLeft(2, '0') + "-" + date.Year.ToString();
+                        ScheduleCal.Set(Java.Util.CalendarField.Month, date.Month - 1);
+                        ScheduleCal.Set(Java.Util.CalendarField.Year, date.Year);
+                        ScheduleCal.Set(Java.Util.CalendarField.DayOfMonth, date.Day);
                     });
 
-                    frag.Show(FragmentManager, DatePickerFragment.TAG);
+                    datePicker.Show(FragmentManager, DatePickerFragment.TAG);
                 }
                 else
                 {
@@ -199,12 +197,12 @@ namespace CALDAVIO
                         if (two_hours.Checked)
                         {
                             long timeshare2 = 0;
-                            DateTime schedulepost = DateTime.Now;
+                            DateTime scheduleTime2 = DateTime.Now;
 
 
                             if (Arguments.GetBoolean("captureFromCamera", false) == true)
                             {
-                                schedulepost = DateTime.Now.AddHours(2);
+                                scheduleTime2 = DateTime.Now.AddHours(2);
                                 // In camera mode these rows carry no fixture details. The shared
                                 // locals are cleared, and they stay cleared for the options that
                                 // run after this one.
@@ -218,7 +216,7 @@ namespace CALDAVIO
                                 // The event time minus two hours: an event at 18:30 gives 16:30.
                                 // ParseExact throws if SelectedDateTime does not match "yyyy-MM-dd
                                 // HH:mm" exactly.
-                                schedulepost = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture).AddHours(-2);
+                                scheduleTime2 = DateTime.ParseExact(clsCommon.SelectedDateTime, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture).AddHours(-2);
                             }
                             using (var connection = new SQLiteConnection(clsCommon.DataBasePath))
                             {
@@ -226,12 +224,12 @@ namespace CALDAVIO
                                 // UTC, which is the time base RTC_WAKEUP uses. The same number is
                                 // also stored as shareid, so the receiver can find the rows for
                                 // this alarm.
-                                TimeSpan t2 = schedulepost.ToUniversalTime() - new DateTime(1970, 1, 1);
+                                TimeSpan t2 = scheduleTime2.ToUniversalTime() - new DateTime(1970, 1, 1);
                                 timeshare2 = (long)t2.TotalMilliseconds;
                                 // The request code keeps only the low 32 bits of the millisecond
                                 // value. Different schedule times usually give different codes, so
                                 // their PendingIntents do not replace one another.
-                                int pendingId4 = (int)timeshare2;
+                                int pendingId2 = (int)timeshare2;
                                 // Each network's row goes in only when its stored check value is
                                 // exactly "1". The letter in the type column, 'f', 't' or 'i',
                                 // marks which network the row belongs to.
@@ -240,11 +238,11 @@ namespace CALDAVIO
                                     // Only Facebook rows fill fbtype, using the stored "page"
                                     // value, so this insert has one more parameter than the
                                     // others.
-                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,fbtype,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'f',?,?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(schedulepost), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), clsCommon.GetString("page"), teama, teamb, league, sportslogo, fromupdate);
+                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,fbtype,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'f',?,?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime2), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), clsCommon.GetString("page"), teama, teamb, league, sportslogo, fromupdate);
                                 }
                                 if (clsCommon.GetTwitterPostCheck().Equals("1"))
                                 {
-                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'t',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(schedulepost), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), teama, teamb, league, sportslogo, fromupdate);
+                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'t',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime2), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), teama, teamb, league, sportslogo, fromupdate);
                                 }
                                 if (clsCommon.GetInstaPostCheck().Equals("1"))
                                 {
@@ -252,18 +250,18 @@ namespace CALDAVIO
                                     // a text-only post never creates an 'i' row.
                                     if (string.IsNullOrEmpty(clsCommon.GetString("scheduleFile"))) { }
                                     else { 
-                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'i',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(schedulepost), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), teama, teamb, league, sportslogo, fromupdate);
+                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'i',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime2), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), teama, teamb, league, sportslogo, fromupdate);
                                         }
                                     
                                 }
                                 myintent.PutExtra("shareid", timeshare2 + "");
                                 // Flags value 0 means an existing PendingIntent with the same
                                 // request code and intent is reused. Its extras are not updated.
-                                PendingIntent pintent4 = PendingIntent.GetBroadcast(Activity, pendingId4, myintent, 0);
-                                AlarmManager alarm4 = (AlarmManager)Activity.GetSystemService(Context.AlarmService);
+                                PendingIntent pintent2 = PendingIntent.GetBroadcast(Activity, pendingId2, myintent, 0);
+                                AlarmManager alarm2 = (AlarmManager)Activity.GetSystemService(Context.AlarmService);
                                 // The alarm is set even when no network row was inserted, so the
                                 // receiver may find no rows for this shareid.
-                                alarm4.Set(AlarmType.RtcWakeup, timeshare2, pintent4);
+                                alarm2.Set(AlarmType.RtcWakeup, timeshare2, pintent2);
                             }
                         }
 
@@ -291,7 +289,7 @@ namespace CALDAVIO
                                 timeshare4 = (long)t4.TotalMilliseconds;
                                 // As with the two-hour option, only the low 32 bits of the
                                 // millisecond value are used as the request code.
-                                int pendingId2 = (int)timeshare4;
+                                int pendingId4 = (int)timeshare4;
                                 if (clsCommon.GetFacebookPostCheck().Equals("1"))
                                 {
                                     connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,fbtype,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'f',?,?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime4), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare4.ToString(), clsCommon.GetString("page"), teama, teamb, league, sportslogo, fromupdate);
@@ -309,9 +307,9 @@ namespace CALDAVIO
                                     
                                 }
                                 myintent.PutExtra("shareid", timeshare4 + "");
-                                PendingIntent pintent2 = PendingIntent.GetBroadcast(Activity, pendingId2, myintent, 0);
-                                AlarmManager alarm2 = (AlarmManager)Activity.GetSystemService(Context.AlarmService);
-                                alarm2.Set(AlarmType.RtcWakeup, timeshare4, pintent2);
+                                PendingIntent pintent4 = PendingIntent.GetBroadcast(Activity, pendingId4, myintent, 0);
+                                AlarmManager alarm4 = (AlarmManager)Activity.GetSystemService(Context.AlarmService);
+                                alarm4.Set(AlarmType.RtcWakeup, timeshare4, pintent4);
                             }
                         }
 
@@ -337,7 +335,7 @@ namespace CALDAVIO
                                 }
                                 TimeSpan t6 = scheduleTime6.ToUniversalTime() - new DateTime(1970, 1, 1);
                                 timeshare6 = (long)t6.TotalMilliseconds;
-                                int pendingId3 = (int)timeshare6;
+                                int pendingId6 = (int)timeshare6;
                                 if (clsCommon.GetFacebookPostCheck().Equals("1"))
                                 {
                                     connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,fbtype,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'f',?,?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime6), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare6.ToString(), clsCommon.GetString("page"), teama, teamb, league, sportslogo, fromupdate);
@@ -354,7 +352,7 @@ namespace CALDAVIO
                                     }
                                 }
                                 myintent.PutExtra("shareid", timeshare6 + "");
-                                PendingIntent pintent6 = PendingIntent.GetBroadcast(Activity, pendingId3, myintent, 0);
+                                PendingIntent pintent6 = PendingIntent.GetBroadcast(Activity, pendingId6, myintent, 0);
                                 AlarmManager alarm6 = (AlarmManager)Activity.GetSystemService(Context.AlarmService);
                                 alarm6.Set(AlarmType.RtcWakeup, timeshare6, pintent6);
 
@@ -418,30 +416,30 @@ namespace CALDAVIO
                                 // "Share now" is stored and scheduled like the other options, with
                                 // an alarm set for the current moment. A past or present trigger
                                 // time makes the alarm fire right away.
-                                DateTime scheduleTime2 = DateTime.Now;
-                                TimeSpan t2 = scheduleTime2.ToUniversalTime() - new DateTime(1970, 1, 1);
-                                long  timeshare2 = (long)t2.TotalMilliseconds;
-                                int pendingId4 = (int)timeshare2;
+                                DateTime scheduleTimeNow = DateTime.Now;
+                                TimeSpan tNow = scheduleTimeNow.ToUniversalTime() - new DateTime(1970, 1, 1);
+                                long  timeshareNow = (long)tNow.TotalMilliseconds;
+                                int pendingIdNow = (int)timeshareNow;
                                 if (clsCommon.GetFacebookPostCheck().Equals("1"))
                                 {
-                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,fbtype,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'f',?,?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime2), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), clsCommon.GetString("page"), teama, teamb, league, sportslogo, fromupdate);
+                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,fbtype,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'f',?,?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTimeNow), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshareNow.ToString(), clsCommon.GetString("page"), teama, teamb, league, sportslogo, fromupdate);
                                 }
                                 if (clsCommon.GetTwitterPostCheck().Equals("1"))
                                 {
-                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'t',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime2), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), teama, teamb, league, sportslogo, fromupdate);
+                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'t',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTimeNow), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshareNow.ToString(), teama, teamb, league, sportslogo, fromupdate);
                                 }
                                 if (clsCommon.GetInstaPostCheck().Equals("1"))
                                 {
                                     if (string.IsNullOrEmpty(clsCommon.GetString("scheduleFile"))) { }
                                     else { 
-                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'i',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTime2), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshare2.ToString(), teama, teamb, league, sportslogo, fromupdate);
+                                    connection.Execute("insert into tblShare (ShareText,ShareImage,ShareTime,tags,place,type,shareid,teamA,teamB,league,sportslogo,fromupdate) values(?,?,?,?,?,'i',?,?,?,?,?,?)", clsCommon.GetString("scheduletext"), clsCommon.GetString("scheduleFile"), clsCommon.ConvertdateTime_MMDDYYYY(scheduleTimeNow), clsCommon.GetString("tag_id"), clsCommon.GetString("location_id"), timeshareNow.ToString(), teama, teamb, league, sportslogo, fromupdate);
                                         }
                                     
                                 }
-                                myintent.PutExtra("shareid", timeshare2 + "");
-                                PendingIntent pintent2 = PendingIntent.GetBroadcast(Activity, pendingId4, myintent, 0);
-                                AlarmManager alarm2 = (AlarmManager)Activity.GetSystemService(Context.AlarmService);
-                                alarm2.Set(AlarmType.RtcWakeup, timeshare2, pintent2);
+                                myintent.PutExtra("shareid", timeshareNow + "");
+                                PendingIntent pintentNow = PendingIntent.GetBroadcast(Activity, pendingIdNow, myintent, 0);
+                                AlarmManager alarmNow = (AlarmManager)Activity.GetSystemService(Context.AlarmService);
+                                alarmNow.Set(AlarmType.RtcWakeup, timeshareNow, pintentNow);
                             }
                         }
                     });
@@ -464,11 +462,11 @@ namespace CALDAVIO
                 catch (Exception ex) { Toast.MakeText(Activity, ex.Message, ToastLength.Long).Show(); }
             };
 
-            Helper.clsLog helper = new Helper.clsLog();
+            Helper.clsLog log = new Helper.clsLog();
             // Records that this screen was opened. The call is not awaited, so creating the view
             // does not wait for it.
-            helper.callLogAsync("ScheduleTemplete", Context);
-            helper = null;
+            log.callLogAsync("ScheduleTemplete", Context);
+            log = null;
             // Return the view
             return view;
         }

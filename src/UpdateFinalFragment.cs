@@ -43,8 +43,7 @@ namespace CALDAVIO
             tv_PageTitle = (TextView)view.FindViewById(Resource.Id.tv_PageTitle);
             tv_select_package = (TextView)view.FindViewById(Resource.Id.tv_select_package);
             tv_select_package_name = (TextView)view.FindViewById(Resource.Id.tv_select_package_name);
-            string fontPath = "BPreplay.otf";
-            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, fontPath);
+            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             tv_PageTitle.Typeface = tf;
             btn_pro_package.Typeface = tf;
             btn_premier_package.Typeface = tf;

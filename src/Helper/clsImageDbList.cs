@@ -15,12 +15,12 @@ namespace CALDAVIO.Helper
     /// </summary>
     class clsImageDbList
     {
-        SearchImageDialogFragment objFrgment;
+        SearchImageDialogFragment objFragment;
         public clsImageDbList() { }
 
         public clsImageDbList(SearchImageDialogFragment obj)
         {
-            objFrgment = obj;
+            objFragment = obj;
         }
 
         public void callImageList(string term)
@@ -60,17 +60,17 @@ namespace CALDAVIO.Helper
                     // null is still passed on as a success.
                     if (responseJson.Equals(""))
                     {
-                        objFrgment.ImageListFailed();
+                        objFragment.ImageListFailed();
                     }
                     else
-                        objFrgment.ImageListReturn(postReceived);
+                        objFragment.ImageListReturn(postReceived);
                 }
                 else
-                    objFrgment.ImageListFailed();
+                    objFragment.ImageListFailed();
             }
             catch (Exception ex)
             {
-                objFrgment.ImageListFailed();
+                objFragment.ImageListFailed();
             }
         }
     }
