@@ -71,15 +71,14 @@ namespace CALDAVIO
             indicator = view.FindViewById<TabLayout>(Resource.Id.indicator);
             iv_home_banner_default_img = view.FindViewById<ImageView>(Resource.Id.iv_home_banner_default_img);
 
-            var fontPath = "BPreplay.otf";
-            Typeface tf1 = Typeface.CreateFromAsset(Activity.Assets, fontPath);
+            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
 
-            tv_calendar.Typeface = tf1;
-            tv_template.Typeface = tf1;
-            tv_result.Typeface = tf1;
-            tv_player_of_match.Typeface = tf1;
-            tv_team_sheet.Typeface = tf1;
-            tv_create.Typeface = tf1;
+            tv_calendar.Typeface = tf;
+            tv_template.Typeface = tf;
+            tv_result.Typeface = tf;
+            tv_player_of_match.Typeface = tf;
+            tv_team_sheet.Typeface = tf;
+            tv_create.Typeface = tf;
 
             if (!clsCommon.GetString("IsFollowShow").Equals("yes"))
             {
@@ -303,7 +302,7 @@ namespace CALDAVIO
             return view;
         }
 
-        private void CallBanerAds()
+        private void CallBannerAds()
         {
             if(clsCommon.IsNetworkAvailable(Activity))
             {
@@ -320,7 +319,7 @@ namespace CALDAVIO
 
         public void AdvBannerReturn(AdvObject obj)
         {
-            CallBanerAds();
+            CallBannerAds();
 
             if(obj.advtPositions != null)
             {
@@ -330,7 +329,7 @@ namespace CALDAVIO
 
         public void AdvBannerFailed()
         {
-            CallBanerAds();
+            CallBannerAds();
         }
 
         async System.Threading.Tasks.Task<bool> CheckSubcription()
