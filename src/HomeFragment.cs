@@ -97,10 +97,10 @@ namespace CALDAVIO
                     clsCommon.SelectedBackground = BitmapFactory.DecodeResource(Activity.Resources, Resource.Drawable.blue_background);
                 }
 
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new NewsFlashFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new NewsFlashFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
 
@@ -115,18 +115,18 @@ namespace CALDAVIO
                     clsCommon.SelectedBackground = BitmapFactory.DecodeResource(Activity.Resources, Resource.Drawable.blue_background);
                 }
 
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new GraphicsKitFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new GraphicsKitFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
             rl_upgrade.Click += delegate
             {
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new ClubShopsFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new ClubShopsFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
             rl_create.Click += delegate
@@ -140,10 +140,10 @@ namespace CALDAVIO
                     clsCommon.SelectedBackground = BitmapFactory.DecodeResource(Activity.Resources, Resource.Drawable.blue_background);
                 }
 
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new CreateTemplateFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new CreateTemplateFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
             rl_result.Click += delegate
@@ -208,26 +208,26 @@ namespace CALDAVIO
                     clsCommon.SelectedBackground = BitmapFactory.DecodeResource(Activity.Resources, Resource.Drawable.blue_background);
                 }
 
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new ResultFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new ResultFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
             rl_template.Click += delegate
             {
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new SelectSportsFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new SelectSportsFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
             rl_calendar.Click += delegate
             {
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new EventListFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new EventListFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
             rl_player_of_match.Click += delegate
@@ -248,10 +248,10 @@ namespace CALDAVIO
                     clsCommon.SelectedBackground = BitmapFactory.DecodeResource(Activity.Resources, Resource.Drawable.blue_background);
                 }
 
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new PlayerOfTheMatchFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new PlayerOfTheMatchFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
             rl_team_sheet.Click += delegate
@@ -276,10 +276,10 @@ namespace CALDAVIO
                     clsCommon.SelectedBackground = BitmapFactory.DecodeResource(Activity.Resources, Resource.Drawable.blue_background);
                 }
 
-                FragmentTransaction trans1 = FragmentManager.BeginTransaction();
-                trans1.Replace(Resource.Id.realtabcontent, new TeamSheetFragment());
-                trans1.AddToBackStack(null);
-                trans1.Commit();
+                FragmentTransaction transaction = FragmentManager.BeginTransaction();
+                transaction.Replace(Resource.Id.realtabcontent, new TeamSheetFragment());
+                transaction.AddToBackStack(null);
+                transaction.Commit();
             };
 
 
