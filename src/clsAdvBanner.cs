@@ -16,7 +16,7 @@ namespace CALDAVIO
     public class clsAdvBanner
     {
         TemplateReadyFragment objTemplateReadyFragment;
-        CreateTemplateFragment objCreateTemplateFinalFragment;
+        CreateTemplateFragment objCreateTemplateFragment;
         ScheduleDetailsFragment objScheduleDetailsFragment;
         TeamSheetFragment objTeamSheetFragment;
         PlayerOfTheMatchFragment objPlayerOfTheMatchFragment;
@@ -55,7 +55,7 @@ namespace CALDAVIO
 
         public clsAdvBanner(CreateTemplateFragment obj)
         {
-            objCreateTemplateFinalFragment = obj;
+            objCreateTemplateFragment = obj;
         }
 
         public clsAdvBanner(ScheduleDetailsFragment obj)
@@ -95,8 +95,8 @@ namespace CALDAVIO
                     userId = clsCommon.GetString(clsCommon.UserIDString);
                 }
 
-                var srchWebclnt = new System.Uri(clsCommon.Base_URL + "getadvtPositions?apikey=" + clsCommon.APIKEY);
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(srchWebclnt);
+                var uri = new System.Uri(clsCommon.Base_URL + "getadvtPositions?apikey=" + clsCommon.APIKEY);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
                 request.ContentType = "application/json";
                 request.Method = "GET";
 
@@ -125,10 +125,10 @@ namespace CALDAVIO
                             // field.
                             objTemplateReadyFragment = null;
                         }
-                        else if (objCreateTemplateFinalFragment != null)
+                        else if (objCreateTemplateFragment != null)
                         {
-                            objCreateTemplateFinalFragment.AdvBannerReturn(postReceived);
-                            objCreateTemplateFinalFragment = null;
+                            objCreateTemplateFragment.AdvBannerReturn(postReceived);
+                            objCreateTemplateFragment = null;
                         }
                         else if (objScheduleDetailsFragment != null)
                         {
@@ -178,9 +178,9 @@ namespace CALDAVIO
                     {
                         objTemplateReadyFragment.AdvBannerFailed();
                     }
-                    else if (objCreateTemplateFinalFragment != null)
+                    else if (objCreateTemplateFragment != null)
                     {
-                        objCreateTemplateFinalFragment.AdvBannerFailed();
+                        objCreateTemplateFragment.AdvBannerFailed();
                     }
                     else if (objScheduleDetailsFragment != null)
                     {
@@ -222,9 +222,9 @@ namespace CALDAVIO
                 {
                     objTemplateReadyFragment.AdvBannerFailed();
                 }
-                else if (objCreateTemplateFinalFragment != null)
+                else if (objCreateTemplateFragment != null)
                 {
-                    objCreateTemplateFinalFragment.AdvBannerFailed();
+                    objCreateTemplateFragment.AdvBannerFailed();
                 }
                 else if (objScheduleDetailsFragment != null)
                 {
