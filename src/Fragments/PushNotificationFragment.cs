@@ -43,9 +43,8 @@ namespace CALDAVIO.Fragments
             ptr_view = (SwipeRefreshLayout)view.FindViewById(Resource.Id.ptr_view);
             imgBack = (ImageView)view.FindViewById(Resource.Id.imgBack);
             tv_PageTitle = (TextView)view.FindViewById(Resource.Id.tv_PageTitle);
-            string setFont = "BPreplay.otf";
-            Typeface robotoSlabBold = Typeface.CreateFromAsset(Activity.Assets, setFont);
-            tv_PageTitle.Typeface = robotoSlabBold;
+            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
+            tv_PageTitle.Typeface = tf;
 
             list_Event = (RecyclerView)view.FindViewById(Resource.Id.list_Event);
             ptr_view.Refresh += ptr_view_RefreshActivated;
@@ -149,11 +148,11 @@ namespace CALDAVIO.Fragments
                 {
                     clsCommon.ShowLoader(Activity, "Processing...");
                 }
-                clsPushNotification nclsCommon = new clsPushNotification(this);
+                clsPushNotification objPushNotification = new clsPushNotification(this);
                 try
                 {
-                    nclsCommon.callGetNotification();
-                    nclsCommon = null;
+                    objPushNotification.callGetNotification();
+                    objPushNotification = null;
                 }
                 catch (System.Exception Ex)
                 {
