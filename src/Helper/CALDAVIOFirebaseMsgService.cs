@@ -73,16 +73,16 @@ namespace CALDAVIO.Helper
             Android.Util.Log.Debug(TAG, "From: " + message.From);
 
             Android.Util.Log.Debug(TAG, "Notification Message Body: " + message.GetNotification()?.Body);
-            string message1 = message.GetNotification()?.Body;
+            string messageBody = message.GetNotification()?.Body;
 
             Android.Util.Log.Debug(TAG, "Notification Message Title: " + message.GetNotification()?.Title);
             string title = message.GetNotification()?.Title;
 
-            if (!string.IsNullOrEmpty(title) && !string.IsNullOrEmpty(message1))
+            if (!string.IsNullOrEmpty(title) && !string.IsNullOrEmpty(messageBody))
             {
-                Android.Util.Log.Debug(TAG, "Notification Message Body: " + message1);
+                Android.Util.Log.Debug(TAG, "Notification Message Body: " + messageBody);
             
-                SendNotification(message1, title);
+                SendNotification(messageBody, title);
             }
         }
 

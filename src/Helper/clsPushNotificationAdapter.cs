@@ -75,8 +75,8 @@ namespace CALDAVIO.Helper
             LayoutInflater inflater = LayoutInflater.From(parent.Context);
 
      
-            ViewGroup view1 = (ViewGroup)inflater.Inflate(Resource.Layout.CardView_PushNotification, parent, false);
-            PushNotificationViewHolder vh = new PushNotificationViewHolder(view1);
+            ViewGroup view = (ViewGroup)inflater.Inflate(Resource.Layout.CardView_PushNotification, parent, false);
+            PushNotificationViewHolder vh = new PushNotificationViewHolder(view);
             return vh;
             
         }
