@@ -2,9 +2,9 @@ namespace CALDAVIO
 {
     public class TeamItem
     {
-        public string FiledName { get; set; }
+        public string FieldName { get; set; }
 
-        public string FiledValue { get; set; }
+        public string FieldValue { get; set; }
 
         public bool IsChecked { get; set; }
 

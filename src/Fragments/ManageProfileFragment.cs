@@ -223,7 +223,7 @@ namespace CALDAVIO.Fragments
                 if (!string.IsNullOrEmpty(centerLogoImage))
                 {
                     CurentImageCaptureFor = ImageCaptureFor.CenterLogo;
-                    showImagePreviewForCenterLog(centerLogoImage, "Center Logo Image Preview");
+                    showImagePreviewForCenterLogo(centerLogoImage, "Center Logo Image Preview");
                 }
             };
 
@@ -536,7 +536,7 @@ namespace CALDAVIO.Fragments
         /// The centre logo preview has no crop. Both buttons only close the dialog, which matches
         /// UpdateUI saving centre logos without cropping.
         /// </summary>
-        private void showImagePreviewForCenterLog(string imagePath, string title)
+        private void showImagePreviewForCenterLogo(string imagePath, string title)
         {
             try
             {
@@ -693,7 +693,7 @@ namespace CALDAVIO.Fragments
         /// Single text input dialog shared by custom text, caption and handle. Which field receives
         /// the text is decided by clsCommon.CurentInputBoxFor, which the caller must set first.
         /// </summary>
-        private void ShowInputBoxAlert(string Hinstext, bool isBlank)
+        private void ShowInputBoxAlert(string hintText, bool isBlank)
         {
             try
             {
@@ -709,7 +709,7 @@ namespace CALDAVIO.Fragments
 
                 EditText txt_edit_box = view.FindViewById<EditText>(Resource.Id.et_typeMessage);
 
-                txt_edit_box.Hint = Hinstext;
+                txt_edit_box.Hint = hintText;
                 TextView txt_head = view.FindViewById<TextView>(Resource.Id.txt_head);
                 txt_head.Text = clsMessage.CALDAVIO_head_popup;
 
@@ -852,26 +852,26 @@ namespace CALDAVIO.Fragments
 
                 // The position code string is what the server receives: "1" top, "2" centre, "3"
                 // bottom.
-                string adPosiion = "1";
+                string adPosition = "1";
                 if (ImageCaptureFor.TopLogo == CurentImageCaptureFor)
                 {
                     topLogoImage = finalPath;
                     // The path is written to preferences right away, unlike the toggles and texts,
                     // which wait for the Save button.
                     saveTVSharedPreference("profile_logo_top", topLogoImage);
-                    adPosiion = "1";
+                    adPosition = "1";
                 }
                 else if (ImageCaptureFor.CenterLogo == CurentImageCaptureFor)
                 {
                     centerLogoImage = finalPath;
                     saveTVSharedPreference("profile_logo_center", centerLogoImage);
-                    adPosiion = "2";
+                    adPosition = "2";
                 }
                 else if (ImageCaptureFor.BottomLogo == CurentImageCaptureFor)
                 {
                     bottomLogoImage = finalPath;
                     saveTVSharedPreference("profile_logo_bottom", bottomLogoImage);
-                    adPosiion = "3";
+                    adPosition = "3";
                 }
 
                 var ms = new MemoryStream();
@@ -882,7 +882,7 @@ namespace CALDAVIO.Fragments
 
                 // The upload runs independently of the Save button. Picking a logo sends it to the
                 // server even if Save is never pressed.
-                clsUpdateUserAdPosition util = new clsUpdateUserAdPosition(this,adPosiion,imageArr, imageFileName);
+                clsUpdateUserAdPosition util = new clsUpdateUserAdPosition(this,adPosition,imageArr, imageFileName);
                 util.callUpdateProfile();
             }
         }
@@ -892,7 +892,7 @@ namespace CALDAVIO.Fragments
         /// with Contains. The tokens "#Home", "#Away", "#League", "#Sport" and "#Country" must stay
         /// the same in both the parse and the build, or saved choices stop matching.
         /// </summary>
-        private void ShowHashTag( string Hinstext)
+        private void ShowHashTag( string hashtagText)
         {
 
             try
@@ -918,7 +918,7 @@ namespace CALDAVIO.Fragments
                 CheckBox cb_hashtag_sports = view.FindViewById<CheckBox>(Resource.Id.cb_hashtag_sports);
                 CheckBox cb_hashtag_country = view.FindViewById<CheckBox>(Resource.Id.cb_hashtag_country);
 
-                if (Hinstext.Contains("#Home"))
+                if (hashtagText.Contains("#Home"))
                 {
                     cb_hashtag_hometeam.Checked = true;
                 }
@@ -926,7 +926,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_hometeam.Checked = false;
                 }
-                if (Hinstext.Contains("#Away"))
+                if (hashtagText.Contains("#Away"))
                 {
                     cb_hashtag_awayteam.Checked = true;
                 }
@@ -934,7 +934,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_awayteam.Checked = false;
                 }
-                if (Hinstext.Contains("#League"))
+                if (hashtagText.Contains("#League"))
                 {
                     cb_hashtag_league.Checked = true;
                 }
@@ -942,7 +942,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_league.Checked = false;
                 }
-                if (Hinstext.Contains("#Sport"))
+                if (hashtagText.Contains("#Sport"))
                 {
                     cb_hashtag_sports.Checked = true;
                 }
@@ -950,7 +950,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_sports.Checked = false;
                 }
-                if (Hinstext.Contains("#Country"))
+                if (hashtagText.Contains("#Country"))
                 {
                     cb_hashtag_country.Checked = true;
                 }
@@ -1045,7 +1045,7 @@ namespace CALDAVIO.Fragments
         /// Same dialog and layout as ShowHashTag, but with "@" tokens, and the result goes to
         /// tv_twitter_handle, which is saved under the "twitter_hashtag" key.
         /// </summary>
-        private void ShowTwitterHashTag(string Hinstext)
+        private void ShowTwitterHashTag(string hashtagText)
         {
 
             try
@@ -1071,7 +1071,7 @@ namespace CALDAVIO.Fragments
                 CheckBox cb_hashtag_sports = view.FindViewById<CheckBox>(Resource.Id.cb_hashtag_sports);
                 CheckBox cb_hashtag_country = view.FindViewById<CheckBox>(Resource.Id.cb_hashtag_country);
 
-                if (Hinstext.Contains("@Home"))
+                if (hashtagText.Contains("@Home"))
                 {
                     cb_hashtag_hometeam.Checked = true;
                 }
@@ -1079,7 +1079,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_hometeam.Checked = false;
                 }
-                if (Hinstext.Contains("@Away"))
+                if (hashtagText.Contains("@Away"))
                 {
                     cb_hashtag_awayteam.Checked = true;
                 }
@@ -1087,7 +1087,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_awayteam.Checked = false;
                 }
-                if (Hinstext.Contains("@League"))
+                if (hashtagText.Contains("@League"))
                 {
                     cb_hashtag_league.Checked = true;
                 }
@@ -1095,7 +1095,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_league.Checked = false;
                 }
-                if (Hinstext.Contains("@Sport"))
+                if (hashtagText.Contains("@Sport"))
                 {
                     cb_hashtag_sports.Checked = true;
                 }
@@ -1103,7 +1103,7 @@ namespace CALDAVIO.Fragments
                 {
                     cb_hashtag_sports.Checked = false;
                 }
-                if (Hinstext.Contains("@Country"))
+                if (hashtagText.Contains("@Country"))
                 {
                     cb_hashtag_country.Checked = true;
                 }

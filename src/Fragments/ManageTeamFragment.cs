@@ -92,23 +92,23 @@ namespace CALDAVIO.Fragments
                 CaptureImage = clsCommon.StringToBitMap(sheet.teamBadge);
             var items = new List<TeamItem>
             {
-                new TeamItem { IsHeader = true, FiledValue = "Team" },
-                new TeamItem { FiledName = "Team Name", FiledValue = sheet?.teamName, IsChecked = sheet?.teamActive != "0" },
-                new TeamItem { IsTeamBadge = true, FiledName = "Team Badge", IsChecked = sheet?.teamBadgeActive != "0" },
-                new TeamItem { FiledName = "Manager", FiledValue = sheet?.managerName, IsChecked = sheet?.managerActive != "0" },
-                new TeamItem { FiledName = "Home Address", FiledValue = sheet?.homeAddress, IsChecked = sheet?.homeAddressActive != "0" },
-                new TeamItem { FiledName = "Other Info", FiledValue = sheet?.otherInfo, IsChecked = sheet?.otherInfoActive != "0" },
-                new TeamItem { IsHeader = true, FiledValue = "Players" },
+                new TeamItem { IsHeader = true, FieldValue = "Team" },
+                new TeamItem { FieldName = "Team Name", FieldValue = sheet?.teamName, IsChecked = sheet?.teamActive != "0" },
+                new TeamItem { IsTeamBadge = true, FieldName = "Team Badge", IsChecked = sheet?.teamBadgeActive != "0" },
+                new TeamItem { FieldName = "Manager", FieldValue = sheet?.managerName, IsChecked = sheet?.managerActive != "0" },
+                new TeamItem { FieldName = "Home Address", FieldValue = sheet?.homeAddress, IsChecked = sheet?.homeAddressActive != "0" },
+                new TeamItem { FieldName = "Other Info", FieldValue = sheet?.otherInfo, IsChecked = sheet?.otherInfoActive != "0" },
+                new TeamItem { IsHeader = true, FieldValue = "Players" },
             };
             dragStart = items.Count;
             items.AddRange((sheet?.players ?? new List<clsGetTeamSheet.myPlayers>()).Select(p =>
-                new TeamItem { IsPlayer = true, Id = p.playerId, FiledName = "Player Name", FiledValue = p.playerName, IsChecked = p.playerActive == 1 }));
+                new TeamItem { IsPlayer = true, Id = p.playerId, FieldName = "Player Name", FieldValue = p.playerName, IsChecked = p.playerActive == 1 }));
             dragEnd = items.Count - 1;
-            items.Add(new TeamItem { IsHeader = true, FiledValue = "Subs" });
+            items.Add(new TeamItem { IsHeader = true, FieldValue = "Subs" });
             var subs = sheet?.subs ?? new List<clsGetTeamSheet.mySubs>();
-            items.AddRange(subs.Select(s => new TeamItem { IsSub = true, Id = s.subId, FiledName = "Sub Name", FiledValue = s.subName, IsChecked = s.subActive == 1 }));
+            items.AddRange(subs.Select(s => new TeamItem { IsSub = true, Id = s.subId, FieldName = "Sub Name", FieldValue = s.subName, IsChecked = s.subActive == 1 }));
             if (subs.Count < TeamSheetFragment.MaxSubs)
-                items.Add(new TeamItem { IsSub = true, FiledName = "Sub Name", IsChecked = true });
+                items.Add(new TeamItem { IsSub = true, FieldName = "Sub Name", IsChecked = true });
             this.items = items;
             adapter.updateValue(items, dragStart, dragEnd);
         }
@@ -124,7 +124,7 @@ namespace CALDAVIO.Fragments
             var ids = players.Select(p => p.Id).OrderBy(id => id).ToList();
             for (int i = 0; i < players.Count; i++)
                 if (players[i].Id != ids[i])
-                    reordered.Enqueue(new TeamItem { Id = ids[i], FiledValue = players[i].FiledValue, IsChecked = players[i].IsChecked });
+                    reordered.Enqueue(new TeamItem { Id = ids[i], FieldValue = players[i].FieldValue, IsChecked = players[i].IsChecked });
             StoreNextPlayer();
         }
 
@@ -134,12 +134,12 @@ namespace CALDAVIO.Fragments
                 return false;
             TeamItem player = reordered.Dequeue();
             clsCommon.ShowLoader(Activity, "Processing...");
-            new clsUpdatePlayer(this).callUpdatePlayer(sheet.teamSheetID, player.FiledValue, player.IsChecked ? 1 : 0, player.Id);
+            new clsUpdatePlayer(this).callUpdatePlayer(sheet.teamSheetID, player.FieldValue, player.IsChecked ? 1 : 0, player.Id);
             return true;
         }
 
-        string Value(string name) => lstTeamItem.First(i => i.FiledName == name).FiledValue ?? "";
-        string Active(string name) => lstTeamItem.First(i => i.FiledName == name).IsChecked ? "1" : "0";
+        string Value(string name) => lstTeamItem.First(i => i.FieldName == name).FieldValue ?? "";
+        string Active(string name) => lstTeamItem.First(i => i.FieldName == name).IsChecked ? "1" : "0";
 
         void Save()
         {
@@ -175,18 +175,18 @@ namespace CALDAVIO.Fragments
                 clsCommon.ShowAlert(Activity, "Maximum number of items reached.", clsMessage.CALDAVIO_head_popup);
                 return;
             }
-            items.Insert(++dragEnd, new TeamItem { IsPlayer = true, FiledName = "Player Name", IsChecked = true });
+            items.Insert(++dragEnd, new TeamItem { IsPlayer = true, FieldName = "Player Name", IsChecked = true });
             adapter.updateValue(items, dragStart, dragEnd);
         }
 
         public void EditBtnClick(int position)
         {
             TeamItem item = lstTeamItem[position];
-            GraphicFragment.AskText(Activity, item.FiledName, item.FiledValue, text =>
+            GraphicFragment.AskText(Activity, item.FieldName, item.FieldValue, text =>
             {
                 if (!item.IsPlayer && !item.IsSub)
                 {
-                    item.FiledValue = text;
+                    item.FieldValue = text;
                     adapter.NotifyDataSetChanged();
                 }
                 else if (text != "" && Saved())
@@ -201,14 +201,14 @@ namespace CALDAVIO.Fragments
             });
         }
 
-        public void ToggoleOnOff(int position, bool isOn)
+        public void ToggleOnOff(int position, bool isOn)
         {
             TeamItem item = lstTeamItem[position];
             if (item.Id == 0 || sheet == null)
                 return;
             clsCommon.ShowLoader(Activity, "Processing...");
-            if (item.IsPlayer) new clsUpdatePlayer(this).callUpdatePlayer(sheet.teamSheetID, item.FiledValue, isOn ? 1 : 0, item.Id);
-            else new clsUpdateSub(this).callUpdateSub(sheet.teamSheetID, item.FiledValue, isOn ? 1 : 0, item.Id);
+            if (item.IsPlayer) new clsUpdatePlayer(this).callUpdatePlayer(sheet.teamSheetID, item.FieldValue, isOn ? 1 : 0, item.Id);
+            else new clsUpdateSub(this).callUpdateSub(sheet.teamSheetID, item.FieldValue, isOn ? 1 : 0, item.Id);
         }
 
         public void DeletePlayerBtnClick(int position)

@@ -93,9 +93,9 @@ namespace CALDAVIO.Helper
             if (holder.ItemViewType == TYPE_HEADER)
             {
                 ManageTeamItemHeaderViewHolder headerViewHolder = holder as ManageTeamItemHeaderViewHolder;
-                headerViewHolder.tv_header_title.Text = values[position].FiledValue;
+                headerViewHolder.tv_header_title.Text = values[position].FieldValue;
 
-                if (values[position].FiledValue == "Players")
+                if (values[position].FieldValue == "Players")
                 {
                     headerViewHolder.btn_plus.Visibility = ViewStates.Visible;
 
@@ -117,7 +117,7 @@ namespace CALDAVIO.Helper
             {
                 ManageTeamItemTeamBadgeViewHolder teamBadgeViewHolder = holder as ManageTeamItemTeamBadgeViewHolder;
 
-                teamBadgeViewHolder.tv_team_badge_head.Hint = values[position].FiledName;
+                teamBadgeViewHolder.tv_team_badge_head.Hint = values[position].FieldName;
 
                 teamBadgeViewHolder.tb_team_badge.Checked = values[position].IsChecked;
 
@@ -148,7 +148,7 @@ namespace CALDAVIO.Helper
                     else
                         _reOrderViewHolder.tv_index.Text = "";
 
-                    if((values[holder.AdapterPosition].IsPlayer || values[holder.AdapterPosition].IsSub) && !string.IsNullOrEmpty(values[holder.AdapterPosition].FiledValue))
+                    if((values[holder.AdapterPosition].IsPlayer || values[holder.AdapterPosition].IsSub) && !string.IsNullOrEmpty(values[holder.AdapterPosition].FieldValue))
                     {
                         _reOrderViewHolder.iv_delete_icon.Visibility = ViewStates.Visible;
 
@@ -176,8 +176,8 @@ namespace CALDAVIO.Helper
                     _reOrderViewHolder.tv_index.Text = "";
                 }
 
-                _reOrderViewHolder.tv_item_value.Hint = values[position].FiledName;
-                _reOrderViewHolder.tv_item_value.Text = values[position].FiledValue;
+                _reOrderViewHolder.tv_item_value.Hint = values[position].FieldName;
+                _reOrderViewHolder.tv_item_value.Text = values[position].FieldValue;
 
                 _reOrderViewHolder.tb_toggle_btn.Checked = values[position].IsChecked;
 
@@ -188,12 +188,12 @@ namespace CALDAVIO.Helper
                         if ((holder as ManageTeamItemViewHolder).tb_toggle_btn.Checked)
                         {
                             values[holder.AdapterPosition].IsChecked = true;
-                            (context as ManageTeamFragment).ToggoleOnOff(holder.AdapterPosition, true);
+                            (context as ManageTeamFragment).ToggleOnOff(holder.AdapterPosition, true);
                         }
                         else
                         {
                             values[holder.AdapterPosition].IsChecked = false;
-                            (context as ManageTeamFragment).ToggoleOnOff(holder.AdapterPosition, false);
+                            (context as ManageTeamFragment).ToggleOnOff(holder.AdapterPosition, false);
                         }
                     };
                 }

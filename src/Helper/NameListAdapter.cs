@@ -115,7 +115,7 @@ namespace CALDAVIO.Helper
                 {
                     view.tv_namelist_text.Click += delegate
                     {
-                        ItemClickedListner(view.tv_namelist_text, view.AdapterPosition, view.iv_namelist_btn);
+                        ItemClickedListener(view.tv_namelist_text, view.AdapterPosition, view.iv_namelist_btn);
                     };
                 }
 
@@ -145,7 +145,7 @@ namespace CALDAVIO.Helper
         /// isShowing ensures only one input dialog is open at a time. Every path that closes the
         /// dialog must reset it.
         /// </summary>
-        void ItemClickedListner(TextView view ,int position,ImageView btn)
+        void ItemClickedListener(TextView view ,int position,ImageView btn)
         {
             if (!isShowing)
             {
@@ -182,7 +182,7 @@ namespace CALDAVIO.Helper
        /// Opens a dialog to edit the text of row pos. When isBlank is true, accepting empty text
        /// removes that row.
        /// </summary>
-       private void ShowInputBoxAlert(string Hinstext, TextView text, int pos, ImageView img, bool isBlank)
+       private void ShowInputBoxAlert(string hintText, TextView text, int pos, ImageView img, bool isBlank)
         {
             
             try
@@ -198,7 +198,7 @@ namespace CALDAVIO.Helper
 
 
                 var editText = alertLayout.FindViewById<EditText>(Resource.Id.alertInputText);
-                editText.Hint = Hinstext;
+                editText.Hint = hintText;
 
                 TextView head = alertLayout.FindViewById<TextView>(Resource.Id.dialogTitle);
                 head.Text = clsMessage.CALDAVIO_head_popup;
