@@ -167,8 +167,8 @@ namespace CALDAVIO.Fragments
             if (!GetString(DEFAULT_COLOR).Equals(string.Empty))
             {
                 user_default_color = GetString(DEFAULT_COLOR);
-                Android.Graphics.Color newColor1 = Android.Graphics.Color.ParseColor(user_default_color);
-                iv_default_color_preview.SetBackgroundColor(newColor1);
+                Android.Graphics.Color newColor = Android.Graphics.Color.ParseColor(user_default_color);
+                iv_default_color_preview.SetBackgroundColor(newColor);
 
             }
             else
@@ -783,25 +783,25 @@ namespace CALDAVIO.Fragments
         /// Entry point for a picked gallery image. Top and bottom logos go through the crop preview
         /// dialog first. The centre logo is saved as is, with no crop step.
         /// </summary>
-        public void UpdateUI(Android.Graphics.Bitmap bitmap1)
+        public void UpdateUI(Android.Graphics.Bitmap bitmap)
         {
             // A null bitmap, for example from a cancelled pick, is ignored.
-            if (bitmap1 == null)
+            if (bitmap == null)
             {
                 return;
             }
 
             if (ImageCaptureFor.TopLogo == CurentImageCaptureFor)
             {
-                showImagePreview(bitmap1, "top");
+                showImagePreview(bitmap, "top");
             }
             else if (ImageCaptureFor.CenterLogo == CurentImageCaptureFor)
             {
-                SaveBitmapAndSave(bitmap1);
+                SaveBitmapAndSave(bitmap);
             }
             else if (ImageCaptureFor.BottomLogo == CurentImageCaptureFor)
             {
-                showImagePreview(bitmap1, "bottom");
+                showImagePreview(bitmap, "bottom");
             }
         }
 
@@ -883,7 +883,7 @@ namespace CALDAVIO.Fragments
                 // The upload runs independently of the Save button. Picking a logo sends it to the
                 // server even if Save is never pressed.
                 clsUpdateUserAdPosition util = new clsUpdateUserAdPosition(this,adPosition,imageArr, imageFileName);
-                util.callUpdateProfile();
+                util.callUpdateUserAdPosition();
             }
         }
 

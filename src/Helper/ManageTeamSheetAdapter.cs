@@ -284,10 +284,10 @@ namespace CALDAVIO.Helper
         private readonly ITemTouchHelperAdapter _mAdapter;
         private clsManageTeamSheetAdapter objAdapter;
 
-        public SimpleItemTouchHelperCallback(ITemTouchHelperAdapter adapter, clsManageTeamSheetAdapter dd)
+        public SimpleItemTouchHelperCallback(ITemTouchHelperAdapter adapter, clsManageTeamSheetAdapter teamSheetAdapter)
         {
             _mAdapter = adapter;
-            objAdapter = dd;
+            objAdapter = teamSheetAdapter;
         }
         public override int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
         {

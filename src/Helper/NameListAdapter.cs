@@ -74,7 +74,7 @@ namespace CALDAVIO.Helper
                 // attached for Activity to be non-null.
                 Typeface tf = Typeface.CreateFromAsset(mContext.Activity.Assets, fonts);
                 view.tv_namelist_text.Typeface = tf;
-                view.iv_nameList_number.Typeface = tf;
+                view.tv_nameList_number.Typeface = tf;
                 // With more than 10 rows and squad mode off, 10 px is held back. For example, a
                 // height of 610 with 12 rows gives 50 each. An empty list would divide by zero
                 // here.
@@ -101,11 +101,11 @@ namespace CALDAVIO.Helper
                     }
                     if (clsCommon.GetString(clsCommon.SQUAD_ON_KEY) == "true")
                     {
-                        view.iv_nameList_number.Visibility = ViewStates.Gone;
+                        view.tv_nameList_number.Visibility = ViewStates.Gone;
                     } else
                     {
-                        view.iv_nameList_number.Visibility = ViewStates.Visible;
-                        view.iv_nameList_number.Text = (position + 1).ToString();
+                        view.tv_nameList_number.Visibility = ViewStates.Visible;
+                        view.tv_nameList_number.Text = (position + 1).ToString();
                     }
                 }
                 view.tv_namelist_text.Hint = hint;
@@ -166,13 +166,13 @@ namespace CALDAVIO.Helper
             public LinearLayout ll_player_container;
             public ImageView iv_namelist_btn;
             public TextView tv_namelist_text;
-            public TextView iv_nameList_number;
+            public TextView tv_nameList_number;
             public viewHolder(View itemView) : base(itemView)
             {
 
                 this.iv_namelist_btn = ((ImageView)itemView.FindViewById(Resource.Id.ivBtn));
                 this.tv_namelist_text = ((TextView)itemView.FindViewById(Resource.Id.tvName));
-                this.iv_nameList_number = ((TextView)itemView.FindViewById(Resource.Id.ivNumber));
+                this.tv_nameList_number = ((TextView)itemView.FindViewById(Resource.Id.ivNumber));
                 this.ll_player_container = itemView.FindViewById<LinearLayout>(Resource.Id.playerContainer);
             }
         }

@@ -22,7 +22,7 @@ namespace CALDAVIO.Helper
             imageName = _imageName;
         }
 
-        public async void callUpdateProfile()
+        public async void callUpdateUserAdPosition()
         {
 
             try
@@ -41,7 +41,7 @@ namespace CALDAVIO.Helper
                 using var response = await httpClient.PostAsync(clsCommon.Base_URL + "updateUserAdPosition", form);
                 response.EnsureSuccessStatusCode();
                 httpClient.Dispose();
-                string sd = response.Content.ReadAsStringAsync().Result;
+                string responseText = response.Content.ReadAsStringAsync().Result;
             }
             catch (Exception)
             {
