@@ -109,8 +109,7 @@ namespace CALDAVIO.Fragments
             iv_default_back_info = view.FindViewById<ImageView>(Resource.Id.iv_default_back_info);
             iv_default_color_info = view.FindViewById<ImageView>(Resource.Id.iv_default_color_info);
 
-            string Fontpath = "BPreplay.otf";
-            Android.Graphics.Typeface face = Android.Graphics.Typeface.CreateFromAsset(Activity.Assets, Fontpath);
+            Android.Graphics.Typeface face = Android.Graphics.Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             tv_PageTitle = view.FindViewById<TextView>(Resource.Id.tv_PageTitle);
             tv_edit_logo_head = view.FindViewById<TextView>(Resource.Id.tv_edit_logo_head);
             tv_edit_center_logo_head = view.FindViewById<TextView>(Resource.Id.tv_edit_center_logo_head);
@@ -472,7 +471,7 @@ namespace CALDAVIO.Fragments
         /// </summary>
         private void EditLogo(string imageEditFor)
         {
-            View view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.alert_background_image_info, null);
+            View view = Activity.LayoutInflater.Inflate(Resource.Layout.alert_background_image_info, null);
 
 
             AlertDialog builder = new AlertDialog.Builder(Activity).Create();
@@ -540,7 +539,7 @@ namespace CALDAVIO.Fragments
         {
             try
             {
-                View view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.alert_preview_image, null);
+                View view = Activity.LayoutInflater.Inflate(Resource.Layout.alert_preview_image, null);
 
                 AlertDialog builder = new AlertDialog.Builder(Activity).Create();
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);
@@ -586,7 +585,7 @@ namespace CALDAVIO.Fragments
         {
             try
             {
-                View view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.alert_preview_image_122, null);
+                View view = Activity.LayoutInflater.Inflate(Resource.Layout.alert_preview_image_122, null);
 
                 AlertDialog builder = new AlertDialog.Builder(Activity).Create();
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);
@@ -643,7 +642,7 @@ namespace CALDAVIO.Fragments
         {
             try
             {
-                View view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.alert_preview_image_122, null);
+                View view = Activity.LayoutInflater.Inflate(Resource.Layout.alert_preview_image_122, null);
 
                 AlertDialog builder = new AlertDialog.Builder(Activity).Create();
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);
@@ -699,7 +698,7 @@ namespace CALDAVIO.Fragments
             {
 
 
-                View view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.alert_selected_item, null);
+                View view = Activity.LayoutInflater.Inflate(Resource.Layout.alert_selected_item, null);
 
                 AlertDialog builder = new AlertDialog.Builder(Activity).Create();
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);
@@ -897,7 +896,7 @@ namespace CALDAVIO.Fragments
 
             try
             {
-                View view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.layout_hashtgas_list, null);
+                View view = Activity.LayoutInflater.Inflate(Resource.Layout.layout_hashtgas_list, null);
 
 
                 AlertDialog builder = new AlertDialog.Builder(Activity).Create();
@@ -1050,7 +1049,7 @@ namespace CALDAVIO.Fragments
 
             try
             {
-                View view = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.layout_hashtgas_list, null);
+                View view = Activity.LayoutInflater.Inflate(Resource.Layout.layout_hashtgas_list, null);
 
 
                 AlertDialog builder = new AlertDialog.Builder(Activity).Create();
@@ -1236,7 +1235,7 @@ namespace CALDAVIO.Fragments
                         // This only updates the field and the preview. The choice is persisted to
                         // DEFAULT_BACKGROUND only when Save is pressed with the background toggle
                         // on.
-                        background = (Bitmap)BitmapFactory.DecodeByteArray(imageArr, 0, imageArr.Length);
+                        background = BitmapFactory.DecodeByteArray(imageArr, 0, imageArr.Length);
 
                         iv_default_back_preview.SetImageBitmap(background);
                     }

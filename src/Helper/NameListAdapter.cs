@@ -69,10 +69,9 @@ namespace CALDAVIO.Helper
             var view = holder as viewHolder;
             if (view != null)
             {
-                string fonts = "BPreplayBold.otf";
                 // The typeface is loaded from assets on every bind, and the fragment must be
                 // attached for Activity to be non-null.
-                Typeface tf = Typeface.CreateFromAsset(mContext.Activity.Assets, fonts);
+                Typeface tf = Typeface.CreateFromAsset(mContext.Activity.Assets, "BPreplayBold.otf");
                 view.tv_namelist_text.Typeface = tf;
                 view.tv_nameList_number.Typeface = tf;
                 // With more than 10 rows and squad mode off, 10 px is held back. For example, a
@@ -187,7 +186,7 @@ namespace CALDAVIO.Helper
             
             try
             {
-                View alertLayout = ((Android.App.Activity)mContext.Activity).LayoutInflater.Inflate(Resource.Layout.input_box_layout, null);
+                View alertLayout = mContext.Activity.LayoutInflater.Inflate(Resource.Layout.input_box_layout, null);
                 AlertDialog builder = new AlertDialog.Builder(mContext.Activity)
                                .Create();
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);

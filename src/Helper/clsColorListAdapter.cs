@@ -66,7 +66,7 @@ namespace CALDAVIO.Helper
                 AndroidX.CardView.Widget.CardView crdView = view.FindViewById<AndroidX.CardView.Widget.CardView>(Resource.Id.ccCCardView);
                 // ParseColor needs a "#RRGGBB" or "#AARRGGBB" string. Anything else throws, and
                 // the catch then returns null for that row.
-                Android.Graphics.Color clr = (Android.Graphics.Color)Android.Graphics.Color.ParseColor(values[position].colorHexCode);
+                Android.Graphics.Color clr = Android.Graphics.Color.ParseColor(values[position].colorHexCode);
                 crdView.SetCardBackgroundColor(clr);
                 return view;
             }
