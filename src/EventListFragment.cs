@@ -274,7 +274,7 @@ namespace CALDAVIO
             lstSearchBy.Add("Team");
             lstSearchBy.Add("League");
             lstSearchBy.Add("Sport");
-            SearchAdapter asignToAdapter = new SearchAdapter(this, lstSearchBy);
+            SearchAdapter assignToAdapter = new SearchAdapter(this, lstSearchBy);
 
             // Choosing a search type reruns the query straight away with the current text. The
             // handler is attached before the adapter is set, so the spinner's first selection also
@@ -285,7 +285,7 @@ namespace CALDAVIO
                 SearchType = e.Position;
                 callEventListAPI(false);
             };
-            spinner_select.Adapter = asignToAdapter;
+            spinner_select.Adapter = assignToAdapter;
             // Images from an earlier selection are cleared each time the view is built.
             clsCommon.ResetALLImages();
             return view;
@@ -308,7 +308,7 @@ namespace CALDAVIO
                 // callEventListAPI only runs on the Search key or a filter tap.
                 tv_select.Text = "";
 
-                clsCommon.SelectedSportsLogo = lstclsEventList[position].SportImage_bitmat;
+                clsCommon.SelectedSportsLogo = lstclsEventList[position].SportImage_bitmap;
                 clsCommon.SelectedLogo = null;
                 clsCommon.CustomText = "";
                 clsCommon.SelectedHomebadge = null;

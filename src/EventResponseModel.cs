@@ -14,7 +14,7 @@ namespace CALDAVIO
         /// <summary>
         /// Filled on the client once the data is loaded; it is not part of the JSON reply.
         /// </summary>
-        public Bitmap SportImage_bitmat { get; set; }
+        public Bitmap SportImage_bitmap { get; set; }
 
         public string fixturesId { get; set; }
 

@@ -479,7 +479,7 @@ namespace CALDAVIO
             showListSearchOptionAdapter.Filter.InvokeFilter(searchTeam);
         }
 
-        private void ShowInputBoxAlert(string Hinstext)
+        private void ShowInputBoxAlert(string hintText)
         {
             try
             {
@@ -492,7 +492,7 @@ namespace CALDAVIO
                 builder.SetCanceledOnTouchOutside(false);
 
                 EditText et_input = DialogView.FindViewById<EditText>(Resource.Id.et_input);
-                et_input.Hint = Hinstext;
+                et_input.Hint = hintText;
 
                 TextView alert_text = DialogView.FindViewById<TextView>(Resource.Id.tv_header_inputbox);
                 alert_text.Text = clsMessage.CALDAVIO_head_popup;

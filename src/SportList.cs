@@ -23,7 +23,7 @@ namespace CALDAVIO
         public string sportsId { get; set; }
         public int isFav { get; set; }
         public string userId { get; set; }
-        public Android.Graphics.Bitmap backgroundImage_bitmat { get; set; }
+        public Android.Graphics.Bitmap backgroundImage_bitmap { get; set; }
     }
 
     /// <summary>
@@ -42,19 +42,19 @@ namespace CALDAVIO
             try
             {
                 Uri mWebUri = new Uri(clsCommon.Base_URL + "searchSportsByName");
-                NameValueCollection myParamters = new NameValueCollection();
-                myParamters["name"] = name;
-                myParamters["offset"] = "0";
+                NameValueCollection myParameters = new NameValueCollection();
+                myParameters["name"] = name;
+                myParameters["offset"] = "0";
                 // Offset 0 with limit 1000 asks for at most the first 1000 matches in one page.
-                myParamters["limit"] = "1000";
+                myParameters["limit"] = "1000";
                 // The key is sent both as a form field and as a request header.
-                myParamters["apikey"] = clsCommon.APIKEY;
+                myParameters["apikey"] = clsCommon.APIKEY;
                 var webClient = new WebClient();
                 webClient.Headers["apikey"] = clsCommon.APIKEY;
                 // The request starts before the completion handler is attached below; the callback
                 // is raised asynchronously through the captured context, so in practice the
                 // handler is in place before the result arrives.
-                webClient.UploadValuesAsync(mWebUri, "POST", myParamters);
+                webClient.UploadValuesAsync(mWebUri, "POST", myParameters);
                 webClient.UploadValuesCompleted += GetSportListCompletedMethod;
                 // Clearing the local reference does not cancel the upload; the client stays alive
                 // until its completion event has run.

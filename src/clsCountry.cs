@@ -28,13 +28,13 @@ namespace CALDAVIO
                 // Offset 0 and limit 1000 ask for at most 1000 countries in a single page.
                 parameters["limit"] = "1000";
                 parameters["apikey"] = clsCommon.APIKEY;
-                WebClient wendClient = new WebClient();
-                wendClient.Headers["apikey"] = clsCommon.APIKEY;
+                WebClient webClient = new WebClient();
+                webClient.Headers["apikey"] = clsCommon.APIKEY;
                 // The completion handler is attached after the request starts; only a synchronous
                 // throw reaches the catch below.
-                wendClient.UploadValuesAsync(url, "POST", parameters);
-                wendClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
-                wendClient = null;
+                webClient.UploadValuesAsync(url, "POST", parameters);
+                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
+                webClient = null;
             }
             catch
             {

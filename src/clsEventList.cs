@@ -38,11 +38,11 @@ namespace CALDAVIO
                 parameters["searchByTeamName"] = SearchByTeamName;
                 parameters["sportName"] = SearchBySportsName;
                 parameters["apikey"] = clsCommon.APIKEY;
-                WebClient wendClient = new WebClient();
-                wendClient.Headers["apikey"] = clsCommon.APIKEY;
-                wendClient.UploadValuesAsync(url, "POST", parameters);
-                wendClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
-                wendClient = null;
+                WebClient webClient = new WebClient();
+                webClient.Headers["apikey"] = clsCommon.APIKEY;
+                webClient.UploadValuesAsync(url, "POST", parameters);
+                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
+                webClient = null;
             }
             catch
             {

@@ -37,11 +37,11 @@ namespace CALDAVIO
                 parameters["offset"] = "0";
                 parameters["limit"] = "1000";
                 parameters["apikey"] = clsCommon.APIKEY;
-                WebClient wendClient = new WebClient();
-                wendClient.Headers["apikey"] = clsCommon.APIKEY;
-                wendClient.UploadValuesAsync(url, "POST", parameters);
-                wendClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
-                wendClient = null;
+                WebClient webClient = new WebClient();
+                webClient.Headers["apikey"] = clsCommon.APIKEY;
+                webClient.UploadValuesAsync(url, "POST", parameters);
+                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
+                webClient = null;
             }
             catch
             {
