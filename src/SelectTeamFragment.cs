@@ -214,31 +214,31 @@ namespace CALDAVIO
 
             };
 
-            var logAsync = new Helper.clsLog();
+            var clsLog = new Helper.clsLog();
             // Exactly one usage event is logged per view creation: premier, pro, free (a stored
             // user id exists) or guest.
             if (clsCommon.GetString("isPaid").Equals("true"))
             {
                 if (clsCommon.GetString("isPremier").Equals("true"))
                 {
-                    logAsync.callLogAsync("select_team_premier_android", Activity);
-                    logAsync = null;
+                    clsLog.callLogAsync("select_team_premier_android", Activity);
+                    clsLog = null;
                 }
                 else
                 {
-                    logAsync.callLogAsync("select_team_pro_android", Activity);
-                    logAsync = null;
+                    clsLog.callLogAsync("select_team_pro_android", Activity);
+                    clsLog = null;
                 }
             }
             else if (clsCommon.GetString(clsCommon.UserIDString) != null && clsCommon.GetString(clsCommon.UserIDString) != "")
             {
-                logAsync.callLogAsync("select_team_free_android", Activity);
-                logAsync = null;
+                clsLog.callLogAsync("select_team_free_android", Activity);
+                clsLog = null;
             }
             else
             {
-                logAsync.callLogAsync("select_team_guest_android", Activity);
-                logAsync = null;
+                clsLog.callLogAsync("select_team_guest_android", Activity);
+                clsLog = null;
             }
             return view;
         }
@@ -298,13 +298,13 @@ namespace CALDAVIO
             dateSelected = e.Date.ToString("yyyy-MM-dd");
             string da = e.Date.ToString("dddd d");
             string month = e.Date.ToString(" MMMM");
-            string year = e.Date.ToString(" MMMM yyyy");
+            string monthYear = e.Date.ToString(" MMMM yyyy");
             int day = Convert.ToInt32(e.Date.ToString("dd"));
             // Indexed by day of month 1 to 31, with index 0 unused; for example day 22 gives "nd",
             // so the date shows as "22nd March 2024" style text.
             string[] strDate = { "th", "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "th", "st", "nd", "rd", "th", "th", "th", "th", "th", "th", "th", "st" };
 
-            string date = day + strDate[day] + year;
+            string date = day + strDate[day] + monthYear;
             tv_Date.Text = date;
             // Stored form is weekday, day, upper-case suffix and month, for example "Sunday 22ND
             // March".

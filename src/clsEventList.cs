@@ -41,7 +41,7 @@ namespace CALDAVIO
                 WebClient webClient = new WebClient();
                 webClient.Headers["apikey"] = clsCommon.APIKEY;
                 webClient.UploadValuesAsync(url, "POST", parameters);
-                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
+                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetEventListCompletedMethod);
                 webClient = null;
             }
             catch
@@ -50,7 +50,7 @@ namespace CALDAVIO
             }
         }
 
-        private void GetCountryListCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
+        private void GetEventListCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
             try
             {

@@ -40,7 +40,7 @@ namespace CALDAVIO
                 WebClient webClient = new WebClient();
                 webClient.Headers["apikey"] = clsCommon.APIKEY;
                 webClient.UploadValuesAsync(url, "POST", parameters);
-                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCountryListCompletedMethod);
+                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetLeagueListCompletedMethod);
                 webClient = null;
             }
             catch
@@ -49,7 +49,7 @@ namespace CALDAVIO
             }
         }
 
-        private void GetCountryListCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
+        private void GetLeagueListCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
             try
             {
