@@ -62,11 +62,11 @@ namespace CALDAVIO
             tv_Today = (TextView)view.FindViewById(Resource.Id.tv_Today);
             tv_All = (TextView)view.FindViewById(Resource.Id.tv_All);
             tv_SearchBy = (TextView)view.FindViewById(Resource.Id.tv_SearchBy);
-            viewblue1 = (View)view.FindViewById(Resource.Id.viewblue1);
-            viewblue2 = (View)view.FindViewById(Resource.Id.viewblue2);
-            viewblue3 = (View)view.FindViewById(Resource.Id.viewblue3);
-            viewblue4 = (View)view.FindViewById(Resource.Id.viewblue4);
-            viewblue5 = (View)view.FindViewById(Resource.Id.viewblue5);
+            viewblue1 = view.FindViewById(Resource.Id.viewblue1);
+            viewblue2 = view.FindViewById(Resource.Id.viewblue2);
+            viewblue3 = view.FindViewById(Resource.Id.viewblue3);
+            viewblue4 = view.FindViewById(Resource.Id.viewblue4);
+            viewblue5 = view.FindViewById(Resource.Id.viewblue5);
             rl_Nextweek = (RelativeLayout)view.FindViewById(Resource.Id.rl_Nextweek);
             rl_Thisweek = (RelativeLayout)view.FindViewById(Resource.Id.rl_Thisweek);
             rl_Tomorrow = (RelativeLayout)view.FindViewById(Resource.Id.rl_Tomorrow);
@@ -243,11 +243,9 @@ namespace CALDAVIO
                     callEventListAPI(false);
                 }
             };
-            string normal = "BPreplay.otf";
-            tf_normal = Typeface.CreateFromAsset(Activity.Assets, normal);
+            tf_normal = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
 
-            string bold = "BPreplayBold.otf";
-            tf_bold = Typeface.CreateFromAsset(Activity.Assets, bold);
+            tf_bold = Typeface.CreateFromAsset(Activity.Assets, "BPreplayBold.otf");
 
             tv_Nextweek.Typeface = tf_normal;
             tv_Thisweek.Typeface = tf_normal;

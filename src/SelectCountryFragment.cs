@@ -45,9 +45,7 @@ namespace CALDAVIO
             tv_PageTitle = (TextView)rootView.FindViewById(Resource.Id.tv_PageTitle);
             tv_chhose_the_coun = (TextView)rootView.FindViewById(Resource.Id.tv_chhose_the_coun);
             tv_select = (EditText)rootView.FindViewById(Resource.Id.tv_select);
-            var myfont = "BPreplay.otf";
-
-            Typeface typeface = Typeface.CreateFromAsset(Activity.Assets, myfont);
+            Typeface typeface = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
 
             tv_PageTitle.Typeface = typeface;
             tv_chhose_the_coun.Typeface = typeface;

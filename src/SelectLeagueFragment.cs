@@ -54,9 +54,7 @@ namespace CALDAVIO
             // Title is built from the sport and country chosen on the two earlier screens.
             tv_PageTitle.Text = clsCommon.SelectedGame +": "+ clsCommon.SelectedCountry;
 
-            var myfont = "BPreplay.otf";
-
-            Typeface typeface = Typeface.CreateFromAsset(Activity.Assets, myfont);
+            Typeface typeface = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
 
             tv_PageTitle.Typeface = typeface;
             tv_chhose_the_coun.Typeface = typeface;

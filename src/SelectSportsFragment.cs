@@ -52,9 +52,7 @@ namespace CALDAVIO
 
             imgBack = (ImageView)rootView.FindViewById(Resource.Id.imgBack);
 
-            var myfont = "BPreplay.otf";
-
-            Typeface typeface = Typeface.CreateFromAsset(Activity.Assets, myfont);
+            Typeface typeface = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
 
             tv_PageTitle.Typeface = typeface;
 

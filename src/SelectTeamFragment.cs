@@ -68,8 +68,7 @@ namespace CALDAVIO
             tv_HomeTeam = view.FindViewById<TextView>(Resource.Id.tv_HomeTeam);
             time_or_result = view.FindViewById<ToggleButton>(Resource.Id.time_or_result);
 
-            string mFont = "BPreplay.otf";
-            var tf = Typeface.CreateFromAsset(Activity.Assets, mFont);
+            var tf = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             btn_go.Typeface = tf;
             tv_PageTitle.Text = clsCommon.SelectedGame + ": " + clsCommon.SelectedCountry + ": " + clsCommon.SelectedLeague;
             tv_chhose_the_coun.Typeface = tf;
@@ -353,7 +352,7 @@ namespace CALDAVIO
 
         public void ShowListSearchOptionDialog(AndroidX.Fragment.App.Fragment fragment, List<string> nameList, List<string> nameListAll, string hintText, TextView textView, int type)
         {
-            View DialogView = ((Activity)fragment.Activity).LayoutInflater.Inflate(Resource.Layout.show_search_option_dialog, null);
+            View DialogView = fragment.Activity.LayoutInflater.Inflate(Resource.Layout.show_search_option_dialog, null);
             AndroidX.AppCompat.App.AlertDialog builder = new AndroidX.AppCompat.App.AlertDialog.Builder(fragment.Activity).Create();
             builder.Window.RequestFeature(WindowFeatures.NoTitle);
             builder.SetView(DialogView);
@@ -483,7 +482,7 @@ namespace CALDAVIO
         {
             try
             {
-                View DialogView = ((Activity)Activity).LayoutInflater.Inflate(Resource.Layout.InpoutBox, null);
+                View DialogView = Activity.LayoutInflater.Inflate(Resource.Layout.InpoutBox, null);
                 AndroidX.AppCompat.App.AlertDialog builder = new AndroidX.AppCompat.App.AlertDialog.Builder(Activity).Create();
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);
                 builder.Window.SetTitleColor(Color.Red);
