@@ -376,7 +376,7 @@ namespace CALDAVIO
                 // Indexes below are looked up in the list the picker searched, as isAll says.
                 List<Team> searched = isAll ? ((SelectTeamFragment)fragment).allListTeam : ((SelectTeamFragment)fragment).lstTeam;
                 // Type 12 stands for the away team and 13 for the home team.
-                if (type == 12)
+                if (type == clsCommon.SELECT_AWAY_TEAM)
                 {
                     clsCommon.SelectedAwayTeam = showListSearchOptionAdapter._items[position].name;
                     AwayTeamObj = showListSearchOptionAdapter._items[position];
@@ -397,7 +397,7 @@ namespace CALDAVIO
                         }
                     }
                 }
-                else if (type == 13)
+                else if (type == clsCommon.SELECT_HOME_TEAM)
                 {
                     clsCommon.SelectedHomeTeam = showListSearchOptionAdapter._items[position].name;
                     HomeTeamObj = showListSearchOptionAdapter._items[position];
