@@ -397,7 +397,7 @@ namespace CALDAVIO
         public string flyerBackgroundId { get; set; }
         public string backgroundImage { get; set; }
 
-        public Bitmap backgroundImage_bitmat { get; set; }
+        public Bitmap backgroundImage_bitmap { get; set; }
         public string isActive { get; set; }
         public string created_date { get; set; }
     }
