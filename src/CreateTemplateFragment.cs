@@ -177,14 +177,14 @@ namespace CALDAVIO
             {
                 ll_customtext.Clickable = false;
                 DelayClick(ll_customtext);
-                CurentInputBoxFor = InputBoxFor.CustomText;
+                CurrentInputBoxFor = InputBoxFor.CustomText;
                 ShowInputBoxAlert("Custom Text");
             };
             ll_teamNameA.Click += delegate
             {
                 ll_teamNameA.Clickable = false;
                 DelayClick(ll_teamNameA);
-                CurentInputBoxFor = InputBoxFor.HomeTeamName;
+                CurrentInputBoxFor = InputBoxFor.HomeTeamName;
                 ShowInputBoxAlert("Home Team Name");
             };
 
@@ -192,7 +192,7 @@ namespace CALDAVIO
             {
                 iv_League.Clickable = false;
                 DelayClick(iv_League);
-                CurentImageCaptureFor = ImageCaptureFor.League;
+                CurrentImageCaptureFor = ImageCaptureFor.League;
                 SelectOptionForImage(true);
             };
 
@@ -200,7 +200,7 @@ namespace CALDAVIO
             {
                 ll_teamNameB.Clickable = false;
                 DelayClick(ll_teamNameB);
-                CurentInputBoxFor = InputBoxFor.AwayTeamName;
+                CurrentInputBoxFor = InputBoxFor.AwayTeamName;
                 ShowInputBoxAlert("Away Team Name");
             };
 
@@ -217,7 +217,7 @@ namespace CALDAVIO
             {
                 ll_time.Clickable = false;
                 DelayClick(ll_time);
-                CurentInputBoxFor = InputBoxFor.TimeOrResult;
+                CurrentInputBoxFor = InputBoxFor.TimeOrResult;
                 ShowInputBoxAlert("Time or Result");
             };
 
@@ -225,7 +225,7 @@ namespace CALDAVIO
             {
                 ll_teamA.Clickable = false;
                 DelayClick(ll_teamA);
-                CurentImageCaptureFor = ImageCaptureFor.HomeTeam;
+                CurrentImageCaptureFor = ImageCaptureFor.HomeTeam;
                 SelectOptionForImage(true);
             };
 
@@ -233,7 +233,7 @@ namespace CALDAVIO
             {
                 ll_teamB.Clickable = false;
                 DelayClick(ll_teamB);
-                CurentImageCaptureFor = ImageCaptureFor.AwayTeam;
+                CurrentImageCaptureFor = ImageCaptureFor.AwayTeam;
                 SelectOptionForImage(true);
             };
 
@@ -385,7 +385,7 @@ namespace CALDAVIO
                     ShowAlert(Activity, "This feature is not available for special events", "CALDAVIO");
                     return;
                 }
-                CurentImageCaptureFor = ImageCaptureFor.Background;
+                CurrentImageCaptureFor = ImageCaptureFor.Background;
                 SelectOptionForImage(false);
             };
 
@@ -1051,7 +1051,7 @@ namespace CALDAVIO
 
 
         /// <summary>
-        /// Routes a picked bitmap to the slot named by CurentImageCaptureFor. Badges are stored as
+        /// Routes a picked bitmap to the slot named by CurrentImageCaptureFor. Badges are stored as
         /// circular copies, while logo, league and background keep the original bitmap; the league
         /// is rounded only for display. A null bitmap is ignored.
         /// </summary>
@@ -1061,7 +1061,7 @@ namespace CALDAVIO
             {
                 if (bitmap != null)
                 {
-                    if (CurentImageCaptureFor == ImageCaptureFor.HomeTeam)
+                    if (CurrentImageCaptureFor == ImageCaptureFor.HomeTeam)
                     {
                         try
                         {
@@ -1085,7 +1085,7 @@ namespace CALDAVIO
                         }
                     }
 
-                    if (CurentImageCaptureFor == ImageCaptureFor.AwayTeam)
+                    if (CurrentImageCaptureFor == ImageCaptureFor.AwayTeam)
                     {
                         try
                         {
@@ -1104,7 +1104,7 @@ namespace CALDAVIO
                         ShowAlert(Activity, clsMessage.TOO_LARGE_PICTURE, clsMessage.CALDAVIO_head_popup);
                         }
                     }
-                    if (CurentImageCaptureFor == ImageCaptureFor.Logo)
+                    if (CurrentImageCaptureFor == ImageCaptureFor.Logo)
                     {
                         try
                         {
@@ -1119,7 +1119,7 @@ namespace CALDAVIO
                         ShowAlert(Activity, clsMessage.TOO_LARGE_PICTURE, clsMessage.CALDAVIO_head_popup);
                         }
                     }
-                    if (CurentImageCaptureFor == ImageCaptureFor.League)
+                    if (CurrentImageCaptureFor == ImageCaptureFor.League)
                     {
                         try
                         {
@@ -1133,7 +1133,7 @@ namespace CALDAVIO
                         ShowAlert(Activity, clsMessage.TOO_LARGE_PICTURE, clsMessage.CALDAVIO_head_popup);
                         }
                     }
-                    if (CurentImageCaptureFor == ImageCaptureFor.Background)
+                    if (CurrentImageCaptureFor == ImageCaptureFor.Background)
                     {
                         try
                         {
@@ -1241,7 +1241,7 @@ namespace CALDAVIO
                         HideKeyboard(editText, Activity);
                         builder.Dismiss();
 
-                        if (CurentInputBoxFor == InputBoxFor.HomeTeamName)
+                        if (CurrentInputBoxFor == InputBoxFor.HomeTeamName)
                         {
 
                             tv_teamA.Invalidate();
@@ -1263,7 +1263,7 @@ namespace CALDAVIO
 
                             SetCustomDrawableBackground(ll_team_parent);
                         }
-                        else if (CurentInputBoxFor == InputBoxFor.AwayTeamName)
+                        else if (CurrentInputBoxFor == InputBoxFor.AwayTeamName)
                         {
                             tv_teamB.Invalidate();
 
@@ -1280,7 +1280,7 @@ namespace CALDAVIO
                             tv_teamB_sub.Visibility = ViewStates.Gone;
                             SetCustomDrawableBackground(ll_team_parent);
                         }
-                        else if (CurentInputBoxFor == InputBoxFor.CustomText)
+                        else if (CurrentInputBoxFor == InputBoxFor.CustomText)
                         {
                             iv_custom_text.Visibility = ViewStates.Gone;
                             tv_custom_text_sub.Visibility = ViewStates.Gone;
@@ -1289,7 +1289,7 @@ namespace CALDAVIO
                             tv_custom_text.Text = editText.Text.ToUpper();
                             ll_customtext.SetBackgroundColor(Color.ParseColor("#b3ffffff"));
                         }
-                        else if (CurentInputBoxFor == InputBoxFor.TimeOrResult)
+                        else if (CurrentInputBoxFor == InputBoxFor.TimeOrResult)
                         {
                             iv_time.Visibility = ViewStates.Gone;
                             tv_time.Text = editText.Text.ToUpper();
@@ -1302,7 +1302,7 @@ namespace CALDAVIO
                     {
                         HideKeyboard(editText, Activity);
 
-                        if (CurentInputBoxFor == InputBoxFor.CustomText)
+                        if (CurrentInputBoxFor == InputBoxFor.CustomText)
                         {
                             builder.Dismiss();
                             CustomText = "";
@@ -1315,7 +1315,7 @@ namespace CALDAVIO
                             tv_custom_text.Invalidate();
                         }
 
-                        else if (CurentInputBoxFor == InputBoxFor.HomeTeamName)
+                        else if (CurrentInputBoxFor == InputBoxFor.HomeTeamName)
                         {
                             builder.Dismiss();
                             tv_teamA.Invalidate();
@@ -1332,7 +1332,7 @@ namespace CALDAVIO
                             iv_teamNameA.Visibility = ViewStates.Visible;
                             tv_teamA_sub.Visibility = ViewStates.Visible;
                         }
-                        else if (CurentInputBoxFor == InputBoxFor.AwayTeamName)
+                        else if (CurrentInputBoxFor == InputBoxFor.AwayTeamName)
                         {
                             builder.Dismiss();
                             tv_teamB.Invalidate();
@@ -1348,7 +1348,7 @@ namespace CALDAVIO
                             iv_teamNameB.Visibility = ViewStates.Visible;
                             tv_teamB_sub.Visibility = ViewStates.Visible;
                         }
-                        else if (CurentInputBoxFor == InputBoxFor.TimeOrResult)
+                        else if (CurrentInputBoxFor == InputBoxFor.TimeOrResult)
                         {
                             builder.Dismiss();
                             iv_time.Visibility = ViewStates.Visible;
@@ -1357,7 +1357,7 @@ namespace CALDAVIO
                         }
                         else
                         {
-                            // Only reached when CurentInputBoxFor matches none of the four cases,
+                            // Only reached when CurrentInputBoxFor matches none of the four cases,
                             // in which case the dialog stays open.
                             ShowAlert(Activity, clsMessage.Enter_Text, clsMessage.CALDAVIO_head_popup);
                         }
@@ -1392,7 +1392,7 @@ namespace CALDAVIO
                     UpdateUI(BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length));
 
                     string link = data.GetStringExtra("link");
-                    if (CurentImageCaptureFor == ImageCaptureFor.HomeTeam)
+                    if (CurrentImageCaptureFor == ImageCaptureFor.HomeTeam)
                     {
                         // A team name is filled in only when one can be taken from the link; an
                         // empty result leaves any typed name untouched.
@@ -1416,7 +1416,7 @@ namespace CALDAVIO
                             SetCustomDrawableBackground(ll_team_parent);
                         }
                     }
-                    else if (CurentImageCaptureFor == ImageCaptureFor.AwayTeam)
+                    else if (CurrentImageCaptureFor == ImageCaptureFor.AwayTeam)
                     {
                         if (clsCommon.GetTeamNameFromFile(link).Length > 0)
                         {

@@ -101,7 +101,7 @@ namespace CALDAVIO
             {
                 if (time_or_result.Checked)
                 {
-                    clsCommon.CurentInputBoxFor = clsCommon.InputBoxFor.CustomText;
+                    clsCommon.CurrentInputBoxFor = clsCommon.InputBoxFor.CustomText;
                     // When the toggle is checked the time field holds a result typed as free text
                     // instead of a kick-off time.
                     ShowInputBoxAlert("Result");
@@ -509,7 +509,7 @@ namespace CALDAVIO
                     {
                         clsCommon.HideKeyboard(et_input, Activity);
                         builder.Dismiss();
-                        if (clsCommon.CurentInputBoxFor == clsCommon.InputBoxFor.CustomText)
+                        if (clsCommon.CurrentInputBoxFor == clsCommon.InputBoxFor.CustomText)
                         {
                             // The result is stored in upper case in three places, so the time
                             // field, SelectedTime and CustomText always agree.

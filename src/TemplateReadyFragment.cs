@@ -28,7 +28,7 @@ namespace CALDAVIO
             try
             {
                 byte[] bytes = await new WebClient().DownloadDataTaskAsync(new System.Uri(url));
-                clsCommon.CurentImageCaptureFor = clsCommon.ImageCaptureFor.League;
+                clsCommon.CurrentImageCaptureFor = clsCommon.ImageCaptureFor.League;
                 UpdateUI(BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length));
             }
             catch

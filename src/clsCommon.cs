@@ -60,8 +60,8 @@ namespace CALDAVIO
         /// Which field the shared text input box edits next. It is set before the box opens and
         /// read when it returns.
         /// </summary>
-        public static InputBoxFor CurentInputBoxFor = InputBoxFor.HomeTeamName;
-        public static ImageCaptureFor CurentImageCaptureFor = ImageCaptureFor.Background;
+        public static InputBoxFor CurrentInputBoxFor = InputBoxFor.HomeTeamName;
+        public static ImageCaptureFor CurrentImageCaptureFor = ImageCaptureFor.Background;
 
         public static string TWITTER = "twitter";
         public static string FACEBOOK = "facebook";

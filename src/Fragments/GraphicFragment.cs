@@ -122,7 +122,7 @@ namespace CALDAVIO.Fragments
 
         void ShowInputBox(Field field, TextView tv_field)
         {
-            clsCommon.CurentInputBoxFor = field.Kind;
+            clsCommon.CurrentInputBoxFor = field.Kind;
             AskText(Activity, field.Hint, field.Get(), text =>
             {
                 field.Set(text.ToUpper());
@@ -154,7 +154,7 @@ namespace CALDAVIO.Fragments
 
         void OpenGallery(clsCommon.ImageCaptureFor captureFor)
         {
-            clsCommon.CurentImageCaptureFor = captureFor;
+            clsCommon.CurrentImageCaptureFor = captureFor;
             ChooseBackgroundFragment.OpenGallery(Activity);
         }
 
@@ -166,7 +166,7 @@ namespace CALDAVIO.Fragments
         {
             if (bitmap == null)
                 return;
-            if (clsCommon.CurentImageCaptureFor == clsCommon.ImageCaptureFor.Background)
+            if (clsCommon.CurrentImageCaptureFor == clsCommon.ImageCaptureFor.Background)
             {
                 clsCommon.SelectedBackground = bitmap;
                 ll_background.Background = new BitmapDrawable(Resources, bitmap);
@@ -228,7 +228,7 @@ namespace CALDAVIO.Fragments
                 try
                 {
                     byte[] bytes = await new WebClient().DownloadDataTaskAsync(new System.Uri(lstBackground[position].backgroundImage));
-                    clsCommon.CurentImageCaptureFor = clsCommon.ImageCaptureFor.Background;
+                    clsCommon.CurrentImageCaptureFor = clsCommon.ImageCaptureFor.Background;
                     UpdateUI(BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length));
                 }
                 catch

@@ -48,7 +48,7 @@ namespace CALDAVIO.Fragments
          /// SaveBitmapAndSave read it later to decide which logo slot an incoming bitmap belongs
          /// to.
          /// </summary>
-         public static ManageProfileFragment.ImageCaptureFor CurentImageCaptureFor;
+         public static ManageProfileFragment.ImageCaptureFor CurrentImageCaptureFor;
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -212,7 +212,7 @@ namespace CALDAVIO.Fragments
             {
                 if (!string.IsNullOrEmpty(topLogoImage))
                 {
-                    CurentImageCaptureFor = ImageCaptureFor.TopLogo;
+                    CurrentImageCaptureFor = ImageCaptureFor.TopLogo;
                     showImagePreview(topLogoImage, "Top Logo Image Preview");
                 }
             };
@@ -221,7 +221,7 @@ namespace CALDAVIO.Fragments
             {
                 if (!string.IsNullOrEmpty(centerLogoImage))
                 {
-                    CurentImageCaptureFor = ImageCaptureFor.CenterLogo;
+                    CurrentImageCaptureFor = ImageCaptureFor.CenterLogo;
                     showImagePreviewForCenterLogo(centerLogoImage, "Center Logo Image Preview");
                 }
             };
@@ -230,7 +230,7 @@ namespace CALDAVIO.Fragments
             {
                 if (!string.IsNullOrEmpty(bottomLogoImage))
                 {
-                    CurentImageCaptureFor = ImageCaptureFor.BottomLogo;
+                    CurrentImageCaptureFor = ImageCaptureFor.BottomLogo;
                     showImagePreview(bottomLogoImage, "Bottom Logo Image Preview");
                 }
             };
@@ -418,31 +418,31 @@ namespace CALDAVIO.Fragments
             };
             iv_edit_logo.Click += delegate
             {
-                CurentImageCaptureFor = ImageCaptureFor.TopLogo;
+                CurrentImageCaptureFor = ImageCaptureFor.TopLogo;
                 OpenGallery();
             };
 
             iv_edit_center_logo.Click += delegate
             {
-                CurentImageCaptureFor = ImageCaptureFor.CenterLogo;
+                CurrentImageCaptureFor = ImageCaptureFor.CenterLogo;
                 OpenGallery();
             };
 
             iv_edit_bottom_logo.Click += delegate
             {
-                CurentImageCaptureFor = ImageCaptureFor.BottomLogo;
+                CurrentImageCaptureFor = ImageCaptureFor.BottomLogo;
                 OpenGallery();
             };
 
             iv_edit_custom_txt.Click += delegate
             {
-                clsCommon.CurentInputBoxFor = clsCommon.InputBoxFor.CustomLabel;
+                clsCommon.CurrentInputBoxFor = clsCommon.InputBoxFor.CustomLabel;
                 ShowInputBoxAlert("Custom Text", true);
             };
 
             iv_caption_edit.Click += delegate
             {
-                clsCommon.CurentInputBoxFor = clsCommon.InputBoxFor.Caption;
+                clsCommon.CurrentInputBoxFor = clsCommon.InputBoxFor.Caption;
                 ShowInputBoxAlert("Caption", true);
             };
 
@@ -452,7 +452,7 @@ namespace CALDAVIO.Fragments
             };
             iv_twitter.Click += delegate
             {      
-                clsCommon.CurentInputBoxFor = clsCommon.InputBoxFor.TwitterHandle;
+                clsCommon.CurrentInputBoxFor = clsCommon.InputBoxFor.TwitterHandle;
                 ShowInputBoxAlert("Twitter Handle", true);
             };
 
@@ -466,7 +466,7 @@ namespace CALDAVIO.Fragments
 
         /// <summary>
         /// Shows the image size notice, then opens the gallery for the slot named by "top",
-        /// "center" or "bottom". Any other string leaves CurentImageCaptureFor at its previous
+        /// "center" or "bottom". Any other string leaves CurrentImageCaptureFor at its previous
         /// value.
         /// </summary>
         private void EditLogo(string imageEditFor)
@@ -494,15 +494,15 @@ namespace CALDAVIO.Fragments
                 builder.Dismiss();
                 if(imageEditFor == "top")
                 {
-                    CurentImageCaptureFor = ImageCaptureFor.TopLogo;
+                    CurrentImageCaptureFor = ImageCaptureFor.TopLogo;
                 }
                 else if (imageEditFor == "center")
                 {
-                    CurentImageCaptureFor = ImageCaptureFor.CenterLogo;
+                    CurrentImageCaptureFor = ImageCaptureFor.CenterLogo;
                 }
                 else if (imageEditFor == "bottom")
                 {
-                    CurentImageCaptureFor = ImageCaptureFor.BottomLogo;
+                    CurrentImageCaptureFor = ImageCaptureFor.BottomLogo;
                 }
                 OpenGallery();
 
@@ -578,7 +578,7 @@ namespace CALDAVIO.Fragments
 
         /// <summary>
         /// Crop preview for a logo already saved on disk. Confirming re-captures the visible crop
-        /// area and saves and uploads it again for the slot in CurentImageCaptureFor, which the
+        /// area and saves and uploads it again for the slot in CurrentImageCaptureFor, which the
         /// preview click handlers set just before calling this.
         /// </summary>
         private void showImagePreview(string imagePath, string title)
@@ -690,7 +690,7 @@ namespace CALDAVIO.Fragments
 
         /// <summary>
         /// Single text input dialog shared by custom text, caption and handle. Which field receives
-        /// the text is decided by clsCommon.CurentInputBoxFor, which the caller must set first.
+        /// the text is decided by clsCommon.CurrentInputBoxFor, which the caller must set first.
         /// </summary>
         private void ShowInputBoxAlert(string hintText, bool isBlank)
         {
@@ -730,11 +730,11 @@ namespace CALDAVIO.Fragments
                     {
                         clsCommon.HideKeyboard(txt_edit_box, Activity);
                         builder.Dismiss();
-                        if (CurentInputBoxFor == InputBoxFor.Caption)
+                        if (CurrentInputBoxFor == InputBoxFor.Caption)
                         {
                             tv_caption_edit.Text = txt_edit_box.Text;
                         }
-                        else if(CurentInputBoxFor == InputBoxFor.TwitterHandle) 
+                        else if(CurrentInputBoxFor == InputBoxFor.TwitterHandle) 
                         {
                             tv_twitter.Text = txt_edit_box.Text;
                         }
@@ -790,15 +790,15 @@ namespace CALDAVIO.Fragments
                 return;
             }
 
-            if (ImageCaptureFor.TopLogo == CurentImageCaptureFor)
+            if (ImageCaptureFor.TopLogo == CurrentImageCaptureFor)
             {
                 showImagePreview(bitmap, "top");
             }
-            else if (ImageCaptureFor.CenterLogo == CurentImageCaptureFor)
+            else if (ImageCaptureFor.CenterLogo == CurrentImageCaptureFor)
             {
                 SaveBitmapAndSave(bitmap);
             }
-            else if (ImageCaptureFor.BottomLogo == CurentImageCaptureFor)
+            else if (ImageCaptureFor.BottomLogo == CurrentImageCaptureFor)
             {
                 showImagePreview(bitmap, "bottom");
             }
@@ -815,19 +815,19 @@ namespace CALDAVIO.Fragments
             // A null bitmap does nothing: no preview change, no file, no upload.
             if(bmp!=null)
             {
-                // "topLogo.png" is also the fallback name, so if CurentImageCaptureFor held no
+                // "topLogo.png" is also the fallback name, so if CurrentImageCaptureFor held no
                 // known value the image would land in the top logo file. The enum has only three
                 // members, so each branch below sets its own name.
                 string imageFileName = "topLogo.png";
-                 if (ImageCaptureFor.TopLogo == CurentImageCaptureFor)
+                 if (ImageCaptureFor.TopLogo == CurrentImageCaptureFor)
                 {
                     iv_edit_logo_preview.SetImageBitmap(bmp);
                     imageFileName = "topLogo.png";
-                }   else if (ImageCaptureFor.CenterLogo == CurentImageCaptureFor)
+                }   else if (ImageCaptureFor.CenterLogo == CurrentImageCaptureFor)
                 {
                     iv_edit_logo_center_preview.SetImageBitmap(bmp);
                     imageFileName = "centerLogo.png";
-                }   else if (ImageCaptureFor.BottomLogo == CurentImageCaptureFor)
+                }   else if (ImageCaptureFor.BottomLogo == CurrentImageCaptureFor)
                 {
                     iv_edit_logo_bottom_preview.SetImageBitmap(bmp);
                     imageFileName = "bottomLogo.png";
@@ -852,7 +852,7 @@ namespace CALDAVIO.Fragments
                 // The position code string is what the server receives: "1" top, "2" centre, "3"
                 // bottom.
                 string adPosition = "1";
-                if (ImageCaptureFor.TopLogo == CurentImageCaptureFor)
+                if (ImageCaptureFor.TopLogo == CurrentImageCaptureFor)
                 {
                     topLogoImage = finalPath;
                     // The path is written to preferences right away, unlike the toggles and texts,
@@ -860,13 +860,13 @@ namespace CALDAVIO.Fragments
                     saveTVSharedPreference("profile_logo_top", topLogoImage);
                     adPosition = "1";
                 }
-                else if (ImageCaptureFor.CenterLogo == CurentImageCaptureFor)
+                else if (ImageCaptureFor.CenterLogo == CurrentImageCaptureFor)
                 {
                     centerLogoImage = finalPath;
                     saveTVSharedPreference("profile_logo_center", centerLogoImage);
                     adPosition = "2";
                 }
-                else if (ImageCaptureFor.BottomLogo == CurentImageCaptureFor)
+                else if (ImageCaptureFor.BottomLogo == CurrentImageCaptureFor)
                 {
                     bottomLogoImage = finalPath;
                     saveTVSharedPreference("profile_logo_bottom", bottomLogoImage);

@@ -19,10 +19,10 @@ namespace CALDAVIO.Helper
             VsName
         }
 
-        public static InputBoxFor CurentInputBoxFor
+        public static InputBoxFor CurrentInputBoxFor
         {
-            get => (InputBoxFor)(int)CALDAVIO.clsCommon.CurentInputBoxFor;
-            set => CALDAVIO.clsCommon.CurentInputBoxFor = (CALDAVIO.clsCommon.InputBoxFor)(int)value;
+            get => (InputBoxFor)(int)CALDAVIO.clsCommon.CurrentInputBoxFor;
+            set => CALDAVIO.clsCommon.CurrentInputBoxFor = (CALDAVIO.clsCommon.InputBoxFor)(int)value;
         }
 
         public static string APIKEY { get => CALDAVIO.clsCommon.APIKEY; set => CALDAVIO.clsCommon.APIKEY = value; }
