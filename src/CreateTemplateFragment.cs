@@ -378,9 +378,9 @@ namespace CALDAVIO
 
             iv_selected_background.Click += delegate
             {
-                // Backgrounds are locked while IsFromated is "1"; the same check guards picking
+                // Backgrounds are locked while IsFormatted is "1"; the same check guards picking
                 // from the background list in BackgroundListReturn.
-                if (IsFromated == "1")
+                if (IsFormatted == "1")
                 {
                     ShowAlert(Activity, "This feature is not available for special events", "CALDAVIO");
                     return;
@@ -791,7 +791,7 @@ namespace CALDAVIO
                     lv_background_list.SetAdapter(mAdapter);
                     mAdapter.ItemClick += delegate (object sender, int e)
                     {
-                        if(IsFromated == "1")
+                        if(IsFormatted == "1")
                         {
                             ShowAlert(Activity, "This feature is not available for special events", "CALDAVIO");
                             return;

@@ -316,7 +316,7 @@ namespace CALDAVIO
                 clsCommon.SelectedHomeTeam = lstclsEventList[position].homeTeam;
                 clsCommon.SelectedAwayTeam = lstclsEventList[position].awayTeam;
                 clsCommon.SelectedGame = lstclsEventList[position].sportName;
-                clsCommon.IsFromated = lstclsEventList[position].isFormatted;
+                clsCommon.IsFormatted = lstclsEventList[position].isFormatted;
                 clsCommon.LeagueTwitter = lstclsEventList[position].leagueTwitter;
                 clsCommon.HomeTwitter = lstclsEventList[position].homeTwitter;
                 clsCommon.AwayTwitter = lstclsEventList[position].awayTwitter;

@@ -426,7 +426,7 @@ namespace CALDAVIO
 				clsCommon.SaveString(clsCommon.UserEmailString, objLoginResponseData.user.email);
 				clsCommon.SaveString(clsCommon.UserNameString, objLoginResponseData.user.username);
 				// Branding, adverts and the handle live in the default preferences, where the screens read them.
-				PreferenceManager.GetDefaultSharedPreferences(this).Edit().PutString(clsCommon.CaldavioBranding, objLoginResponseData.user.caldavioBranding).PutString(clsCommon.CaldavioAdverts, objLoginResponseData.user.adverts).PutString(clsCommon.TwinterHandle, objLoginResponseData.user.twinterHandle).Commit();
+				PreferenceManager.GetDefaultSharedPreferences(this).Edit().PutString(clsCommon.CaldavioBranding, objLoginResponseData.user.caldavioBranding).PutString(clsCommon.CaldavioAdverts, objLoginResponseData.user.adverts).PutString(clsCommon.TwitterHandle, objLoginResponseData.user.twinterHandle).Commit();
 				clsCommon.SaveString("LoginVerifyToken", objLoginResponseData.user.loginToken);
 
 				StartActivity(typeof(NavigationDrawerActivity));

@@ -65,7 +65,7 @@ namespace CALDAVIO
 
         public static string TWITTER = "twitter";
         public static string FACEBOOK = "facebook";
-        public static string INSTRAGRAM = "instragram";
+        public static string INSTAGRAM = "instragram";
         public static string MORE = "more";
 
         public static int SELECT_AWAY_TEAM = 12;
@@ -100,7 +100,7 @@ namespace CALDAVIO
         public static string SHOW_USER_WARNING = "user_share_warning";
         public static string CaldavioBranding = "UserBranding";
         public static string CaldavioAdverts = "UserAdverts";
-        public static string TwinterHandle = "UserTwitterHandle";
+        public static string TwitterHandle = "UserTwitterHandle";
         public static string DEFAULT_BACKGROUND = "DefaultBackground";
         public static string DEFAULT_COLOR = "DefaultColor";
         public static string SET_DEFAULT_COLOR = "#f1bf42";
@@ -110,7 +110,7 @@ namespace CALDAVIO
         public static string TwitterConsumerKey = "YOUR_TWITTER_CONSUMER_KEY";
         public static string TwitterConsumerSecret = "YOUR_TWITTER_CONSUMER_SECRET";
 
-        public static string HOECKY_APP_ID = "YOUR_HOCKEYAPP_APP_ID";
+        public static string HOCKEY_APP_ID = "YOUR_HOCKEYAPP_APP_ID";
 
         public static string FullName = "Social Sports Manager";
 
@@ -130,13 +130,13 @@ namespace CALDAVIO
         public static string SelectedDateTime = "";
         public static string CustomText = "";
 
-        public static int SHARE_FB = 94, SHARE_TWITTER = 96, SHARE_INSTRA = 97, SHARE_MORE = 98;
+        public static int SHARE_FB = 94, SHARE_TWITTER = 96, SHARE_INSTA = 97, SHARE_MORE = 98;
         public static Android.Net.Uri mImageCaptureUri;
         /// <summary>
         /// The one shared progress dialog, used by ShowLoader and HideLoader; null when none is
         /// showing.
         /// </summary>
-        public static ProgressDialog isBusy = null;
+        public static ProgressDialog progressDialog = null;
         public static string CurrentImagePath;
         public static string SUBSCRIPTION_PLAN_PRO = "com.soldarix.caldavio.pro";
         public static string SUBSCRIPTION_PLAN_PREMIER = "com.soldarix.caldavio.premier";
@@ -153,7 +153,7 @@ namespace CALDAVIO
         public static string TeamsheetCustomText;
         public static Bitmap TeamsheetTeamLogo;
 
-        public static string IsFromated;
+        public static string IsFormatted;
         public static string LeagueTwitter;
         public static string HomeTwitter;
         public static string AwayTwitter;
@@ -194,7 +194,7 @@ namespace CALDAVIO
 
         public static string Instagram_Url="https://www.instagram.com/matchgraphics/?hl=en";
         public static string Contact_Email="admin@matchgraphics.example";
-        public static string WebAdress = "https://www.matchgraphics.example";
+        public static string WebAddress = "https://www.matchgraphics.example";
         
         public static bool isValidSession { get; set; }
         public static string TimezoneDisplayName = "timezoneDisplayName";
@@ -565,14 +565,14 @@ namespace CALDAVIO
                 // A single shared dialog is reused. One made for an earlier activity is reused as
                 // it is, even when a different activity is passed in. Every error is swallowed, so
                 // a failed show is silent.
-                if (isBusy == null)
+                if (progressDialog == null)
                 {
-                    isBusy = new ProgressDialog(activity);
+                    progressDialog = new ProgressDialog(activity);
                 }
                 // The message is set after Show, so a reused dialog briefly shows its old text.
-                isBusy.Show();
-                isBusy.SetMessage(Message);
-                isBusy.SetCancelable(false);
+                progressDialog.Show();
+                progressDialog.SetMessage(Message);
+                progressDialog.SetCancelable(false);
 
             }
             catch
@@ -587,10 +587,10 @@ namespace CALDAVIO
                 // Cancelling, dismissing and disposing the dialog before clearing it lets the next
                 // ShowLoader build a fresh one. If no loader exists, the null reference is
                 // swallowed.
-                isBusy.Cancel();
-                isBusy.Dismiss();
-                isBusy.Dispose();
-                isBusy = null;
+                progressDialog.Cancel();
+                progressDialog.Dismiss();
+                progressDialog.Dispose();
+                progressDialog = null;
             }
             catch
             {

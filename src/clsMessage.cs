@@ -21,7 +21,7 @@ namespace CALDAVIO
         /// different limit would contradict the prompt.
         /// </summary>
         public static string Password_Length = "Password length should be minimum 8 characters";
-        public static string Enter_ConpanyName = "Please enter your company name";
+        public static string Enter_CompanyName = "Please enter your company name";
         public static string Enter_PhoneNumber = "Please enter your valid phone number";
         public static string Enter_Confirm_Password = "Please enter confirm password";
         /// <summary>

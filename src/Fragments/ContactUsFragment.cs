@@ -47,7 +47,7 @@ namespace CALDAVIO.Fragments
             { Activity.OnBackPressed(); };
 
             web_layout.Click += delegate
-            { openLink(clsCommon.WebAdress); };
+            { openLink(clsCommon.WebAddress); };
 
             facebook_layout.Click += delegate
             { openLink(clsCommon.Facebook_Url); };

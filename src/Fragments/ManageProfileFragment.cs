@@ -235,7 +235,7 @@ namespace CALDAVIO.Fragments
                 }
             };
 
-            tv_twitter.Text = prefs.GetString(TwinterHandle, "");
+            tv_twitter.Text = prefs.GetString(TwitterHandle, "");
 
             // Turning the toggle on previews the colour that is already saved, not a colour picked
             // in this session but not yet saved. Turning it off previews SET_DEFAULT_COLOR. Only
@@ -368,7 +368,7 @@ namespace CALDAVIO.Fragments
                         saveTVSharedPreference("profile_logo_top", topLogoImage);
                         saveTVSharedPreference("profile_logo_center", centerLogoImage);
                         saveTVSharedPreference("profile_logo_bottom", bottomLogoImage);
-                        saveTVSharedPreference(TwinterHandle, tv_twitter.Text);
+                        saveTVSharedPreference(TwitterHandle, tv_twitter.Text);
                         saveTVSharedPreference("twitter_hashtag", tv_twitter_handle.Text);
                         // With the toggle on but no background chosen and none loaded at start,
                         // DEFAULT_BACKGROUND is left unchanged rather than cleared.

@@ -31,7 +31,7 @@ namespace CALDAVIO.Helper
         public static string UserIDString { get => CALDAVIO.clsCommon.UserIDString; set => CALDAVIO.clsCommon.UserIDString = value; }
         public static string CaldavioBranding { get => CALDAVIO.clsCommon.CaldavioBranding; set => CALDAVIO.clsCommon.CaldavioBranding = value; }
         public static string CaldavioAdverts { get => CALDAVIO.clsCommon.CaldavioAdverts; set => CALDAVIO.clsCommon.CaldavioAdverts = value; }
-        public static string TwinterHandle { get => CALDAVIO.clsCommon.TwinterHandle; set => CALDAVIO.clsCommon.TwinterHandle = value; }
+        public static string TwitterHandle { get => CALDAVIO.clsCommon.TwitterHandle; set => CALDAVIO.clsCommon.TwitterHandle = value; }
         public static string DEFAULT_BACKGROUND { get => CALDAVIO.clsCommon.DEFAULT_BACKGROUND; set => CALDAVIO.clsCommon.DEFAULT_BACKGROUND = value; }
         public static string DEFAULT_COLOR { get => CALDAVIO.clsCommon.DEFAULT_COLOR; set => CALDAVIO.clsCommon.DEFAULT_COLOR = value; }
         public static string SET_DEFAULT_COLOR { get => CALDAVIO.clsCommon.SET_DEFAULT_COLOR; set => CALDAVIO.clsCommon.SET_DEFAULT_COLOR = value; }

@@ -30,7 +30,7 @@ namespace CALDAVIO.Helper
                 var parameters = new NameValueCollection();
                 parameters["userId"] = clsCommon.GetString(clsCommon.UserIDString);
                 var prefs = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context);
-                parameters["twitter_handle"] = prefs.GetString(clsCommon.TwinterHandle, "");
+                parameters["twitter_handle"] = prefs.GetString(clsCommon.TwitterHandle, "");
                 parameters["advt_option"] = prefs.GetString(clsCommon.CaldavioAdverts, "1");
                 parameters["caldavio_branding"] = prefs.GetString(clsCommon.CaldavioBranding, "1");
                 parameters["apikey"] = clsCommon.APIKEY;

@@ -143,7 +143,7 @@ namespace CALDAVIO.Tests
             using var app = App.Home(false);
             app.Run("tap Menu_IV", "item left_drawer 5");
             Assert.Contains("outside: SEND type=message/rfc822", app.Run("tap email_layout"));
-            Assert.Contains("outside: VIEW " + clsCommon.WebAdress, app.Run("tap web_layout"));
+            Assert.Contains("outside: VIEW " + clsCommon.WebAddress, app.Run("tap web_layout"));
             Assert.Contains("outside: VIEW " + clsCommon.Facebook_Url, app.Run("tap facebook_layout"));
             Assert.Contains("outside: VIEW " + clsCommon.Twitter_Url, app.Run("tap twitter_layout"));
             Assert.Contains("outside: VIEW " + clsCommon.Instagram_Url, app.Run("tap instagram_layout"));
