@@ -27,9 +27,8 @@ namespace CALDAVIO
             imgBack = view.FindViewById<ImageView>(Resource.Id.imgBack);
             tv_PageTitle = view.FindViewById<TextView>(Resource.Id.tv_PageTitle);
 
-            var fontPath = "BPreplay.otf";
-            Typeface tf1 = Typeface.CreateFromAsset(Activity.Assets, fontPath);
-            tv_PageTitle.Typeface = tf1;
+            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
+            tv_PageTitle.Typeface = tf;
 
             imgBack.Click += delegate
             {

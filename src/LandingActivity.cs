@@ -124,12 +124,10 @@ namespace CALDAVIO
 			BtnFBLogin.SetReadPermissions(new System.Collections.Generic.List<string>() { "public_profile", "email" });
 			BtnFBLogin.Click += OnFacebookButtonClick;
 
-			string fonpathStyle = "BPreplay.otf";
-			Typeface tf = Typeface.CreateFromAsset(Assets, fonpathStyle);
+			Typeface tf = Typeface.CreateFromAsset(Assets, "BPreplay.otf");
 			txtSkip.Typeface = tf;
 
-			string fonpathStyle2 = "BPreplayItalics.otf";
-			Typeface tfItalics = Typeface.CreateFromAsset(Assets, fonpathStyle2);
+			Typeface tfItalics = Typeface.CreateFromAsset(Assets, "BPreplayItalics.otf");
 			textview1.Typeface = tfItalics;
 			textview2.Typeface = tfItalics;
 

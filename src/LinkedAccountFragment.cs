@@ -51,8 +51,7 @@ namespace CALDAVIO
             btn_twitter_login = (Button)view.FindViewById(Resource.Id.btn_twitter_login);
 
 
-            String fontPath = "BPreplay.otf";
-            Typeface font = Typeface.CreateFromAsset(Activity.Assets, fontPath);
+            Typeface font = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             tv_PageTitle.Typeface = font;
 
             bool first_time = false;

@@ -129,8 +129,7 @@ namespace CALDAVIO
             btn_login = (Button)FindViewById(Resource.Id.btn_login);
 
             //Set Custom Type Face 
-            string path = "BPreplay.otf";
-            Typeface tf = Typeface.CreateFromAsset(Assets, path);
+            Typeface tf = Typeface.CreateFromAsset(Assets, "BPreplay.otf");
             btn_login.Typeface = tf;
             et_password.Typeface = tf;
             et_username.Typeface = tf;
@@ -248,8 +247,7 @@ namespace CALDAVIO
                     theFile = "bottomLogo.png";
                 }
 
-                string path = CacheDir.AbsolutePath;
-                string filePath = System.IO.Path.Combine(path, theFile);
+                string filePath = System.IO.Path.Combine(CacheDir.AbsolutePath, theFile);
                 // FileMode.Create overwrites the file from a previous login.
                 using FileStream outStream = new FileStream(filePath, FileMode.Create);
                 bmp.Compress(Bitmap.CompressFormat.Png, 100, outStream);

@@ -81,8 +81,7 @@ namespace CALDAVIO
                 }
             }
    
-            string customFont = "BPreplayBold.otf";
-            Android.Graphics.Typeface customTypeface = Android.Graphics.Typeface.CreateFromAsset(Assets, customFont);
+            Android.Graphics.Typeface customTypeface = Android.Graphics.Typeface.CreateFromAsset(Assets, "BPreplayBold.otf");
             tv_mainmenu_title.Typeface = customTypeface;
 
             iv_cross.Click += delegate(object sender, EventArgs e) {

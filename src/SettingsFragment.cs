@@ -160,8 +160,6 @@ namespace CALDAVIO
             btn_login = (Button)view.FindViewById(Resource.Id.btn_login);
             btn_upgrade = (Button)view.FindViewById(Resource.Id.btn_upgrade);
 
-            string BPreplay = "BPreplay.otf";
-
             enable_alert = (ToggleButton)view.FindViewById(Resource.Id.enable_alert);
             enable_adverts = (ToggleButton)view.FindViewById(Resource.Id.enable_adverts);
             enable_branding = (ToggleButton)view.FindViewById(Resource.Id.enable_branding);
@@ -254,7 +252,7 @@ namespace CALDAVIO
                 }
             });
 
-            Typeface BPreplayFont = Typeface.CreateFromAsset(Activity.Assets, BPreplay);
+            Typeface BPreplayFont = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             btn_Logout.Typeface = BPreplayFont;
             tv_PageTitle.Typeface = BPreplayFont;
 

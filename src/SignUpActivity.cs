@@ -54,10 +54,9 @@ namespace CALDAVIO
             };
 
             //Set Custom Type Face
-            string path = "BPreplay.otf";
             // The font is loaded once from assets and shared by all controls; a missing asset
             // throws here and stops OnCreate.
-            Typeface tf = Typeface.CreateFromAsset(Assets, path);
+            Typeface tf = Typeface.CreateFromAsset(Assets, "BPreplay.otf");
             btn_signup.Typeface = tf;
             tv_login.Typeface = tf;
             et_emailid.Typeface = tf;

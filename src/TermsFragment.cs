@@ -29,21 +29,19 @@ namespace CALDAVIO
             imgBack = view.FindViewById<ImageView>(Resource.Id.imgBack);
             tv_PageTitle = view.FindViewById<TextView>(Resource.Id.tv_PageTitle);
 
-            var fontPath = "BPreplay.otf";
-            Typeface tf1 = Typeface.CreateFromAsset(Activity.Assets, fontPath);
-            tv_PageTitle.Typeface = tf1;
+            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
+            tv_PageTitle.Typeface = tf;
 
             imgBack.Click += delegate
             {
                 Activity.OnBackPressed();
             };
 
-            string text = "file:///android_asset/CALDAVIO_Terms.html";
             webview_terms.Settings.JavaScriptEnabled = true;                
             webview_terms.Settings.AllowFileAccessFromFileURLs = true;
             webview_terms.Settings.AllowUniversalAccessFromFileURLs = true;
             webview_terms.Settings.BuiltInZoomControls = true;
-            webview_terms.LoadUrl(text);
+            webview_terms.LoadUrl("file:///android_asset/CALDAVIO_Terms.html");
 
             return view;
         }

@@ -93,8 +93,7 @@ namespace CALDAVIO
             imgBack = (ImageView)view.FindViewById(Resource.Id.imgBack);
            
             tv_PageTitle = (TextView)view.FindViewById(Resource.Id.tv_PageTitle);
-            string fontPath = "BPreplay.otf";
-            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, fontPath);
+            Typeface tf = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             btnUpgradeNow.Typeface = tf;
             tv_PageTitle.Typeface = tf;
 

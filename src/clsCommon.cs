@@ -1082,10 +1082,9 @@ namespace CALDAVIO
                     Android.Graphics.Path.Direction.Ccw);
 
                 canvas.ClipPath(path);
-                Bitmap sourceBitmap = scaleBitmapImage;
-                canvas.DrawBitmap(sourceBitmap,
-                    new Rect(0, 0, sourceBitmap.Width,
-                    sourceBitmap.Height),
+                canvas.DrawBitmap(scaleBitmapImage,
+                    new Rect(0, 0, scaleBitmapImage.Width,
+                    scaleBitmapImage.Height),
                     new Rect(0, 0, targetWidth, targetHeight), null);
 
                 return targetBitmap;

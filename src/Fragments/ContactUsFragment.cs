@@ -70,8 +70,7 @@ namespace CALDAVIO.Fragments
         /// </summary>
         private void openLink(string url)
         {
-            var Uri = Android.Net.Uri.Parse(url);
-            var intent = new Intent(Intent.ActionView, Uri);
+            var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
             StartActivity(intent);
         }
 

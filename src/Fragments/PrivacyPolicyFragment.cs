@@ -33,8 +33,7 @@ namespace CALDAVIO.Fragments
 
             // The font file is loaded from the app assets by this exact name, so renaming the
             // asset breaks title styling.
-            string typefacePathBold = "BPreplay.otf";
-            Typeface typefaceBold = Typeface.CreateFromAsset(Activity.Assets, typefacePathBold);
+            Typeface typefaceBold = Typeface.CreateFromAsset(Activity.Assets, "BPreplay.otf");
             tv_PageTitle.Typeface = typefaceBold;
 
             // Back defers to the hosting activity, so it behaves like the system back key rather
@@ -46,13 +45,12 @@ namespace CALDAVIO.Fragments
 
             // The page is read from bundled assets, so the policy shows without a network
             // connection.
-            string webUrl = "file:///android_asset/CALDAVIO_Privacy.html";
             webview_privacy.Settings.JavaScriptEnabled = true;
             webview_privacy.Settings.AllowFileAccessFromFileURLs = true;
             webview_privacy.Settings.AllowUniversalAccessFromFileURLs = true;
             webview_privacy.Settings.BuiltInZoomControls = true;
             // Settings are applied before loading so the first render already uses them.
-            webview_privacy.LoadUrl(webUrl);
+            webview_privacy.LoadUrl("file:///android_asset/CALDAVIO_Privacy.html");
 
             return view;
         }
