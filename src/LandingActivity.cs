@@ -687,10 +687,10 @@ namespace CALDAVIO
 				TextView PopUpQuestions = layout.FindViewById<TextView>(Resource.Id.PopUpQuestions);
 				PopUpQuestions.Text = "Please enter your team name, your business name or your own name";
 
-				EditText et_userName = (EditText)layout.FindViewById<EditText>(Resource.Id.et_userName);
+				EditText et_userName = layout.FindViewById<EditText>(Resource.Id.et_userName);
 				et_userName.Hint = "User Name";
 
-				TextView txtHeadText = (TextView)layout.FindViewById<TextView>(Resource.Id.tr_txtHeadText);
+				TextView txtHeadText = layout.FindViewById<TextView>(Resource.Id.tr_txtHeadText);
 				txtHeadText.Text = Helper.clsMessage.CALDAVIO_head_popup;
 
 				ImageButton btnClose = layout.FindViewById<ImageButton>(Resource.Id.btnClose);

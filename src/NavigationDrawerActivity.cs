@@ -560,7 +560,7 @@ namespace CALDAVIO
 				{
 					if (clsCommon.mImageCaptureUri != null)
 					{
-						if ((System.Object)clsCommon.mImageCaptureUri.Path != null)
+						if (clsCommon.mImageCaptureUri.Path != null)
 						{
 							// getBitmap rewrites the file at this path, which is then deleted, so
 							// the captured file does not stay on disk.

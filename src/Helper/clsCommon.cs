@@ -21,8 +21,8 @@ namespace CALDAVIO.Helper
 
         public static InputBoxFor CurrentInputBoxFor
         {
-            get => (InputBoxFor)(int)CALDAVIO.clsCommon.CurrentInputBoxFor;
-            set => CALDAVIO.clsCommon.CurrentInputBoxFor = (CALDAVIO.clsCommon.InputBoxFor)(int)value;
+            get => (InputBoxFor)CALDAVIO.clsCommon.CurrentInputBoxFor;
+            set => CALDAVIO.clsCommon.CurrentInputBoxFor = (CALDAVIO.clsCommon.InputBoxFor)value;
         }
 
         public static string APIKEY { get => CALDAVIO.clsCommon.APIKEY; set => CALDAVIO.clsCommon.APIKEY = value; }
