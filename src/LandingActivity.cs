@@ -371,7 +371,7 @@ namespace CALDAVIO
 			// The picture URL is nested as picture.data.url in the Graph response requested with
 			// these fields.
 			var fbImageUrl = data.GetJSONObject("picture").GetJSONObject("data").GetString("url");
-			var fIb = data.GetString("id");
+			var fbId = data.GetString("id");
 
 			// The profile fields are reset on every attempt so values from an earlier Twitter or
 			// Facebook try do not leak into this login.
@@ -387,7 +387,7 @@ namespace CALDAVIO
 				locationVal = null;
 				profilePicVal = fbImageUrl;
 				userNameVal = null;
-				socialLoginIdVal = fIb;
+				socialLoginIdVal = fbId;
 
 				clsCommon.ShowLoader(this, "Checking Social User...");
 				clsCheckSocialUserId objCheckSocialUserId = new CALDAVIO.Helper.clsCheckSocialUserId(socialLoginIdVal, typeOfLoginVal, this);

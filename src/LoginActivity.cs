@@ -80,22 +80,22 @@ namespace CALDAVIO
             {
                 // Forgot-password dialog. Touching outside does not close it; the close button
                 // hides the keyboard first so it does not stay open over the login form.
-                View dialogBon = LayoutInflater.Inflate(Resource.Layout.forgetpassworddialog, null);
+                View dialogView = LayoutInflater.Inflate(Resource.Layout.forgetpassworddialog, null);
                 AlertDialog builder = new AlertDialog.Builder(this).Create();
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);
                 builder.Window.SetTitleColor(Android.Graphics.Color.Red);
-                builder.SetView(dialogBon);
+                builder.SetView(dialogView);
                 builder.SetCanceledOnTouchOutside(false);
-                EditText et_emailid = dialogBon.FindViewById<EditText>(Resource.Id.et_emailid);
+                EditText et_emailid = dialogView.FindViewById<EditText>(Resource.Id.et_emailid);
 
-                ImageButton btn_close = dialogBon.FindViewById<ImageButton>(Resource.Id.btn_close);
+                ImageButton btn_close = dialogView.FindViewById<ImageButton>(Resource.Id.btn_close);
                 btn_close.Click += (b, c) =>
                 {
                     clsCommon.HideKeyboard(et_emailid, this);
                     builder.Dismiss();
                 };
 
-                Button btn_submit = dialogBon.FindViewById<Button>(Resource.Id.btn_verify);
+                Button btn_submit = dialogView.FindViewById<Button>(Resource.Id.btn_verify);
                 btn_submit.Click += (b, c) =>
                 {
                     // The dialog is only dismissed once the e-mail is present and valid; on an

@@ -314,9 +314,9 @@ namespace CALDAVIO
 					alertDialog.Window.RequestFeature(WindowFeatures.NoTitle);
 					alertDialog.SetView(dialogView);
 					alertDialog.SetCanceledOnTouchOutside(false);
-					TextView realText = dialogView.FindViewById<TextView>(Resource.Id.tv_header);
+					TextView headerText = dialogView.FindViewById<TextView>(Resource.Id.tv_header);
 					TextView dialogText = dialogView.FindViewById<TextView>(Resource.Id.tv_message);
-					realText.Text = "Confirmation";
+					headerText.Text = "Confirmation";
 					dialogText.Text = clsMessage.Logout_Confirmation;
 					Button btnCancel = dialogView.FindViewById<Button>(Resource.Id.btnCancel);
 					btnCancel.Click += delegate

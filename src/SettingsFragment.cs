@@ -70,7 +70,7 @@ namespace CALDAVIO
         /// <summary>
         /// This list has no upgrade row. The two string arguments do not change its content.
         /// </summary>
-        public clsMenuAdapter(Activity _context, string paid, string premire)
+        public clsMenuAdapter(Activity _context, string paid, string premier)
         {
             context = _context;
             values.Add("MANAGE PROFILE");

@@ -135,18 +135,18 @@ namespace CALDAVIO
             {
                 // The success message goes in a custom dialog that cannot be dismissed by touching
                 // outside, so the user must press close, which moves on to login.
-                View dialogBon = LayoutInflater.Inflate(Resource.Layout.ForgotpasswordDialog, null);
+                View dialogView = LayoutInflater.Inflate(Resource.Layout.ForgotpasswordDialog, null);
                 AlertDialog builder = new AlertDialog.Builder(this).Create();
                 // The title bar is removed before SetView and Show, the order in which window
                 // features have to be requested.
                 builder.Window.RequestFeature(WindowFeatures.NoTitle);
-                builder.SetView(dialogBon);
+                builder.SetView(dialogView);
                 builder.SetCanceledOnTouchOutside(false);
-                TextView tv_title = dialogBon.FindViewById<TextView>(Resource.Id.txt_dia_title);
-                TextView tv_content = dialogBon.FindViewById<TextView>(Resource.Id.txt_dia);
+                TextView tv_title = dialogView.FindViewById<TextView>(Resource.Id.txt_dia_title);
+                TextView tv_content = dialogView.FindViewById<TextView>(Resource.Id.txt_dia);
                 tv_title.Text = "Notification";
                 tv_content.Text = objSignUpResponseData.msg;
-                Button btn_close = dialogBon.FindViewById<Button>(Resource.Id.btn_close);
+                Button btn_close = dialogView.FindViewById<Button>(Resource.Id.btn_close);
                 btn_close.Click += (b, c) =>
                 {
                     builder.Dismiss();

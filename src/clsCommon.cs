@@ -1267,17 +1267,17 @@ namespace CALDAVIO
 
         public static void SetCustomDrawableBackground(View view)
         {
-            Color colorString;
+            Color color;
 
             // A stored colour string is used when present. Otherwise the built-in default is used.
             // ParseColor throws on a stored value it cannot parse.
             if (!clsCommon.GetString(clsCommon.DEFAULT_COLOR).Equals(string.Empty))
             {
-                colorString = Color.ParseColor(clsCommon.GetString(clsCommon.DEFAULT_COLOR));
+                color = Color.ParseColor(clsCommon.GetString(clsCommon.DEFAULT_COLOR));
             }
             else
             {
-                colorString = Color.ParseColor(clsCommon.SET_DEFAULT_COLOR);
+                color = Color.ParseColor(clsCommon.SET_DEFAULT_COLOR);
             }
             Color sColor = Color.ParseColor("#000000");
             
@@ -1287,7 +1287,7 @@ namespace CALDAVIO
                 // Eight values give x and y radii for the four corners, starting top-left and
                 // going clockwise. Here every corner has an 8 px radius.
                 shape.SetCornerRadii(new float[] { 8, 8, 8, 8, 8, 8, 8, 8 });
-                shape.SetColor(colorString);
+                shape.SetColor(color);
                 shape.SetStroke(1, sColor);
 
             view.Background = shape;

@@ -28,7 +28,7 @@ namespace CALDAVIO
                 WebClient webClient = new WebClient();
                 webClient.Headers["apikey"] = clsCommon.APIKEY;
                 webClient.UploadValuesAsync(uri, "POST", nameValueCollection);
-                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetCMSCompletedMethod);
+                webClient.UploadValuesCompleted += new UploadValuesCompletedEventHandler(GetUpdateEmailCompletedMethod);
                 webClient = null;
             }
             catch
@@ -37,7 +37,7 @@ namespace CALDAVIO
             }
         }        
 
-        private void GetCMSCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
+        private void GetUpdateEmailCompletedMethod(object sender, UploadValuesCompletedEventArgs e)
         {
             try
             {
